@@ -1,0 +1,12 @@
+using UnityEngine;
+
+[ExecuteInEditMode()]
+public class AutoBreakPrefabConnection : MonoBehaviour
+{
+    public bool unbreakMyHeart = false;
+
+    public void UnbreakMe()
+    {
+        DestroyImmediate(this);
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class AutoDestructAtPlay : MonoBehaviour {
+
+	void Start() 
+    {
+        if (Application.isPlaying)
+        {
+            DestroyImmediate(gameObject);
+        }
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LinkSlot : Slot
+{
+
+    public LinkSlot()
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Slot))]
+[RequireComponent(typeof(SlotForChip))]
+public class LinkSlotGravity : SlotGravity
+{
+
+    public LinkSlotGravity()
+    {
+    }
+}

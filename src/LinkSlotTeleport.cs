@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LinkSlotTeleport : SlotTeleport
+{
+
+    public LinkSlotTeleport()
+    {
+    }
+}

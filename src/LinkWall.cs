@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LinkWall : Wall
+{
+
+    public LinkWall()
+    {
+    }
+}

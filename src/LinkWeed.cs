@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LinkWeed : Weed
+{
+
+    public LinkWeed()
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+public class Match2FieldAssistant : FieldAssistant {
+
+	override protected void Awake(){
+		base.Awake ();
+
+		FieldAssistant.main = this;
+	}
+}

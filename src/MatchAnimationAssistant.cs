@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MatchAnimationAssistant : AnimationAssistant {
+
+	override protected void Awake(){
+		base.Awake ();
+
+		AnimationAssistant.main = this;
+	}
+
+}

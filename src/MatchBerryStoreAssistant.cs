@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MatchBerryStoreAssistant : BerryStoreAssistant {
+
+	override protected void Awake(){
+		base.Awake ();
+
+		BerryStoreAssistant.main = this;
+	}
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[RequireComponent (typeof (BoosterButton))]
+public class MatchBoosterFreeBombs : BoosterFreeBombs {
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MatchContentAssistant : ContentAssistant {
+
+	override protected void Awake(){
+		base.Awake ();
+
+		ContentAssistant.main = this;
+	}
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[RequireComponent (typeof (Chip))]
+public class MatchCrossBomb : CrossBomb {
+
+}

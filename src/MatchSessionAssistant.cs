@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MatchSessionAssistant : SessionAssistant {
+
+	override protected void Awake(){
+		base.Awake ();
+	}
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[RequireComponent (typeof (Slot))]
+[RequireComponent (typeof (SlotForChip))]
+public class MatchSlotGenerator : SlotGenerator {
+	
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MatchUIServer : UIServer {
+
+	override protected void Awake(){
+		base.Awake ();
+
+		UIServer.main = this;
+	}
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Slot))]
+public class SameGameSlotForChip : SlotForChip
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Slot))]
+[RequireComponent(typeof(SlotForChip))]
+public class SameGameSlotGravity : SlotGravity
+{
+}
