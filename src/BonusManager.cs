@@ -297,7 +297,7 @@ public class BonusManager : DataBehaviour {
 		}
 	}
 
-	public static void TakeItem(string item, int amount)
+	public static void TakeItem(string item, int amount = 1)
 	{
 		BonusManager.enumBonusType type = BonusManager.GetBonusFromName (item);
 		Instance.bonus [type] = (Instance.bonus [type] - amount);

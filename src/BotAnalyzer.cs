@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using WorkAround.IO;
+using System.IO;
 using System.Linq;
 
 public class BotAnalyzer

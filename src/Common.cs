@@ -243,7 +243,6 @@ public static class Common {
             {
                 lastUnlocked = idx;
             }
-            nbLevels++;
         }
         return lastUnlocked;
     }

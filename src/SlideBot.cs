@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using uoSystem.Utils;
 
 public static class SlideBot
 {
@@ -37,7 +36,7 @@ public static class SlideBot
 
 	public static SlideSessionAssistant.SlideMove Select(List<SlideSessionAssistant.SlideMove> moves)
 	{
-		float num = ((BadAssBot.ins.botVersion == BadAssBot.BotVersion.standard) ? 1f : 3f);
+		float num = ((BadAssBot.ins.botVersion == BadAssBot.enumBotVersion.Nix) ? 1f : 3f);
 		FieldTarget sessionType = SlideSessionAssistant.mainSlide.sessionType;
 		int height = LevelProfile.main.height;
 		int width = LevelProfile.main.width;

@@ -1,0 +1,142 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The level scene (Main2): each game uses its own classes (Match2*/Match*, SameGame*, Link*, Slide*).
+public static partial class Scenes
+{
+	static string Family()
+	{
+		switch (project)
+		{
+			case BadAssBot.enumProjects.SameGame:
+				return "SameGame";
+			case BadAssBot.enumProjects.SlideSaintPatrick:
+			case BadAssBot.enumProjects.Slide3:
+				return "Slide";
+			case BadAssBot.enumProjects.FruityConnect:
+			case BadAssBot.enumProjects.ValentineConnect:
+			case BadAssBot.enumProjects.EasterConnect:
+				return "Link";
+			default:
+				return "Match";
+		}
+	}
+
+	// The game's own class for a part (e.g. SameGameChip), else the match kit's (MatchChip, Match2SessionAssistant).
+	static Type Kit(string part)
+	{
+		foreach (string prefix in new[] { Family(), "Match2", "Match" })
+		{
+			Type t = typeof(GameManager).Assembly.GetType(prefix + part);
+			if (t != null && !t.IsAbstract)
+			{
+				return t;
+			}
+		}
+		if (part == "SessionAssistant" && Family() == "Slide")
+		{
+			return typeof(SlideSessionAssistant);
+		}
+		throw new Exception("no class for " + part);
+	}
+
+	static GameObject Prefab(string name, params string[] parts)
+	{
+		GameObject go = Obj(name, null, typeof(SpriteRenderer));
+		foreach (string part in parts)
+		{
+			go.AddComponent(Kit(part));
+		}
+		return EngineLoop.MakePrefab(go);
+	}
+
+	static GameObject ChipPrefab(string kind)
+	{
+		GameObject go = Obj(kind, null, typeof(SpriteRenderer), typeof(Animation));
+		go.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
+		go.AddComponent(Kit("Chip"));
+		go.AddComponent(Kit(kind));
+		return EngineLoop.MakePrefab(go);
+	}
+
+	static GameObject Effect(string name, params Type[] components)
+	{
+		return EngineLoop.MakePrefab(Obj(name, null, components));
+	}
+
+	static void Main2(bool easter)
+	{
+		Globals(easter);
+		Obj("UICamera", null, typeof(Camera));
+		GameObject fieldCamera = Obj("FieldCamera", null, typeof(Camera), typeof(FieldCamera));
+		fieldCamera.transform.position = new Vector3(0, 0, -10);
+
+		GameObject engine = Obj("MatchEngine");
+		engine.AddComponent(Kit("FieldAssistant"));
+		engine.AddComponent(Kit("SessionAssistant"));
+		ControlAssistant control = (ControlAssistant)engine.AddComponent(Kit("ControlAssistant"));
+		control.controlCamera = fieldCamera.GetComponent<Camera>();
+		engine.AddComponent(Kit("AnimationAssistant"));
+		engine.AddComponent<MatchBerryStoreAssistant>();
+		ContentAssistant content = engine.AddComponent<MatchContentAssistant>();
+		content.prefabs.Add(Prefab("Slot", "Slot", "SlotForChip", "SlotGravity", "SlotGenerator"));
+		foreach (string kind in new[] { "SimpleChip", "SimpleBomb", "CrossBomb", "ColorBomb", "StoneChip", "SugarChip" })
+		{
+			content.prefabs.Add(ChipPrefab(kind));
+		}
+		foreach (string part in new[] { "Block", "Weed", "Branch", "UnbreakableBlock", "Jelly", "Wall" })
+		{
+			content.prefabs.Add(Prefab(part, part));
+		}
+		content.prefabs.Add(Effect("M_2D_DarkHit_01 (S=1.00)"));
+
+		Transform pages = Pages("GameUI", "GameUI", "Pause", "Goal", "Tutorial", "TutorialPopup", "GoalPopupBooster", "YouWin", "YouLose",
+			"DialogMessage", "Shuffle", "BoosterCut", "BoosterSwitch", "BoosterFinger", "Shop", "BuyCoins", "BuyLives", "BuyLivesPopup");
+		Shop(pages);
+		pages.Find("Goal").gameObject.AddComponent<GoalPopup>().targetText = Label("Target", pages.Find("Goal"));
+		pages.Find("GoalPopupBooster").gameObject.AddComponent<LinkGoalPopup>();
+		pages.Find("BoosterCut").gameObject.AddComponent<MatchBoosterCut>();
+		pages.Find("BoosterSwitch").gameObject.AddComponent<MatchBoosterSwitch>();
+		pages.Find("BoosterFinger").gameObject.AddComponent<MatchBoosterFinger>();
+
+		GameObject ui = pages.Find("GameUI").gameObject;
+		GameManager game = Add<GameManager>("GameManager");
+		game.uiRootGame = pages.gameObject;
+		game.plopFX = Effect("PlopFX");
+		game.shuffleFX = Effect("ShuffleFX");
+		game.shuffleEndFX = Effect("ShuffleEndFX");
+		game.trailNix = Effect("Trail", typeof(SpriteRenderer), typeof(MoveTrail));
+		game.colorTargetBarMain = Add<ColorTargetBar>("ColorTargets", ui.transform);
+		game.colorTargetBarMain.items = new GameObject[LevelProfile.maxColors];
+		for (int i = 0; i < game.colorTargetBarMain.items.Length; i++)
+		{
+			game.colorTargetBarMain.items[i] = Obj("Target" + i, game.colorTargetBarMain.transform);
+		}
+		game.sugarTargetBarMain = Obj("SugarTargets", ui.transform);
+		game.blockTargetBarMain = Obj("BlockTargets", ui.transform);
+		game.stoneTargetBarMain = Obj("StoneTargets", ui.transform);
+		game.jellyTargetBarMain = Obj("JellyTargets", ui.transform);
+		game.branchTargetBarMain = Obj("BranchTargets", ui.transform);
+		game.topBarMoveCounterText = Obj("Moves", ui.transform, typeof(Text));
+		game.topBarTimerCounterText = Obj("Timer", ui.transform, typeof(Text));
+		game.WinPopupCoinText = Label("Coins", pages.Find("YouWin"));
+		game.JellyTrailTexture = Blank();
+		GameObject bomb = Obj("BombDrop", null, typeof(SpriteRenderer));
+		bomb.AddComponent<BombDrop>().Srenderer = bomb.GetComponent<SpriteRenderer>();
+		game.BombDropPrefab = EngineLoop.MakePrefab(bomb);
+		game.snowGameObject = Obj("Snow", ui.transform);
+		game.rainGameObject = Obj("Rain", ui.transform);
+		game.BottomBarButtonImagesToGray.Add(Obj("BoosterBar", ui.transform, typeof(Image)).GetComponent<Image>());
+
+		GameObject background = Obj("Background", null, typeof(Image));
+		background.AddComponent<BackgroundManager>();
+		background.AddComponent<BackgroundManagerBis>().BGs = new[] { Blank(), Blank() };
+
+		TutorialManager tutorial = Add<TutorialManager>("TutorialManager");
+		tutorial.tutoPopup = Add<TutorialPopup>("Popup", pages.Find("TutorialPopup"));
+		tutorial.tutoPopup.message = Label("Message", tutorial.tutoPopup.transform);
+		tutorial.tutoHand = Obj("Hand", null, typeof(SpriteRenderer));
+		Obj("Values").AddComponent<VALUESMANAGER>();
+	}
+}

@@ -1,0 +1,178 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+// What a player (and the editor's inspector) does: the commands of the start.
+public class Player
+{
+	const float ActionTime = 0.5f;
+
+	public Player(string game, string prefsFile)
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.FilePath = prefsFile;
+		Scenes.Register((BadAssBot.enumProjects)Enum.Parse(typeof(BadAssBot.enumProjects), game));
+		EngineLoop.LoadScene("Menu");
+		EngineLoop.Run(ActionTime);
+	}
+
+	public string Do(string line)
+	{
+		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0)
+		{
+			return "";
+		}
+		try
+		{
+			switch (w[0])
+			{
+				case "click":
+					Click(w[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null);
+					break;
+				case "tap":
+					Press(int.Parse(w[1]), int.Parse(w[2]), int.Parse(w[1]), int.Parse(w[2]));
+					break;
+				case "swap":
+					Press(int.Parse(w[1]), int.Parse(w[2]), int.Parse(w[3]), int.Parse(w[4]));
+					break;
+				case "key":
+					Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
+					EngineLoop.Run(ActionTime);
+					break;
+				case "wait":
+					EngineLoop.Run(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture));
+					break;
+				case "show":
+					return Show();
+				case "set":
+					Set(w[1], string.Join(" ", w.Skip(2)));
+					break;
+				default:
+					return "unknown command: " + w[0] + "\n";
+			}
+		}
+		catch (Exception e)
+		{
+			return "error: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e).Message + "\n";
+		}
+		return "ok\n";
+	}
+
+	static Type FindType(string name)
+	{
+		foreach (Assembly a in new[] { typeof(GameManager).Assembly, typeof(PluginScript).Assembly, typeof(GameObject).Assembly })
+		{
+			Type t = a.GetType(name);
+			if (t != null)
+			{
+				return t;
+			}
+		}
+		throw new Exception("no type " + name);
+	}
+
+	static void Split(string member, out Type type, out string name)
+	{
+		int dot = member.LastIndexOf('.');
+		type = FindType(member.Substring(0, dot));
+		name = member.Substring(dot + 1);
+	}
+
+	static object Convert(string value, Type to)
+	{
+		if (to.IsEnum)
+		{
+			return Enum.Parse(to, value);
+		}
+		return System.Convert.ChangeType(value, to, System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	static Component Active(Type type)
+	{
+		Component c = UnityEngine.Object.FindObjectOfType(type) as Component;
+		if (c == null)
+		{
+			throw new Exception("nothing on screen has " + type.Name);
+		}
+		return c;
+	}
+
+	// A UI button wired to that public method.
+	void Click(string member, string arg)
+	{
+		Type type;
+		string name;
+		Split(member, out type, out name);
+		MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+			.Where(x => x.Name == name && x.GetParameters().Count(p => !p.IsOptional) <= (arg == null ? 0 : 1) && x.GetParameters().Length >= (arg == null ? 0 : 1))
+			.OrderBy(x => x.GetParameters().Length).FirstOrDefault();
+		if (m == null)
+		{
+			throw new Exception("no button for " + member);
+		}
+		ParameterInfo[] ps = m.GetParameters();
+		object[] args = ps.Select((p, i) => i == 0 && arg != null ? Convert(arg, p.ParameterType) : p.DefaultValue).ToArray();
+		m.Invoke(m.IsStatic ? null : Active(type), args);
+		EngineLoop.Run(ActionTime);
+	}
+
+	// What the editor's inspector sets: a field or property of the scene's component (or a static one).
+	void Set(string member, string value)
+	{
+		Type type;
+		string name;
+		Split(member, out type, out name);
+		const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+		FieldInfo f = type.GetField(name, all);
+		if (f != null)
+		{
+			f.SetValue(f.IsStatic ? null : Active(type), Convert(value, f.FieldType));
+			return;
+		}
+		PropertyInfo p = type.GetProperty(name, all);
+		if (p == null)
+		{
+			throw new Exception("no field " + member);
+		}
+		p.SetValue(p.GetGetMethod(true).IsStatic ? null : Active(type), Convert(value, p.PropertyType));
+	}
+
+	// Press on slot (x1, y1), drag to slot (x2, y2) and release: a tap when both are the same.
+	void Press(int x1, int y1, int x2, int y2)
+	{
+		Input.SetMousePosition(SlotOnScreen(x1, y1));
+		Input.SetMouseButton(true);
+		EngineLoop.Frame();
+		EngineLoop.Frame();
+		if (x1 != x2 || y1 != y2)
+		{
+			Vector3 a = SlotOnScreen(x1, y1);
+			Vector3 b = SlotOnScreen(x2, y2);
+			for (int i = 1; i <= 4; i++)
+			{
+				Input.SetMousePosition(Vector3.Lerp(a, b, i / 4f));
+				EngineLoop.Frame();
+			}
+		}
+		Input.SetMouseButton(false);
+		EngineLoop.Run(ActionTime);
+	}
+
+	static Vector3 SlotOnScreen(int x, int y)
+	{
+		Slot slot = FieldAssistant.main ? FieldAssistant.main.GetSlot(x, y) : null;
+		if (!slot)
+		{
+			throw new Exception("no slot " + x + " " + y);
+		}
+		return ControlAssistant.main.controlCamera.WorldToScreenPoint(slot.transform.position);
+	}
+
+	public string Show()
+	{
+		return ScreenView.Describe();
+	}
+}

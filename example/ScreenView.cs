@@ -1,0 +1,167 @@
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+// What the screen would show, as text.
+public static class ScreenView
+{
+	public static string Describe()
+	{
+		StringBuilder s = new StringBuilder();
+		s.Append("scene: ").Append(EngineLoop.CurrentScene);
+		if (UIServerNix.main)
+		{
+			s.Append("   page: ").Append(UIServerNix.main._currentPage);
+			foreach (string over in UIServerNix.main.pagesOver)
+			{
+				s.Append(" + ").Append(over);
+			}
+		}
+		if (GameTypeManager.Instance)
+		{
+			s.Append("   game: ").Append(GameTypeManager.Instance.project).Append(" (").Append(GameTypeManager.Instance._skintype).Append(")");
+		}
+		s.Append('\n');
+		if (BonusManager.Instance)
+		{
+			s.Append("coins: ").Append(BonusManager.coinsLeft).Append("   lives: ").Append(BonusManager.livesLeft).Append("   items:");
+			foreach (string item in new[] { "cut", "switch", "finger", "shake", "freebombs" })
+			{
+				s.Append(' ').Append(item).Append(' ').Append(BonusManager.GetItemBalance(item));
+			}
+			s.Append('\n');
+		}
+		if (LevelsManagerPrefab.Instance && (EngineLoop.CurrentScene.StartsWith("LevelSelector") || EngineLoop.CurrentScene == "Menu"))
+		{
+			s.Append("stars: ").Append(LevelsManagerPrefab.Instance.starsTotal).Append('/').Append(LevelsManagerPrefab.Instance.starsMaxAvailable);
+			BtnLevel2[] buttons = Object.FindObjectsOfType<BtnLevel2>().OrderBy(b => b.index).ToArray();
+			if (buttons.Length > 0)
+			{
+				s.Append("   levels:");
+				foreach (BtnLevel2 b in buttons.Take(12))
+				{
+					s.Append(' ').Append(b.index + 1).Append(b.isLocked ? "#" : new string('*', b.stars));
+				}
+				s.Append(buttons.Length > 12 ? " ... (" + buttons.Length + ", # locked)" : " (# locked)");
+			}
+			s.Append('\n');
+		}
+		if (SessionAssistant.main && FieldAssistant.main && LevelProfile.main != null)
+		{
+			Level(s);
+		}
+		return s.ToString();
+	}
+
+	static void Level(StringBuilder s)
+	{
+		SessionAssistant session = SessionAssistant.main;
+		LevelProfile level = LevelProfile.main;
+		s.Append("level: ").Append(GameManager.Instance ? GameManager.Instance.currentLevelIdx + 1 : level.level);
+		if (level.limitation == Limitation.Moves)
+		{
+			s.Append("   moves: ").Append(session.movesCount);
+		}
+		else
+		{
+			s.Append("   time: ").Append(Mathf.CeilToInt(session.timeLeft));
+		}
+		s.Append("   score: ").Append(session.score).Append("   target: ").Append(level.target);
+		switch (level.target)
+		{
+			case FieldTarget.Color:
+				for (int i = 0; i < session.countOfEachTargetCount.Length; i++)
+				{
+					if (session.countOfEachTargetCount[i] > 0)
+					{
+						s.Append(' ').Append(ColorName(i)).Append(' ').Append(session.countOfEachTargetCount[i]);
+					}
+				}
+				break;
+			case FieldTarget.Block:
+				s.Append(' ').Append(session.blocksLeft);
+				break;
+			case FieldTarget.Jelly:
+				s.Append(' ').Append(session.jelliesLeft);
+				break;
+			case FieldTarget.Stone:
+				s.Append(' ').Append(session.stonesLeft);
+				break;
+			case FieldTarget.Branch:
+				s.Append(' ').Append(session.branchesLeft);
+				break;
+			case FieldTarget.SugarDrop:
+				s.Append(' ').Append(session.targetSugarDropsCount);
+				break;
+		}
+		s.Append('\n');
+		Board(s, level);
+	}
+
+	static string ColorName(int id)
+	{
+		string[] names = FieldAssistant.main.chipTypes;
+		return id >= 0 && names != null && id < names.Length ? names[id] : id.ToString();
+	}
+
+	// A cell per slot: chip (colour letter, K for pink; kinds: b bomb, + cross, * colour bomb, | vertical, S stone, d sugar),
+	// then # and the block level, j and the jelly level. Row 0 on top.
+	static void Board(StringBuilder s, LevelProfile level)
+	{
+		s.Append("    ");
+		for (int x = 0; x < level.width; x++)
+		{
+			s.Append(x.ToString().PadRight(5));
+		}
+		s.Append('\n');
+		for (int y = 0; y < level.height; y++)
+		{
+			s.Append(y.ToString().PadLeft(2)).Append("  ");
+			for (int x = 0; x < level.width; x++)
+			{
+				Slot slot = FieldAssistant.main.GetSlot(x, y);
+				s.Append(Cell(slot).PadRight(5));
+			}
+			s.Append('\n');
+		}
+	}
+
+	static string Letter(string colour)
+	{
+		return colour == "pink" ? "K" : colour.Substring(0, 1).ToUpper();
+	}
+
+	static string Cell(Slot slot)
+	{
+		if (!slot)
+		{
+			return " ";
+		}
+		string cell = ".";
+		Chip chip = slot.GetChip();
+		if (chip)
+		{
+			string colour = chip.id >= 0 ? Letter(ColorName(chip.id)) : "";
+			switch (chip.chipType)
+			{
+				case "SimpleBomb": cell = colour + "b"; break;
+				case "CrossBomb": cell = colour + "+"; break;
+				case "ColorBomb": cell = colour + "*"; break;
+				case "VerticalBomb": cell = colour + "|"; break;
+				case "SugarChip": cell = "d"; break;
+				default: cell = chip.id < 0 ? "S" : colour; break;
+			}
+		}
+		Block block = slot.GetBlock();
+		if (block)
+		{
+			cell += "#" + block.level;
+		}
+		Jelly jelly = slot.GetJelly();
+		if (jelly)
+		{
+			cell += "j" + jelly.level;
+		}
+		return cell;
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BerryStoreAssistant : MonoBehaviour
+{
+	public static BerryStoreAssistant main;
+
+	protected virtual void Awake()
+	{
+		main = this;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Receives the animation events of a chip's animations.
+public class ChipAnimationEvent : MonoBehaviour
+{
+}

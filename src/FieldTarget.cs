@@ -1,0 +1,9 @@
+public enum FieldTarget
+{
+	Color,
+	Block,
+	Jelly,
+	Stone,
+	Branch,
+	SugarDrop
+}

@@ -1,0 +1,6 @@
+public enum Powerup
+{
+	SimpleBomb,
+	CrossBomb,
+	ColorBomb
+}

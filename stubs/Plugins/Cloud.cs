@@ -1,0 +1,86 @@
+// Stand-in for the cloud-save plugin: preferences kept in PlayerPrefs; no network, nothing leaves the device.
+using UnityEngine;
+
+namespace Cloud
+{
+	public static class I
+	{
+		public static bool enabled = true;
+	}
+
+	// Version info of the other copy handed to DataBehaviour.sync; the local-only stand-in has none to give.
+	public class DataVersion
+	{
+	}
+
+	// A component whose data the cloud would save: its size, its bytes, merging another copy, change notice.
+	public class DataBehaviour : MonoBehaviour
+	{
+		public virtual int length() { return 0; }
+		public virtual void fill(byte[] data, int start) { }
+		public virtual void sync(byte[] data, int start, int size, DataVersion exVersion) { }
+		public virtual void register_onchange(System.Action onchange) { }
+	}
+
+	// An int kept in PlayerPrefs under key (in memory only while key is empty).
+	[System.Serializable]
+	public class PlayerPreference
+	{
+		public string key;
+		public int defaultValue;
+		int memory;
+		bool hasMemory;
+
+		public PlayerPreference() { }
+		public PlayerPreference(string key, int defaultValue = 0) { this.key = key; this.defaultValue = defaultValue; }
+
+		public int val
+		{
+			get
+			{
+				if (string.IsNullOrEmpty(key))
+					return hasMemory ? memory : defaultValue;
+				return PlayerPrefs.GetInt(key, defaultValue);
+			}
+			set
+			{
+				if (string.IsNullOrEmpty(key)) { memory = value; hasMemory = true; }
+				else PlayerPrefs.SetInt(key, value);
+			}
+		}
+	}
+
+	// A string kept in PlayerPrefs under key (in memory only while key is empty); tells its listeners of a change.
+	[System.Serializable]
+	public class PlayerPreferenceString
+	{
+		public string key;
+		public string defaultValue = "";
+		string memory;
+		System.Action onChange;
+
+		public PlayerPreferenceString() { }
+		public PlayerPreferenceString(string key, string defaultValue = "") { this.key = key; this.defaultValue = defaultValue; }
+
+		public string val
+		{
+			get
+			{
+				if (string.IsNullOrEmpty(key))
+					return memory ?? defaultValue ?? "";
+				return PlayerPrefs.GetString(key, defaultValue ?? "");
+			}
+			set
+			{
+				string old = val;
+				value = value ?? "";
+				if (string.IsNullOrEmpty(key)) memory = value;
+				else PlayerPrefs.SetString(key, value);
+				if (old != value && onChange != null)
+					onChange();
+			}
+		}
+
+		public void addOnChange(System.Action action) { onChange += action; }
+	}
+}
