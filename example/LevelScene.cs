@@ -19,7 +19,7 @@ public static partial class Scenes
 			case BadAssBot.enumProjects.EasterConnect:
 				return "Link";
 			default:
-				return "Match";
+				return "Match2";
 		}
 	}
 
@@ -95,10 +95,17 @@ public static partial class Scenes
 			"DialogMessage", "Shuffle", "BoosterCut", "BoosterSwitch", "BoosterFinger", "Shop", "BuyCoins", "BuyLives", "BuyLivesPopup");
 		Shop(pages);
 		pages.Find("Goal").gameObject.AddComponent<GoalPopup>().targetText = Label("Target", pages.Find("Goal"));
-		pages.Find("GoalPopupBooster").gameObject.AddComponent<LinkGoalPopup>();
+		LinkGoalPopup linkGoal = pages.Find("GoalPopupBooster").gameObject.AddComponent<LinkGoalPopup>();
+		linkGoal.boosters = Obj("Boosters", linkGoal.transform);
+		linkGoal.btn_Move = PreLevelBooster(linkGoal, 1, out linkGoal.btn_MoveOk);
+		linkGoal.btn_Color = PreLevelBooster(linkGoal, 2, out linkGoal.btn_ColorOk);
+		linkGoal.btn_Bomb = PreLevelBooster(linkGoal, 3, out linkGoal.btn_BombOk);
 		pages.Find("BoosterCut").gameObject.AddComponent<MatchBoosterCut>();
 		pages.Find("BoosterSwitch").gameObject.AddComponent<MatchBoosterSwitch>();
 		pages.Find("BoosterFinger").gameObject.AddComponent<MatchBoosterFinger>();
+		Add<CutBoosterTittle>("Title", pages.Find("BoosterCut")).title = Label("Text", pages.Find("BoosterCut/Title"));
+		Add<SwitchBoosterTittle>("Title", pages.Find("BoosterSwitch")).title = Label("Text", pages.Find("BoosterSwitch/Title"));
+		Add<FingerBoosterTittle>("Title", pages.Find("BoosterFinger")).title = Label("Text", pages.Find("BoosterFinger/Title"));
 
 		GameObject ui = pages.Find("GameUI").gameObject;
 		GameManager game = Add<GameManager>("GameManager");
@@ -123,11 +130,14 @@ public static partial class Scenes
 		game.WinPopupCoinText = Label("Coins", pages.Find("YouWin"));
 		game.JellyTrailTexture = Blank();
 		GameObject bomb = Obj("BombDrop", null, typeof(SpriteRenderer));
-		bomb.AddComponent<BombDrop>().Srenderer = bomb.GetComponent<SpriteRenderer>();
+		BombDrop drop = bomb.AddComponent<BombDrop>();
+		drop.Srenderer = bomb.GetComponent<SpriteRenderer>();
+		drop.BombColors = new[] { Color.blue, Color.green, new Color(1f, 0.5f, 0f), new Color(1f, 0.5f, 0.8f), new Color(0.5f, 0f, 0.5f), Color.red, Color.yellow };
 		game.BombDropPrefab = EngineLoop.MakePrefab(bomb);
 		game.snowGameObject = Obj("Snow", ui.transform);
 		game.rainGameObject = Obj("Rain", ui.transform);
 		game.BottomBarButtonImagesToGray.Add(Obj("BoosterBar", ui.transform, typeof(Image)).GetComponent<Image>());
+		BoosterList(ui.transform);
 
 		GameObject background = Obj("Background", null, typeof(Image));
 		background.AddComponent<BackgroundManager>();
@@ -137,6 +147,64 @@ public static partial class Scenes
 		tutorial.tutoPopup = Add<TutorialPopup>("Popup", pages.Find("TutorialPopup"));
 		tutorial.tutoPopup.message = Label("Message", tutorial.tutoPopup.transform);
 		tutorial.tutoHand = Obj("Hand", null, typeof(SpriteRenderer));
+		tutorial.tutoHand.SetActive(false);
 		Obj("Values").AddComponent<VALUESMANAGER>();
+		StorePromo(pages, game);
+	}
+
+	// The promo bar of the pause and end pages (another game, its store page) and the banner area sized for the ad.
+	static void StorePromo(Transform pages, GameManager game)
+	{
+		Transform ui = pages.Find("GameUI");
+		game.UIGameBottomBarBack = Obj("BottomBarBack", ui, typeof(Image)).GetComponent<Image>();
+		foreach (string page in new[] { "Pause", "YouWin", "YouLose" })
+		{
+			BottomAutoPromo promo = Obj("BottomAutoPromo", pages.Find(page), typeof(RectTransform), typeof(Image), typeof(Button)).AddComponent<BottomAutoPromo>();
+			promo.BottomBarBack = promo.GetComponent<Image>();
+			promo.gameIcon = Obj("Icon", promo.transform, typeof(Image)).GetComponent<Image>();
+			promo.gameNameText = Label("Name", promo.transform);
+			promo.childrenGameObjects = new[] { promo.gameIcon.gameObject, promo.gameNameText.gameObject };
+			foreach (BadAssBot.enumProjects other in new[] { BadAssBot.enumProjects.BlobParty, BadAssBot.enumProjects.FruitParty, BadAssBot.enumProjects.SameGame })
+			{
+				promo.items.Add(new BottomAutoPromo.BottomItem { gameName = other.ToString(), icon = Blank(), packageName = "com.example.game." + other.ToString().ToLower(), isMatchEngineGame = true, project = other });
+			}
+		}
+		GameObject banner = Obj("Banner", ui, typeof(RectTransform));
+		pages.gameObject.AddComponent<CanvasScaler>().referenceResolution = new Vector2(1080, 1920);
+		AdsSprite_Match ads = banner.AddComponent<AdsSprite_Match>();
+		ads.canvas = pages.GetComponent<Canvas>();
+		ads.indexPubPluginScript = 0;
+		ads.resizeHeight = true;
+	}
+
+	// A pre-level booster of link games (1 +5 moves, 2 one colour fewer, 3 two bombs) and its "selected" mark.
+	static Button PreLevelBooster(LinkGoalPopup popup, int booster, out Image ok)
+	{
+		Button button = Obj("Booster" + booster, popup.boosters.transform, typeof(Image), typeof(Button)).GetComponent<Button>();
+		button.onClick.AddListener(() => popup.ActiveBooster(booster));
+		ok = Obj("Ok", button.transform, typeof(Image)).GetComponent<Image>();
+		return button;
+	}
+
+	// The game page's boosters: those of the level's limitation are shown (switch adds a move: not in time levels).
+	static void BoosterList(Transform ui)
+	{
+		GameObject list = Obj("BoosterList", ui, typeof(RectTransform), typeof(MatchBoosterList));
+		BoosterButton(list.transform, BonusManager.enumBonusType.Cut, "BoosterCut", Limitation.Moves, Limitation.Time);
+		BoosterButton(list.transform, BonusManager.enumBonusType.Switch, "BoosterSwitch", Limitation.Moves);
+		BoosterButton(list.transform, BonusManager.enumBonusType.Finger, "BoosterFinger", Limitation.Moves, Limitation.Time);
+		BoosterButton(list.transform, BonusManager.enumBonusType.Shake, "", Limitation.Moves, Limitation.Time).gameObject.AddComponent<MatchBoosterShake>();
+		BoosterButton(list.transform, BonusManager.enumBonusType.Freebombs, "", Limitation.Moves, Limitation.Time).gameObject.AddComponent<MatchBoosterFreeBombs>();
+	}
+
+	static BoosterButton BoosterButton(Transform list, BonusManager.enumBonusType type, string page, params Limitation[] limitations)
+	{
+		GameObject go = Obj("Booster" + type, list, typeof(RectTransform), typeof(Image));
+		MatchBoosterButton button = go.AddComponent<MatchBoosterButton>();
+		button.bonusType = type;
+		button.page = page;
+		button.limitationMask.AddRange(limitations);
+		button.counter = Label("Count", go.transform);
+		return button;
 	}
 }

@@ -109,14 +109,31 @@ public class Player
 		MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
 			.Where(x => x.Name == name && x.GetParameters().Count(p => !p.IsOptional) <= (arg == null ? 0 : 1) && x.GetParameters().Length >= (arg == null ? 0 : 1))
 			.OrderBy(x => x.GetParameters().Length).FirstOrDefault();
+		Component target = null;
+		if (m == null && arg != null)
+		{
+			// A parameterless method with an argument: the button of the object so named (or inside it).
+			m = type.GetMethod(name, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
+			target = UnityEngine.Object.FindObjectsOfType(type).Cast<Component>().FirstOrDefault(c => Named(c.transform, arg));
+			if (m != null && target == null)
+			{
+				throw new Exception("nothing on screen named " + arg + " has " + type.Name);
+			}
+			arg = null;
+		}
 		if (m == null)
 		{
 			throw new Exception("no button for " + member);
 		}
 		ParameterInfo[] ps = m.GetParameters();
 		object[] args = ps.Select((p, i) => i == 0 && arg != null ? Convert(arg, p.ParameterType) : p.DefaultValue).ToArray();
-		m.Invoke(m.IsStatic ? null : Active(type), args);
+		m.Invoke(m.IsStatic ? null : target ?? Active(type), args);
 		EngineLoop.Run(ActionTime);
+	}
+
+	static bool Named(Transform t, string name)
+	{
+		return t != null && (t.name == name || Named(t.parent, name));
 	}
 
 	// What the editor's inspector sets: a field or property of the scene's component (or a static one).

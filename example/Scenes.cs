@@ -103,6 +103,13 @@ public static partial class Scenes
 		{
 			ShopItem(shop, type, ButtonBuyItemShop.enumBuyType.Coins);
 		}
+		if (Family() == "Link")
+		{
+			foreach (BonusManager.enumBonusType type in new[] { BonusManager.enumBonusType.boosterMove, BonusManager.enumBonusType.boosterColor, BonusManager.enumBonusType.boosterBomb })
+			{
+				ShopItem(shop, type, ButtonBuyItemShop.enumBuyType.Coins);
+			}
+		}
 		ShopItem(pages.Find("BuyCoins"), BonusManager.enumBonusType.Coins, ButtonBuyItemShop.enumBuyType.Video);
 		ShopItem(pages.Find("BuyLives"), BonusManager.enumBonusType.Lives, ButtonBuyItemShop.enumBuyType.Coins);
 		ShopItem(pages.Find("BuyLives"), BonusManager.enumBonusType.Lives, ButtonBuyItemShop.enumBuyType.Video);
@@ -119,6 +126,8 @@ public static partial class Scenes
 		buyButton.bonusType = type;
 		buyButton.buyType = buy;
 		buyButton.CoinImage = button.GetComponent<Image>();
+		buyButton.backButtonNormal = Blank();
+		buyButton.backButtonReplacement = Blank();
 		buyButton.text = Label("Text", button.transform);
 		item.button = buyButton;
 		ItemCounter counter = Add<ItemCounter>("Count", item.transform);
@@ -139,6 +148,30 @@ public static partial class Scenes
 		}
 		home.blobAnimSprites = new[] { Blank(), Blank() };
 		home.levelSelectorObject = Obj("LevelSelector", pages);
+		HomeLayout(pages);
+	}
+
+	// The home buttons and quit popup that CheckAmazon trims and lays out in store builds.
+	static void HomeLayout(Transform pages)
+	{
+		Transform bottom = Obj("Panel (Bottom Center)", pages.Find("Home"), typeof(RectTransform)).transform;
+		if (project == BadAssBot.enumProjects.ValentineConnect || project == BadAssBot.enumProjects.EasterConnect)
+		{
+			bottom = Obj("BottomBar", bottom, typeof(RectTransform)).transform;
+		}
+		foreach (string name in new[] { "AOD", "ButtonGameServices", "ButtonnewsLetter", "ButtonFacebook", "ButtonShare", "ButtonSettings" })
+		{
+			Obj(name, bottom, typeof(RectTransform), typeof(Button)).GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 60);
+		}
+		Transform middle = Obj("Panel (Middle Center)", pages.Find("Home"), typeof(RectTransform)).transform;
+		Obj("ButtonMoreGame", middle, typeof(RectTransform), typeof(Button));
+		Obj(project == BadAssBot.enumProjects.ValentineConnect ? "BACKButtonHomePlay" : "ButtonHomePlay", middle, typeof(RectTransform), typeof(Button));
+		Transform quit = Obj("QuitPopup", Obj("Popups", pages, typeof(RectTransform)).transform, typeof(RectTransform)).transform;
+		foreach (string name in new[] { "ButtonOtherGames", "ButtonYes", "ButtonNo" })
+		{
+			Obj(name, quit, typeof(RectTransform), typeof(Button));
+		}
+		Add<CheckAmazon>("CheckAmazon").maxHomeButtonsPos = 400;
 	}
 
 	static void Loading()

@@ -22,6 +22,10 @@ public static class ScreenView
 			s.Append("   game: ").Append(GameTypeManager.Instance.project).Append(" (").Append(GameTypeManager.Instance._skintype).Append(")");
 		}
 		s.Append('\n');
+		if (UIServerNix.main && UIServerNix.main._currentPage == "DialogMessage" && GlobalManager.Instance)
+		{
+			s.Append("message: ").Append(GlobalManager.Instance.DialogMessagePopupText).Append('\n');
+		}
 		if (BonusManager.Instance)
 		{
 			s.Append("coins: ").Append(BonusManager.coinsLeft).Append("   lives: ").Append(BonusManager.livesLeft).Append("   items:");
@@ -95,7 +99,27 @@ public static class ScreenView
 				break;
 		}
 		s.Append('\n');
+		Tutorial(s);
 		Board(s, level);
+	}
+
+	// The tutorial: its popup text, the hand over a slot, the chips dimmed off the move.
+	static void Tutorial(StringBuilder s)
+	{
+		TutorialManager tuto = TutorialManager.Instance;
+		if (!tuto || !tuto.tutoHand || !tuto.tutoHand.activeInHierarchy)
+		{
+			return;
+		}
+		Vector3 hand = tuto.tutoHand.transform.localPosition;
+		Slot at = FieldAssistant.main.GetComponentsInChildren<Slot>().OrderBy(x => (x.transform.localPosition - hand).sqrMagnitude).FirstOrDefault();
+		int dimmed = Object.FindObjectsOfType<Chip>().Count(c => c.GetComponent<SpriteRenderer>().color.r < 1f);
+		s.Append("tutorial: ");
+		if (UIServerNix.main.IsPageShown("TutorialPopup") && tuto.tutoPopup)
+		{
+			s.Append('"').Append(tuto.tutoPopup.message.text).Append("\"   ");
+		}
+		s.Append("hand at ").Append(at ? at.x + " " + at.y : "?").Append("   dimmed chips: ").Append(dimmed).Append('\n');
 	}
 
 	static string ColorName(int id)

@@ -49,9 +49,9 @@ public class GlobalManager : MonoBehaviour
 		}
 	}
 
+	// The session stops while paused (SessionAssistant.IsPaused); time runs on: the pause page's buttons wait on Time.time.
 	public void SetPause(bool pause)
 	{
 		isPaused = pause;
-		Time.timeScale = pause ? 0f : 1f;
 	}
 }

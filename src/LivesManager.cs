@@ -13,7 +13,7 @@ public static class LivesManager
 	const string NextKey = "lives_nextIn";
 	const string SavedAtKey = "lives_savedAt";
 
-	static bool loaded;
+	static BonusManager loadedFor;
 	static float remaining;
 	static float lastTime;
 
@@ -22,9 +22,10 @@ public static class LivesManager
 		get { return remaining; }
 	}
 
+	// Once a run (each run has its own BonusManager).
 	static void Load()
 	{
-		loaded = true;
+		lifeAtStake = false;
 		lastTime = Time.unscaledTime;
 		remaining = PlayerPrefs.GetFloat(NextKey, lifeInterval);
 		long savedAt;
@@ -45,8 +46,9 @@ public static class LivesManager
 		{
 			return;
 		}
-		if (!loaded)
+		if (loadedFor != bonus)
 		{
+			loadedFor = bonus;
 			Load();
 		}
 		if (lifeAtStake && SessionAssistant.main != null && SessionAssistant.main.reachedTheTarget)

@@ -154,6 +154,6 @@ public static class SameGameBot
 	
 	static int CompareByScore(SameGameSessionAssistant.SameGameMove a, SameGameSessionAssistant.SameGameMove b)
 	{
-		return b.score > a.score ? 1 : -1;
+		return b.score.CompareTo(a.score);
 	}
 }

@@ -123,7 +123,7 @@ public static class SlideBot
 		{
 			m.score = Eval(m, new Dictionary<Slot, int>(xofslot), new Dictionary<Slot, int>(yofslot), objectifsFlou, colorsNeed);
 		});
-		moves.Sort(((SlideSessionAssistant.SlideMove a, SlideSessionAssistant.SlideMove b) => (b.score > a.score) ? 1 : (-1)));
+		moves.Sort(((SlideSessionAssistant.SlideMove a, SlideSessionAssistant.SlideMove b) => b.score.CompareTo(a.score)));
 		if (moves.Count == 0)
 		{
 			return null;

@@ -1004,7 +1004,8 @@ namespace UnityEngine
 		}
 
 		// A copied field value: objects inside the copied hierarchy become their copies; lists, arrays
-		// and [Serializable] classes are copied; anything else is shared.
+		// and [Serializable] classes are copied; a UnityEvent comes without the listeners added at run time;
+		// anything else is shared.
 		static object Remap(object v, Dictionary<object, object> map, int depth)
 		{
 			if (v == null)
@@ -1041,15 +1042,9 @@ namespace UnityEngine
 				}
 				return list;
 			}
-			UnityEngine.Events.UnityEventBase ev = v as UnityEngine.Events.UnityEventBase;
-			if (ev != null)
+			if (v is UnityEngine.Events.UnityEventBase)
 			{
-				return ev.CloneRemapped(x => RemapDelegate(x, map));
-			}
-			Delegate d = v as Delegate;
-			if (d != null)
-			{
-				return RemapDelegate(d, map);
+				return Activator.CreateInstance(t, true);
 			}
 			if (depth < 7 && (IsSerializableClass(t) || (t.IsValueType && t.IsSerializable && t.Assembly != typeof(object).Assembly && t.Assembly != typeof(EngineLoop).Assembly)))
 			{
@@ -1061,22 +1056,6 @@ namespace UnityEngine
 				return n;
 			}
 			return v;
-		}
-
-		internal static Delegate RemapDelegate(Delegate d, Dictionary<object, object> map)
-		{
-			Delegate result = null;
-			foreach (Delegate part in d.GetInvocationList())
-			{
-				object target;
-				Delegate p = part;
-				if (part.Target != null && map.TryGetValue(part.Target, out target))
-				{
-					p = Delegate.CreateDelegate(part.GetType(), target, part.Method);
-				}
-				result = Delegate.Combine(result, p);
-			}
-			return result;
 		}
 	}
 }

@@ -9,7 +9,6 @@ namespace UnityEngine.Events
 
 	public abstract class UnityEventBase
 	{
-		internal abstract UnityEventBase CloneRemapped(Func<Delegate, Delegate> remap);
 	}
 
 	public class UnityEvent : UnityEventBase
@@ -25,16 +24,6 @@ namespace UnityEngine.Events
 			{
 				a();
 			}
-		}
-
-		internal override UnityEventBase CloneRemapped(Func<Delegate, Delegate> remap)
-		{
-			UnityEvent copy = (UnityEvent)Activator.CreateInstance(GetType(), true);
-			foreach (UnityAction a in listeners)
-			{
-				copy.listeners.Add((UnityAction)remap(a));
-			}
-			return copy;
 		}
 	}
 }

@@ -1,0 +1,189 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using Xunit;
+
+public class ShopTests
+{
+	static string NewPrefs()
+	{
+		return Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
+	}
+
+	// Plays that level (those before unlocked), the goal popup closed.
+	static Player Level(string game, int number, bool close = true)
+	{
+		Player p = new Player(game, NewPrefs());
+		for (int i = 1; i < number; i++)
+		{
+			LevelsManagerPrefab.Instance.levels[i].Unlocked = true;
+		}
+		GamePrefs.Instance.saveLevelsPrefs();
+		p.Do("click HomeManager.HomePlayButtonClick");
+		p.Do("wait 1");
+		p.Do("click BtnLevel2.PlayLevel " + number);
+		p.Do("wait 1");
+		if (close)
+		{
+			p.Do("click GameManager.BackToGame");
+			p.Do("wait 2");
+		}
+		return p;
+	}
+
+	// Presses a booster once the board is still (a shuffle may be on).
+	static void Press(Player p, string booster)
+	{
+		for (int i = 0; i < 20 && !(GameManager.Instance.canMoveChip && SessionAssistant.main.CanIWait()); i++)
+		{
+			p.Do("wait 0.5");
+		}
+		p.Do("click BoosterButton.PressBooster " + booster);
+	}
+
+	static int Bombs()
+	{
+		return Object.FindObjectsOfType<Chip>().Count(c => c.chipType != "SimpleChip" && c.chipType != "StoneChip");
+	}
+
+	// Job 11: each booster does its work and takes its item; with none left the Shop opens; the list follows the limitation.
+	[Fact]
+	public void BoostersTakeTheirItem()
+	{
+		Player p = Level("BlobParty", 2);
+		Assert.Equal(5, Object.FindObjectsOfType<MatchBoosterButton>().Length);
+		Chip chip = FieldAssistant.main.GetSlot(0, 0).GetChip();
+		Press(p, "cut");
+		p.Do("tap 0 0");
+		p.Do("wait 1.5");
+		Assert.False(chip);
+		Press(p, "switch");
+		p.Do("swap 0 0 1 0");
+		Press(p, "finger");
+		p.Do("tap 4 0");
+		Press(p, "freebombs");
+		p.Do("wait 1");
+		Assert.Equal(4, Bombs());
+		Press(p, "shake");
+		p.Do("wait 3");
+		Assert.Contains("items: cut 2 switch 2 finger 2 shake 2 freebombs 2", p.Do("show"));
+		BonusManager.setItemValueByForce("cut", 0);
+		p.Do("click BoosterButton.PressBooster cut");
+		Assert.Contains("page: Shop", p.Do("show"));
+		LevelProfile.main.limitation = Limitation.Time;
+		p.Do("click GameManager.BackToGame");
+		Assert.Equal(4, Object.FindObjectsOfType<MatchBoosterButton>().Length);
+	}
+
+	static void Retry(Player p, int booster)
+	{
+		p.Do("wait 3");
+		p.Do("click GameManager.reloadLevel");
+		p.Do("click LinkGoalPopup.ActiveBooster " + booster);
+		p.Do("click GameManager.BackToGame");
+	}
+
+	// Job 12: none left opens the Shop; bought, +5 moves; one colour fewer; two bombs.
+	[Fact]
+	public void PreLevelBoostersInLinkGames()
+	{
+		Player p = Level("FruityConnect", 7, false);
+		p.Do("click LinkGoalPopup.ActiveBooster 1");
+		p.Do("click ButtonBuyItemShop.OnClickMe boosterMove_Coins");
+		p.Do("click GameManager.goBackToPreviousPageIfAvailable");
+		p.Do("click LinkGoalPopup.ActiveBooster 1");
+		p.Do("click GameManager.BackToGame");
+		Assert.Contains("moves: 35", p.Do("show"));
+		Assert.Equal(0, BonusManager.GetItemBalance("boostermove"));
+		BonusManager.GiveItem("boostercolor", 1);
+		BonusManager.GiveItem("boosterbomb", 1);
+		int colours = FieldAssistant.main.field.chipCount;
+		Retry(p, 2);
+		Assert.Equal(colours - 1, Object.FindObjectsOfType<Chip>().Where(c => c.id >= 0).Select(c => c.id).Distinct().Count());
+		Retry(p, 3);
+		Assert.Equal(2, Bombs());
+		Assert.Equal(0, BonusManager.GetItemBalance("boostercolor") + BonusManager.GetItemBalance("boosterbomb"));
+	}
+
+	// Job 13: coins buy until too few (refused, a sound); videos give coins or a life up to the day's limit; none ready: "later".
+	[Fact]
+	public void ShopSellsForCoinsAndVideos()
+	{
+		Player p = Level("BlobParty", 2, false);
+		p.Do("click GameManager.backToLevelSelector");
+		p.Do("click NixLevelSelectorManagerV2.showShopPopup");
+		p.Do("click ButtonBuyItemShop.OnClickMe Shake_Coins");
+		p.Do("click ButtonBuyItemShop.OnClickMe Shake_Coins");
+		p.Do("click ButtonBuyItemShop.OnClickMe Cut_Coins");
+		Assert.Equal("blocked", AudioAssistant.lastShot);
+		Assert.Contains("coins: 0   lives: 4   items: cut 3 switch 3 finger 3 shake 5", p.Do("show"));
+		BonusManager.setItemValueByForce("lives", 0);
+		for (int i = 0; i < 6; i++)
+		{
+			p.Do("click NixLevelSelectorManagerV2.showBuyCoinsPopup");
+			p.Do("click ButtonBuyItemShop.OnClickMe Coins_Video");
+			p.Do("click NixLevelSelectorManagerV2.showBuyHeartsPopup");
+			p.Do("click ButtonBuyItemShop.OnClickMe Lives_Video");
+		}
+		Assert.Contains("coins: 25   lives: 3", p.Do("show"));
+		Prefs.Instance.current_freeCoinsPerDayUnityAds.val = 1;
+		p.Do("click NixLevelSelectorManagerV2.showBuyCoinsPopup");
+		p.Do("set VideoReward.ready false");
+		p.Do("click ButtonBuyItemShop.OnClickMe Coins_Video");
+		Assert.Contains("message: No video available right now. Please try again later.\ncoins: 25", p.Do("show"));
+	}
+
+	// Job 14: balances come back on the next run; a lost life comes back over time.
+	[Fact]
+	public void ItemsAndLivesAreKept()
+	{
+		string path = NewPrefs();
+		Player p = new Player("BlobParty", path);
+		p.Do("click HomeManager.HomePlayButtonClick");
+		p.Do("wait 1");
+		p.Do("click GameManager.BackToGame");
+		p.Do("click GameManager.showShop");
+		p.Do("click ButtonBuyItemShop.OnClickMe Finger_Coins");
+		p = new Player("BlobParty", path);
+		Assert.Contains("coins: 90   lives: 4   items: cut 3 switch 3 finger 4", p.Do("show"));
+		PlayerPrefs.SetFloat("lives_nextIn", 3f);
+		p = new Player("BlobParty", path);
+		p.Do("wait 3");
+		Assert.Contains("lives: 5", p.Do("show"));
+	}
+
+	// Job 15: the popup text and the hand, chips off the move dimmed; SameGame takes only the suggested group.
+	[Fact]
+	public void TutorialShowsTheMoveAndBlocksTheRest()
+	{
+		Player p = Level("FruityConnect", 3, false);
+		p.Do("click GameManager.BackToGame");
+		Assert.Contains("tutorial: \"CLEAR PIECES NEXT TO THE BLOCKS TO BREAK THEM!\"   hand at", p.Do("show"));
+		p = Level("SameGame", 1);
+		Assert.Matches("tutorial: hand at [0-9] [0-9]   dimmed chips: [1-9]", p.Do("show"));
+		SameGameSessionAssistant.SameGameMove move = SameGameSessionAssistant.mainSame.tutorialSameMove;
+		Slot off = FieldAssistant.main.GetComponentsInChildren<Slot>().First(s => s.GetChip() && !move.flashed.Contains(s.GetChip()) && new SameGameSessionAssistant.SameGameMove(s.x, s.y).valid);
+		p.Do("tap " + off.x + " " + off.y);
+		Assert.Contains("moves: 90", p.Do("show"));
+		Slot on = move.flashed.First().parentSlot.slot;
+		p.Do("tap " + on.x + " " + on.y);
+		Assert.Contains("moves: 89", p.Do("show"));
+	}
+
+	// Job 19: the booster pages' titles in the game's language.
+	[Fact]
+	public void BoosterTitlesAreTranslated()
+	{
+		Player p = Level("BlobParty", 2);
+		Press(p, "cut");
+		Assert.Equal("Tap a piece to remove it", Object.FindObjectOfType<CutBoosterTittle>().title.text);
+		p.Do("click GameManager.BackToGame");
+		Press(p, "switch");
+		Assert.Equal("Swap two pieces", Object.FindObjectOfType<SwitchBoosterTittle>().title.text);
+		p.Do("click GameManager.BackToGame");
+		Press(p, "finger");
+		Assert.Equal("Tap a piece to turn it into a bomb", Object.FindObjectOfType<FingerBoosterTittle>().title.text);
+	}
+}
