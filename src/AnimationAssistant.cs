@@ -91,6 +91,10 @@ public class AnimationAssistant : MonoBehaviour
 	// Pushes the chips around a point away from it.
 	public void Explode(Vector3 center, float radius, float force)
 	{
+		if (GameManager.Instance)
+		{
+			GameManager.Instance.Explosion(center);
+		}
 		foreach (Chip chip in FindObjectsOfType<Chip>())
 		{
 			if (!chip.parentSlot || chip.destroing)

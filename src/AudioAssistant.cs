@@ -16,8 +16,6 @@ public class AudioAssistant : MonoBehaviour
 
 	public bool muteSound;
 
-	public bool muteMusic;
-
 	public string music = string.Empty;
 
 	protected virtual void Awake()

@@ -71,10 +71,6 @@ public abstract class Chip : MonoBehaviour
 		}
 	}
 
-	protected virtual void Awake()
-	{
-	}
-
 	protected virtual void OnDestroy()
 	{
 		falling = false;

@@ -202,13 +202,6 @@ public abstract class FieldAssistant : MonoBehaviour
 		{
 			go.transform.Rotate(0f, 0f, 90f);
 		}
-		Wall wall = go.GetComponent<Wall>();
-		if (wall)
-		{
-			wall.x = a.x;
-			wall.y = a.y;
-			wall.vertical = vertical;
-		}
 		go.SetActive(true);
 	}
 

@@ -7,7 +7,6 @@ public class FieldCamera : MonoBehaviour
 	public static FieldCamera main;
 
 	public float margin = 0.5f;
-	public bool fieldVisible;
 
 	Camera cam;
 
@@ -29,12 +28,10 @@ public class FieldCamera : MonoBehaviour
 			cam.orthographicSize = Mathf.Max(halfHeight, halfWidth / Mathf.Max(0.01f, cam.aspect)) + margin;
 		}
 		cam.enabled = true;
-		fieldVisible = true;
 	}
 
 	public void HideField()
 	{
 		cam.enabled = false;
-		fieldVisible = false;
 	}
 }

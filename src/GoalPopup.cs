@@ -10,11 +10,8 @@ public class GoalPopup : MonoBehaviour
 
 	public Text limitText;
 
-	public string goal = string.Empty;
-
 	protected virtual void OnEnable()
 	{
-		goal = GoalText();
 		if (levelText != null && GlobalManager.Instance != null)
 		{
 			levelText.text = TextManager.translate["res_goalLevel"].Replace("%1s", (GlobalManager.Instance.currentLevelIdx + 1).ToString());
@@ -27,15 +24,6 @@ public class GoalPopup : MonoBehaviour
 		{
 			limitText.text = LimitText();
 		}
-	}
-
-	public static string GoalText()
-	{
-		if (LevelProfile.main == null || SessionAssistant.main == null)
-		{
-			return string.Empty;
-		}
-		return TargetText() + " " + LimitText();
 	}
 
 	public static string TargetText()

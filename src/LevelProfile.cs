@@ -22,7 +22,6 @@ public class LevelProfile
 	public Limitation limitation = Limitation.Moves;
 	public int targetColorCount = 1;
 	public int[] targetCount = new int[maxColors] { 20, 20, 20, 20, 20, 20, 20, 20 };
-	public int firstStarScore = 1000;
 	public int secondStarScore = 2000;
 	public int thirdStarScore = 3000;
 	public int stonesAtStartCount;
@@ -130,24 +129,8 @@ public class LevelProfile
 		return Inside(x, y) && wallH[Index(x, y)];
 	}
 
-	public void SetWallH(int x, int y, bool value)
-	{
-		if (Inside(x, y))
-		{
-			wallH[Index(x, y)] = value;
-		}
-	}
-
 	public bool GetWallV(int x, int y)
 	{
 		return Inside(x, y) && wallV[Index(x, y)];
-	}
-
-	public void SetWallV(int x, int y, bool value)
-	{
-		if (Inside(x, y))
-		{
-			wallV[Index(x, y)] = value;
-		}
 	}
 }

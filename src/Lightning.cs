@@ -5,7 +5,6 @@ public class Lightning : MonoBehaviour
 {
 	public Transform start;
 	public Transform end;
-	public Color color = Color.white;
 	public float duration = 0.3f;
 	public float distortion = 1f;
 
@@ -26,7 +25,6 @@ public class Lightning : MonoBehaviour
 			}
 			lightning.start = start;
 			lightning.end = end;
-			lightning.color = color;
 			lightning.duration = duration;
 			lightning.distortion = distortion;
 			if (start)

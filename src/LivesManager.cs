@@ -17,11 +17,6 @@ public static class LivesManager
 	static float remaining;
 	static float lastTime;
 
-	public static float SecondsToNextLife
-	{
-		get { return remaining; }
-	}
-
 	// Once a run (each run has its own BonusManager).
 	static void Load()
 	{

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 // The points of a crush rising from the board for a moment (the "ScoreBubble" prefab when the scene gives one).
 public class ScoreBubble : MonoBehaviour
 {
-	public int score;
 	public float life = 1f;
 	public float speed = 1f;
 
@@ -27,11 +26,6 @@ public class ScoreBubble : MonoBehaviour
 		}
 		go.transform.position = position;
 		go.SetActive(true);
-		ScoreBubble bubble = go.GetComponent<ScoreBubble>();
-		if (bubble)
-		{
-			bubble.score = score;
-		}
 		Text text = go.GetComponentInChildren<Text>();
 		if (text)
 		{

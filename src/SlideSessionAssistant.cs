@@ -14,13 +14,11 @@ public class SlideSessionAssistant : SessionAssistant
 		public float score;
 		public bool horizontal;
 		public int index;
-		public int shift;
 
 		public SlideMove(bool horizontal, int index, int shift)
 		{
 			this.horizontal = horizontal;
 			this.index = index;
-			this.shift = shift;
 			int w = FieldAssistant.main.field.width;
 			int h = FieldAssistant.main.field.height;
 			int length = horizontal ? w : h;

@@ -59,9 +59,6 @@ namespace Cloud
 		string memory;
 		System.Action onChange;
 
-		public PlayerPreferenceString() { }
-		public PlayerPreferenceString(string key, string defaultValue = "") { this.key = key; this.defaultValue = defaultValue; }
-
 		public string val
 		{
 			get

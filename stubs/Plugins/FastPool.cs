@@ -9,8 +9,6 @@ public class FastPool
 
 	public FastPool(GameObject prefab) { this.prefab = prefab; }
 
-	public int FreeCount { get { return free.Count; } }
-
 	GameObject Take()
 	{
 		while (free.Count > 0)

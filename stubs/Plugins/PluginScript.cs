@@ -12,7 +12,6 @@ public static class PluginProps
 	{
 		public AdUserPos position;
 		public AdUserType type;
-		public AdUser() { }
 		public AdUser(AdUserPos position, AdUserType type) { this.position = position; this.type = type; }
 	}
 }
@@ -58,7 +57,6 @@ public class PluginScript : MonoBehaviour
 	public List<int> visibleAds = new List<int>();
 	public List<string> openedUrls = new List<string>();
 	public List<string> achievements = new List<string>();
-	public string lastSharedText, lastSharedUrl;
 	public int promoShown;
 
 	void Awake()
@@ -90,8 +88,6 @@ public class PluginScript : MonoBehaviour
 
 	public void share(string text, string subject, string title, string url)
 	{
-		lastSharedText = text;
-		lastSharedUrl = url;
 		Debug.Log("[Plugin] share \"" + text + "\" (" + subject + ", " + title + ") " + url);
 	}
 

@@ -26,7 +26,6 @@ namespace UnityEngine
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 		static readonly Dictionary<(Type, string), MethodInfo[]> methodCache = new Dictionary<(Type, string), MethodInfo[]>();
-		static long nextOrder;
 		static int suspended;
 		static bool inEndOfFrame;
 		static string pendingScene;
@@ -182,10 +181,9 @@ namespace UnityEngine
 			pendingScene = name;
 		}
 
-		internal static long Register(GameObject go)
+		internal static void Register(GameObject go)
 		{
 			objects.Add(go);
-			return ++nextOrder;
 		}
 
 		static List<MonoBehaviour> Behaviours()
@@ -220,7 +218,7 @@ namespace UnityEngine
 			}
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+				foreach (Type req in new[] { rc.m_Type0 })
 				{
 					if (req != null && !req.IsAbstract && go.GetComponent(req) == null)
 					{
@@ -507,7 +505,6 @@ namespace UnityEngine
 			Coroutine co = new Coroutine();
 			co.owner = mb;
 			co.methodName = methodName;
-			co.routine = routine;
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Step(co);

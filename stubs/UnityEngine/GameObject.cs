@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal bool active = true;
 		internal bool keptOnLoad;
 		internal bool asset;
-		internal long order;
 		Transform trans;
 
 		public string tag = "Untagged";
@@ -29,7 +28,7 @@ namespace UnityEngine
 		public GameObject(string name)
 		{
 			this.name = name;
-			order = EngineLoop.Register(this);
+			EngineLoop.Register(this);
 			trans = new Transform();
 			Attach(trans);
 		}
@@ -161,9 +160,7 @@ namespace UnityEngine
 			}
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{

@@ -25,27 +25,11 @@ namespace UnityEngine
 		}
 	}
 
-	public class CircleCollider2D : Collider2D
-	{
-		public float radius = 0.5f;
-
-		internal override bool Contains(Vector2 p)
-		{
-			Vector3 c = transform.TransformPoint(offset);
-			Vector3 s = transform.lossyScale;
-			float r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
-			return (p - (Vector2)c).sqrMagnitude <= r * r;
-		}
-	}
-
 	public struct RaycastHit2D
 	{
 		public Collider2D collider;
-		public Vector2 point;
 
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-
-		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 
 	public static class Physics2D
@@ -60,7 +44,6 @@ namespace UnityEngine
 				if (c.enabled && c.Contains(origin))
 				{
 					hit.collider = c;
-					hit.point = origin;
 				}
 			}
 			return hit;

@@ -11,7 +11,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		static string filePath;
 
-		// Driver: setting it loads that file; every Set*/DeleteKey/DeleteAll/Save writes it. Null keeps prefs in memory.
+		// Driver: setting it loads that file; every Set*/Save writes it. Null keeps prefs in memory.
 		public static string FilePath
 		{
 			get { return filePath; }
@@ -67,20 +67,6 @@ namespace UnityEngine
 		{
 			object v;
 			return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
-		}
-
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
-
-		public static void DeleteKey(string key)
-		{
-			values.Remove(key);
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			values.Clear();
-			Save();
 		}
 
 		public static void Save()

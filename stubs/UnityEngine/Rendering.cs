@@ -6,19 +6,16 @@ namespace UnityEngine
 	public struct Ray
 	{
 		public Vector3 origin;
-		public Vector3 direction;
 
-		public Ray(Vector3 origin, Vector3 direction)
+		public Ray(Vector3 origin)
 		{
 			this.origin = origin;
-			this.direction = direction.normalized;
 		}
 	}
 
 	// Orthographic, looking along +z; the view is the camera's position +- orthographicSize (times aspect).
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		const float NearClipPlane = 0.3f;
 
@@ -66,7 +63,7 @@ namespace UnityEngine
 
 		public Ray ScreenPointToRay(Vector3 p)
 		{
-			return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, NearClipPlane)), Vector3.forward);
+			return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, NearClipPlane)));
 		}
 	}
 
@@ -132,7 +129,6 @@ namespace UnityEngine
 		Material shared;
 		bool instanced;
 
-		public bool enabled = true;
 		public string sortingLayerName = "Default";
 		public int sortingLayerID;
 		public int sortingOrder;

@@ -143,17 +143,12 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27
 	}
 
 	public enum TouchPhase
 	{
-		Began,
-		Moved,
-		Stationary,
-		Ended,
-		Canceled
+		Ended
 	}
 
 	public struct Touch
@@ -188,7 +183,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int b) { return b == 0 && (button || down); }
 
 		// A pressed key is down and up (and held) during the next frame.
-		public static bool GetKeyDown(KeyCode k) { return keys.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return keys.Contains(k); }
 
 		// ---- driver ----
