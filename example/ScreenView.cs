@@ -100,7 +100,18 @@ public static class ScreenView
 		}
 		s.Append('\n');
 		Tutorial(s);
+		Hint(s);
 		Board(s, level);
+	}
+
+	// The chips flashing to show an idle player a move.
+	static void Hint(StringBuilder s)
+	{
+		Chip[] flashing = Object.FindObjectsOfType<Chip>().Where(c => c.parentSlot && c.isBounceAnimPlaying()).ToArray();
+		if (flashing.Length > 0 && SessionAssistant.main.CanIWait())
+		{
+			s.Append("hint:").Append(string.Concat(flashing.Select(c => "  " + c.parentSlot.slot.x + " " + c.parentSlot.slot.y))).Append('\n');
+		}
 	}
 
 	// The tutorial: its popup text, the hand over a slot, the chips dimmed off the move.

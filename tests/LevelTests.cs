@@ -114,6 +114,19 @@ public class LevelTests
 		Assert.Equal("CrossBomb", ChipAt(6, 7).chipType);
 	}
 
+	// Job 16: an idle player is shown a move: the two flashing chips are a swap that plays.
+	[Fact]
+	public void IdlePlayerIsShownAMove()
+	{
+		Player p = PlayLevel(New("BlobParty"), 2);
+		string hint = Do(p, "wait 6").Do("show").Split('\n').Single(line => line.StartsWith("hint:"));
+		int[] xy = hint.Substring(5).Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
+		Assert.Equal(4, xy.Length);
+		Assert.Equal(1, Math.Abs(xy[0] - xy[2]) + Math.Abs(xy[1] - xy[3]));
+		Do(p, "swap " + string.Join(" ", xy), "wait 1");
+		Assert.Equal(LevelsManagerPrefab.Instance.levels[1].moveCount - 1, S.movesCount);
+	}
+
 	// Job 7: a single chip does nothing; a group of 5 is crushed, scores 5 x 5 and gives a powerup; a board with no group is shuffled.
 	[Fact]
 	public void SameGameTap()
