@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using UnityEngine.UI;
 
 // What the screen would show, as text.
 public static class ScreenView
@@ -49,6 +50,12 @@ public static class ScreenView
 				s.Append(buttons.Length > 12 ? " ... (" + buttons.Length + ", # locked)" : " (# locked)");
 			}
 			s.Append('\n');
+		}
+		GameObject canvas = GameObject.Find("Canvas");
+		Transform home = EngineLoop.CurrentScene == "Menu" && canvas ? canvas.transform.Find("Home") : null;
+		if (home)
+		{
+			s.Append("home buttons:").Append(string.Concat(home.GetComponentsInChildren<Button>(true).Select(b => " " + b.name))).Append('\n');
 		}
 		if (SessionAssistant.main && FieldAssistant.main && LevelProfile.main != null)
 		{
