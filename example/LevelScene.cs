@@ -23,10 +23,10 @@ public static partial class Scenes
 		}
 	}
 
-	// The game's own class for a part (e.g. SameGameChip), else the match kit's (MatchChip, Match2SessionAssistant).
+	// The game's own class for a part (e.g. SameGameChip), else the match kit's (MatchChip, Match2SessionAssistant), else the common one (VerticalBomb).
 	static Type Kit(string part)
 	{
-		foreach (string prefix in new[] { Family(), "Match2", "Match" })
+		foreach (string prefix in new[] { Family(), "Match2", "Match", "" })
 		{
 			Type t = typeof(GameManager).Assembly.GetType(prefix + part);
 			if (t != null && !t.IsAbstract)
@@ -84,6 +84,10 @@ public static partial class Scenes
 		foreach (string kind in new[] { "SimpleChip", "SimpleBomb", "CrossBomb", "ColorBomb", "StoneChip", "SugarChip" })
 		{
 			content.prefabs.Add(ChipPrefab(kind));
+		}
+		if (Family() == "Link")
+		{
+			content.prefabs.Add(ChipPrefab("VerticalBomb"));
 		}
 		foreach (string part in new[] { "Block", "Weed", "Branch", "UnbreakableBlock", "Jelly", "Wall" })
 		{
@@ -148,7 +152,7 @@ public static partial class Scenes
 		tutorial.tutoPopup.message = Label("Message", tutorial.tutoPopup.transform);
 		tutorial.tutoHand = Obj("Hand", null, typeof(SpriteRenderer));
 		tutorial.tutoHand.SetActive(false);
-		Obj("Values").AddComponent<VALUESMANAGER>();
+		Obj("Values").AddComponent<VALUESMANAGER>().LinkPrefab = Effect("Link", typeof(SpriteRenderer));
 		StorePromo(pages, game);
 	}
 

@@ -33,10 +33,9 @@ public class Player
 					Click(w[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null);
 					break;
 				case "tap":
-					Press(int.Parse(w[1]), int.Parse(w[2]), int.Parse(w[1]), int.Parse(w[2]));
-					break;
 				case "swap":
-					Press(int.Parse(w[1]), int.Parse(w[2]), int.Parse(w[3]), int.Parse(w[4]));
+				case "link":
+					Press(w.Skip(1).Select(int.Parse).ToArray());
 					break;
 				case "key":
 					Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
@@ -157,17 +156,17 @@ public class Player
 		p.SetValue(p.GetGetMethod(true).IsStatic ? null : Active(type), Convert(value, p.PropertyType));
 	}
 
-	// Press on slot (x1, y1), drag to slot (x2, y2) and release: a tap when both are the same.
-	void Press(int x1, int y1, int x2, int y2)
+	// Press on the first slot of the x, y pairs, drag through the others and release: a tap for one slot.
+	void Press(int[] xy)
 	{
-		Input.SetMousePosition(SlotOnScreen(x1, y1));
+		Input.SetMousePosition(SlotOnScreen(xy[0], xy[1]));
 		Input.SetMouseButton(true);
 		EngineLoop.Frame();
 		EngineLoop.Frame();
-		if (x1 != x2 || y1 != y2)
+		for (int k = 2; k + 1 < xy.Length; k += 2)
 		{
-			Vector3 a = SlotOnScreen(x1, y1);
-			Vector3 b = SlotOnScreen(x2, y2);
+			Vector3 a = SlotOnScreen(xy[k - 2], xy[k - 1]);
+			Vector3 b = SlotOnScreen(xy[k], xy[k + 1]);
 			for (int i = 1; i <= 4; i++)
 			{
 				Input.SetMousePosition(Vector3.Lerp(a, b, i / 4f));

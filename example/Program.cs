@@ -8,7 +8,7 @@ public static class Program
 		string game = args.Length > 0 ? args[0] : "BlobParty";
 		string prefs = args.Length > 1 ? args[1] : "game.prefs";
 		Player player = new Player(game, prefs);
-		Console.WriteLine("started " + game + ", prefs " + prefs + " (commands: click, tap, swap, key, wait, show, set)");
+		Console.WriteLine("started " + game + ", prefs " + prefs + " (commands: click, tap, swap, link, key, wait, show, set)");
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{

@@ -81,7 +81,40 @@ public static partial class Scenes
 		{
 			list.Add(LevelsManagerPrefab.randomLevel(i, project));
 		}
+		if (Family() == "Link")
+		{
+			TutorialPaths(list);
+		}
 		levels.setLevels(list);
+	}
+
+	// As the link games' level files hold them: on a tutorial level each step's path is slots of one colour, free of
+	// blockers. A cell that an earlier step empties below it gets its chip from as many cells higher up (a chain of
+	// LinkSessionAssistant.bombChain keeps a bomb at its end).
+	static void TutorialPaths(List<LevelProfile> levels)
+	{
+		TutorialManager tutorial = new TutorialManager();
+		for (int i = 0; i < levels.Count; i++)
+		{
+			List<List<int[]>> steps = tutorial.GetAllStepForLevel(i);
+			for (int s = 0; steps != null && s < steps.Count; s++)
+			{
+				foreach (int[] cell in steps[s])
+				{
+					int from = cell[1];
+					for (int e = 0; e < s; e++)
+					{
+						from -= steps[e].FindAll(c => c[0] == cell[0] && c[1] > cell[1] && (steps[e].Count < LinkSessionAssistant.bombChain || c != steps[e][steps[e].Count - 1])).Count;
+					}
+					for (int y = from; y <= cell[1]; y++)
+					{
+						levels[i].SetSlot(cell[0], y, true);
+						levels[i].SetBlock(cell[0], y, 0);
+					}
+					levels[i].SetChip(cell[0], from, 1 + s % levels[i].chipCount);
+				}
+			}
+		}
 	}
 
 	static Transform Pages(string defaultPage, params string[] names)

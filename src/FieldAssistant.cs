@@ -306,6 +306,11 @@ public abstract class FieldAssistant : MonoBehaviour
 		return NewChip("ColorBomb", GetSlot(x, y), position, id);
 	}
 
+	public Chip GetNewVerticalBomb(int x, int y, Vector3 position, int id)
+	{
+		return NewChip("VerticalBomb", GetSlot(x, y), position, id);
+	}
+
 	// Hits the block of x,y, or with radius the blocks and stones around x,y (a crush next to them).
 	public void BlockCrush(int x, int y, bool radius = false)
 	{
@@ -462,18 +467,28 @@ public abstract class FieldAssistant : MonoBehaviour
 				GameManager.Instance.PartyBurstBomb(slot.transform);
 			}
 		}
-		else if (GameManager.Instance.BombDropPrefab)
+		else
 		{
-			GameObject go = (GameObject)Instantiate(GameManager.Instance.BombDropPrefab);
-			go.transform.SetParent(fieldRoot, false);
-			go.transform.localPosition = Vector3.zero;
-			go.SetActive(true);
-			BombDrop drop = go.GetComponent<BombDrop>();
-			if (drop && drop.Srenderer)
-			{
-				drop.SetBombDrop(slot, powerup == Powerup.SimpleBomb ? BombDrop.bombDropType.simple : powerup == Powerup.CrossBomb ? BombDrop.bombDropType.cross : BombDrop.bombDropType.color);
-				drop.StartBombDrop();
-			}
+			DropBomb(slot, powerup == Powerup.SimpleBomb ? BombDrop.bombDropType.simple : powerup == Powerup.CrossBomb ? BombDrop.bombDropType.cross : BombDrop.bombDropType.color);
+		}
+	}
+
+	// A bomb grows over the board and drops onto the slot's new powerup.
+	public void DropBomb(Slot slot, BombDrop.bombDropType type)
+	{
+		if (!GameManager.Instance || !GameManager.Instance.BombDropPrefab || (BadAssBot.ins && BadAssBot.ins.isBotActive))
+		{
+			return;
+		}
+		GameObject go = (GameObject)Instantiate(GameManager.Instance.BombDropPrefab);
+		go.transform.SetParent(fieldRoot, false);
+		go.transform.localPosition = Vector3.zero;
+		go.SetActive(true);
+		BombDrop drop = go.GetComponent<BombDrop>();
+		if (drop && drop.Srenderer)
+		{
+			drop.SetBombDrop(slot, type);
+			drop.StartBombDrop();
 		}
 	}
 

@@ -738,9 +738,15 @@ public class SessionAssistant : MonoBehaviour
 		return true;
 	}
 
+	// Whether the player has a move on this board (else it is shuffled).
+	protected virtual bool HasMove()
+	{
+		return FindSwaps().Count > 0;
+	}
+
 	public virtual IEnumerator Shuffle(bool force)
 	{
-		if (!force && FindSwaps().Count > 0)
+		if (!force && HasMove())
 		{
 			yield break;
 		}
@@ -786,12 +792,12 @@ public class SessionAssistant : MonoBehaviour
 					chips[j] = c;
 				}
 			}
-			done = FindSwaps().Count > 0 && (attempt >= 100 || FindSolutions().Count == 0);
+			done = HasMove() && (attempt >= 100 || FindSolutions().Count == 0);
 			yield return 0;
 		}
 		GameManager.Instance.ShuffleHide();
 		GameManager.Instance.canMoveChip = true;
-		if (!done && FindSwaps().Count == 0)
+		if (!done && !HasMove())
 		{
 			ShowLosePopup();
 			yield break;

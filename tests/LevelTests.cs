@@ -146,12 +146,49 @@ public class LevelTests
 		Assert.True(SameGameSessionAssistant.mainSame.canMove && S.isPlaying);
 	}
 
-	// Job 8: a bomb in a red line goes off: simple 3x3, cross row and column, colour all red, vertical its column (jellies left).
+	// Job 21: a chain of 2, one dragged onto another colour or drawn back to 2 does nothing; a chain of 3 (diagonals too) is
+	// crushed, scored, hits its jelly, a move counted. Nothing matches by itself. A board with no chain is shuffled.
+	[Fact]
+	public void LinkChain()
+	{
+		Player p = New("FruityConnect");
+		Plain(8, 0, 8, 1, 7, 2, 7, 3, 7, 4, 7).SetJelly(1, 7, 1);
+		Do(PlayLevel(p, 8), "link 0 8 1 7", "link 0 8 1 8", "link 0 8 1 7 2 7 1 7", "wait 1");
+		Assert.Equal((30, 0), (S.movesCount, S.score));
+		Do(p, "link 0 8 1 7 2 7", "wait 2");
+		Assert.Equal((29, 3 * 30, 47), (S.movesCount, S.score, S.countOfEachTargetCount[5]));
+		Assert.Null(FieldAssistant.main.GetSlot(1, 7).GetJelly());
+		p = New("FruityConnect");
+		Plain(8);
+		Do(PlayLevel(p, 8), "wait 1");
+		Assert.Equal(1, S.shuffleCount);
+		Assert.True(LinkSessionAssistant.mainLink.FindChains().Count > 0 && S.isPlaying);
+	}
+
+	// Job 8 in link games: a chain of 6 leaves a vertical bomb at its end; a chain through it passes it on to its own end;
+	// a chain ending on it sets it off: its column is crushed.
+	[Fact]
+	public void LinkChainMakesAndSetsOffVerticalBomb()
+	{
+		Player p = New("FruityConnect");
+		LevelProfile l = Plain(8, 0, 0, 1, 0, 2, 0, 3, 0, 4, 0, 5, 0, 4, 1, 3, 2, 2, 3, 1, 4);
+		l.SetJelly(3, 8, 1);
+		l.SetJelly(5, 8, 1);
+		Do(PlayLevel(p, 8), "link 0 0 1 0 2 0 3 0 4 0 5 0", "wait 2");
+		Assert.Equal("VerticalBomb", ChipAt(5, 0).chipType);
+		Do(p, "link 5 0 4 1 3 2", "wait 3");
+		Assert.Equal("VerticalBomb", ChipAt(3, 2).chipType);
+		Assert.NotNull(FieldAssistant.main.GetSlot(5, 8).GetJelly());
+		Do(p, "link 1 4 2 3 3 2", "wait 3");
+		Assert.Null(FieldAssistant.main.GetSlot(3, 8).GetJelly());
+		Assert.NotNull(FieldAssistant.main.GetSlot(5, 8).GetJelly());
+	}
+
+	// Job 8: a bomb in a red line goes off: simple 3x3, cross row and column, colour all red (jellies left).
 	[Theory]
 	[InlineData("SimpleBomb", "3,3 5,3 4,5", "4,6 6,4")]
 	[InlineData("CrossBomb", "0,4 8,4 4,0 4,8", "3,3 5,5")]
 	[InlineData("ColorBomb", "0,0 8,8", "1,1 8,7")]
-	[InlineData("VerticalBomb", "4,0 4,8", "0,4 3,3")]
 	public void PowerupCrushesItsArea(string kind, string hit, string missed)
 	{
 		Player p = New("BlobParty");
@@ -159,15 +196,7 @@ public class LevelTests
 		int[][] hits = Cells(hit), misses = Cells(missed);
 		Array.ForEach(hits.Concat(misses).ToArray(), c => l.SetJelly(c[0], c[1], 1));
 		PlayLevel(p, 2);
-		if (kind == "VerticalBomb")
-		{
-			UnityEngine.Object.DestroyImmediate(ChipAt(4, 4).GetComponent<SimpleChip>());
-			ChipAt(4, 4).gameObject.AddComponent<VerticalBomb>();
-		}
-		else
-		{
-			FieldAssistant.main.AddPowerup(4, 4, Enum.Parse<Powerup>(kind));
-		}
+		FieldAssistant.main.AddPowerup(4, 4, Enum.Parse<Powerup>(kind));
 		Assert.Equal(kind, ChipAt(4, 4).chipType);
 		Do(p, "swap 5 4 5 5", "wait 3");
 		Assert.All(hits, c => Assert.Null(FieldAssistant.main.GetSlot(c[0], c[1]).GetJelly()));

@@ -154,13 +154,19 @@ public class ShopTests
 		Assert.Contains("lives: 5", p.Do("show"));
 	}
 
-	// Job 15: the popup text and the hand, chips off the move dimmed; SameGame takes only the suggested group.
+	// Job 15: the popup text and the hand, chips off the move dimmed; link games take only the step's chain, step by step;
+	// SameGame takes only the suggested group.
 	[Fact]
 	public void TutorialShowsTheMoveAndBlocksTheRest()
 	{
-		Player p = Level("FruityConnect", 3, false);
-		p.Do("click GameManager.BackToGame");
-		Assert.Contains("tutorial: \"CLEAR PIECES NEXT TO THE BLOCKS TO BREAK THEM!\"   hand at", p.Do("show"));
+		Player p = new Player("FruityConnect", NewPrefs());
+		Array.ForEach(new[] { "click HomeManager.HomePlayButtonClick", "wait 2", "click GameManager.BackToGame", "link 2 1 3 1 4 1" }, c => p.Do(c));
+		Assert.Matches("moves: 30(.|\n)*tutorial: \"JOIN PIECES OF THE SAME COLOUR TO CLEAR THEM!\"   hand at [0-9] [0-9]   dimmed chips: [1-9]", p.Do("show"));
+		Array.ForEach(new[] { "link 0 0 0 1 1 2", "wait 1" }, c => p.Do(c));
+		Assert.Matches("moves: 29(.|\n)*tutorial: \"BIGGER COMBOS MAKE BOMBS!\"", p.Do("show"));
+		Array.ForEach(new[] { "link 2 1 3 1 4 1 5 1 6 1 7 1", "wait 2" }, c => p.Do(c));
+		Assert.Matches("page: GameUI(.|\n)*moves: 28", p.Do("show"));
+		Assert.DoesNotContain("tutorial:", p.Do("show"));
 		p = Level("SameGame", 1);
 		Assert.Matches("tutorial: hand at [0-9] [0-9]   dimmed chips: [1-9]", p.Do("show"));
 		SameGameSessionAssistant.SameGameMove move = SameGameSessionAssistant.mainSame.tutorialSameMove;
