@@ -653,7 +653,7 @@ public class SessionAssistant : MonoBehaviour
 	}
 
 	// Swaps of two neighbours that make a line, the longest first.
-	public List<Chip[]> FindSwaps()
+	public virtual List<Chip[]> FindSwaps()
 	{
 		Chip[,] chips;
 		int[,] grid = ColorGrid(out chips);

@@ -1,10 +1,10 @@
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
 public class SlideSessionAssistant : SessionAssistant
 {
-	// A whole line or column slid by some cells, wrapping round; flashed are the chips it lines up.
+	// A line or column slid by some cells, wrapping round: its movable chips move over the cells that can hold them,
+	// holes and blockers stay; newLine/newCol hold the line after the slide (null where nothing moves); flashed are the chips it lines up.
 	public class SlideMove
 	{
 		public Chip[] newCol;
@@ -22,20 +22,25 @@ public class SlideSessionAssistant : SessionAssistant
 			int w = FieldAssistant.main.field.width;
 			int h = FieldAssistant.main.field.height;
 			int length = horizontal ? w : h;
-			Chip[] line = new Chip[length];
+			List<Chip> line = new List<Chip>();
+			List<int> cells = new List<int>();
 			for (int i = 0; i < length; i++)
 			{
 				Slot slot = horizontal ? FieldAssistant.main.GetSlot(i, index) : FieldAssistant.main.GetSlot(index, i);
-				if (!slot || !CanSwap(slot.GetChip()))
+				if (slot && CanSwap(slot.GetChip()))
 				{
-					return;
+					line.Add(slot.GetChip());
+					cells.Add(i);
 				}
-				line[i] = slot.GetChip();
+			}
+			if (cells.Count < 2 || shift % cells.Count == 0)
+			{
+				return;
 			}
 			Chip[] moved = new Chip[length];
-			for (int i = 0; i < length; i++)
+			for (int j = 0; j < cells.Count; j++)
 			{
-				moved[((i + shift) % length + length) % length] = line[i];
+				moved[cells[((j + shift) % cells.Count + cells.Count) % cells.Count]] = line[j];
 			}
 			if (horizontal)
 			{
@@ -54,7 +59,7 @@ public class SlideSessionAssistant : SessionAssistant
 					grid[x, y] = slot ? slot.GetChip() : null;
 				}
 			}
-			for (int i = 0; i < length; i++)
+			foreach (int i in cells)
 			{
 				if (horizontal)
 				{
@@ -191,17 +196,17 @@ public class SlideSessionAssistant : SessionAssistant
 			session.swapEvent++;
 			session.movesCount--;
 			session.firstChipGeneration = false;
-			List<SlotForChip> slots = new List<SlotForChip>();
+			SlotForChip[] slots = new SlotForChip[chips.Length];
 			for (int i = 0; i < chips.Length; i++)
 			{
-				Slot slot = horizontal ? FieldAssistant.main.GetSlot(i, index) : FieldAssistant.main.GetSlot(index, i);
-				SlotForChip slotForChip = slot.GetComponent<SlotForChip>();
-				slots.Add(slotForChip);
-				if (chips[i])
+				if (!chips[i])
 				{
-					chips[i].parentSlot = null;
+					continue;
 				}
-				slotForChip.chip = null;
+				Slot slot = horizontal ? FieldAssistant.main.GetSlot(i, index) : FieldAssistant.main.GetSlot(index, i);
+				slots[i] = slot.GetComponent<SlotForChip>();
+				chips[i].parentSlot = null;
+				slots[i].chip = null;
 			}
 			for (int i = 0; i < chips.Length; i++)
 			{
@@ -267,7 +272,8 @@ public class SlideSessionAssistant : SessionAssistant
 		return moves;
 	}
 
-	// Slides the line or column of a chip; a slide that lines nothing up is refused, unless forced.
+	// Slides the line or column of a chip dragged by some cells (those that can hold it: holes and blockers are passed over);
+	// a slide that lines nothing up is refused, unless forced.
 	public bool TrySlide(Chip chip, bool horizontal, int shift)
 	{
 		if (!chip || !chip.parentSlot || shift == 0)
@@ -275,7 +281,18 @@ public class SlideSessionAssistant : SessionAssistant
 			return false;
 		}
 		Slot slot = chip.parentSlot.slot;
-		SlideMove move = new SlideMove(horizontal, horizontal ? slot.y : slot.x, shift);
+		int length = horizontal ? FieldAssistant.main.field.width : FieldAssistant.main.field.height;
+		int cells = 0;
+		for (int k = 1; k <= Mathf.Abs(shift); k++)
+		{
+			int i = (((horizontal ? slot.x : slot.y) + (shift > 0 ? k : -k)) % length + length) % length;
+			Slot other = horizontal ? FieldAssistant.main.GetSlot(i, slot.y) : FieldAssistant.main.GetSlot(slot.x, i);
+			if (other && CanSwap(other.GetChip()))
+			{
+				cells++;
+			}
+		}
+		SlideMove move = new SlideMove(horizontal, horizontal ? slot.y : slot.x, shift > 0 ? cells : -cells);
 		if (!move.valid && !(AnimationAssistant.main.forceSwap && (move.newLine != null || move.newCol != null)))
 		{
 			return false;
@@ -309,16 +326,27 @@ public class SlideSessionAssistant : SessionAssistant
 		return true;
 	}
 
-	public override IEnumerator Shuffle(bool force)
+	// Each slide that lines up 3+, the best first, as the chip dragged and the chip where it lands (the shuffle and the tutorial read these).
+	public override List<Chip[]> FindSwaps()
 	{
-		if (!force && FindSlideMoves().Count > 0)
+		List<Chip[]> swaps = new List<Chip[]>();
+		foreach (SlideMove move in FindSlideMoves())
 		{
-			yield break;
+			Chip[] line = move.horizontal ? move.newLine : move.newCol;
+			Chip dragged = null;
+			for (int i = 0; i < line.Length; i++)
+			{
+				Slot slot = move.horizontal ? FieldAssistant.main.GetSlot(i, move.index) : FieldAssistant.main.GetSlot(move.index, i);
+				if (dragged && line[i] == dragged)
+				{
+					swaps.Add(new Chip[] { dragged, slot.GetChip() });
+				}
+				if (!dragged && line[i])
+				{
+					dragged = slot.GetChip();
+				}
+			}
 		}
-		IEnumerator shuffle = base.Shuffle(true);
-		while (shuffle.MoveNext())
-		{
-			yield return shuffle.Current;
-		}
+		return swaps;
 	}
 }
