@@ -221,7 +221,7 @@ public class ControlAssistant : MonoBehaviour
 		return Vector2.zero;
 	}
 
-	// Slide games: the drag slides the chip's line or column by whole cells.
+	// Slide games: the drag slides the chip's line or column by whole cells (in the tutorial only the hand's slide).
 	void Slide()
 	{
 		Chip chip = pressedChip;
@@ -238,9 +238,13 @@ public class ControlAssistant : MonoBehaviour
 		float sy = stepY.sqrMagnitude > 0f ? Vector2.Dot(drag, stepY) / stepY.sqrMagnitude : 0f;
 		bool horizontal = Mathf.Abs(sx) >= Mathf.Abs(sy);
 		int shift = Mathf.RoundToInt(horizontal ? sx : sy);
-		if (shift != 0)
+		if (tutorialChipA && (chip != tutorialChipA || FieldAssistant.main.GetSlot(slot.x + (horizontal ? shift : 0), slot.y + (horizontal ? 0 : shift)) != tutorialChipB.parentSlot.slot))
 		{
-			SlideSessionAssistant.mainSlide.TrySlide(chip, horizontal, shift);
+			return;
+		}
+		if (shift != 0 && SlideSessionAssistant.mainSlide.TrySlide(chip, horizontal, shift) && tutorialChipA)
+		{
+			EndTutorialStep();
 		}
 	}
 

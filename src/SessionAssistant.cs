@@ -115,7 +115,7 @@ public class SessionAssistant : MonoBehaviour
 			PluginScript.Instance.hidePub(1);
 		}
 		StartCoroutine(SessionLoop());
-		if (ControlAssistant.main != null && TutorialManager.Instance != null && !GameTypeManager.Instance.isLinkGame() && !GameTypeManager.Instance.IsSlide && TutorialManager.Instance.HasTuto())
+		if (ControlAssistant.main != null && TutorialManager.Instance != null && !GameTypeManager.Instance.isLinkGame() && TutorialManager.Instance.HasTuto())
 		{
 			ControlAssistant.main.nextTutoStep();
 		}

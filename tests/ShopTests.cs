@@ -154,7 +154,7 @@ public class ShopTests
 		Assert.Contains("lives: 5", p.Do("show"));
 	}
 
-	// Job 15: the popup text and the hand, chips off the move dimmed; SameGame takes only the suggested group.
+	// Job 15: the popup text and the hand, chips off the move dimmed; SameGame takes only the suggested group, slide games the suggested slide.
 	[Fact]
 	public void TutorialShowsTheMoveAndBlocksTheRest()
 	{
@@ -170,6 +170,14 @@ public class ShopTests
 		Slot on = move.flashed.First().parentSlot.slot;
 		p.Do("tap " + on.x + " " + on.y);
 		Assert.Contains("moves: 89", p.Do("show"));
+		p = Level("SlideSaintPatrick", 1);
+		Assert.Matches("tutorial: hand at [0-9] [0-9]   dimmed chips: [1-9]", p.Do("show"));
+		Chip[] slide = SessionAssistant.main.FindSwaps()[0];
+		Chip[] other = SessionAssistant.main.FindSwaps().First(s => s[0] != slide[0]);
+		p.Do("swap " + other[0].parentSlot.slot.x + " " + other[0].parentSlot.slot.y + " " + other[1].parentSlot.slot.x + " " + other[1].parentSlot.slot.y);
+		Assert.Contains("moves: 30", p.Do("show"));
+		p.Do("swap " + slide[0].parentSlot.slot.x + " " + slide[0].parentSlot.slot.y + " " + slide[1].parentSlot.slot.x + " " + slide[1].parentSlot.slot.y);
+		Assert.Contains("moves: 29", p.Do("show"));
 	}
 
 	// Job 19: the booster pages' titles in the game's language.
