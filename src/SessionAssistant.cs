@@ -115,7 +115,7 @@ public class SessionAssistant : MonoBehaviour
 			PluginScript.Instance.hidePub(1);
 		}
 		StartCoroutine(SessionLoop());
-		if (ControlAssistant.main != null && TutorialManager.Instance != null && !GameTypeManager.Instance.isLinkGame() && !GameTypeManager.Instance.IsSlide && TutorialManager.Instance.HasTuto())
+		if (ControlAssistant.main != null && TutorialManager.Instance != null && !GameTypeManager.Instance.isLinkGame() && TutorialManager.Instance.HasTuto())
 		{
 			ControlAssistant.main.nextTutoStep();
 		}
@@ -653,7 +653,7 @@ public class SessionAssistant : MonoBehaviour
 	}
 
 	// Swaps of two neighbours that make a line, the longest first.
-	public List<Chip[]> FindSwaps()
+	public virtual List<Chip[]> FindSwaps()
 	{
 		Chip[,] chips;
 		int[,] grid = ColorGrid(out chips);
