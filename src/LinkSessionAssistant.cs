@@ -71,10 +71,11 @@ public class LinkSessionAssistant : SessionAssistant
 		}
 	}
 
-	// From each chip, a walk through neighbours of its colour not yet in the chain; the long enough ones, longest first.
-	public List<List<Chip>> FindChains()
+	// The chains: from each chip, a walk through neighbours of its colour not yet in the chain; the long enough ones,
+	// longest first.
+	public override List<Chip[]> FindSwaps()
 	{
-		List<List<Chip>> chains = new List<List<Chip>>();
+		List<Chip[]> chains = new List<Chip[]>();
 		for (int x = 0; x < FieldAssistant.main.field.width; x++)
 		{
 			for (int y = 0; y < FieldAssistant.main.field.height; y++)
@@ -96,11 +97,11 @@ public class LinkSessionAssistant : SessionAssistant
 				}
 				if (chain.Count >= minChain)
 				{
-					chains.Add(chain);
+					chains.Add(chain.ToArray());
 				}
 			}
 		}
-		chains.Sort((a, b) => b.Count.CompareTo(a.Count));
+		chains.Sort((a, b) => b.Length.CompareTo(a.Length));
 		return chains;
 	}
 
@@ -122,11 +123,6 @@ public class LinkSessionAssistant : SessionAssistant
 		return null;
 	}
 
-	protected override bool HasMove()
-	{
-		return FindChains().Count > 0;
-	}
-
 	// An idle player is shown a chain (not during the tutorial); the bot plays the longest.
 	protected override bool ShowHint()
 	{
@@ -134,7 +130,7 @@ public class LinkSessionAssistant : SessionAssistant
 		{
 			return false;
 		}
-		List<List<Chip>> chains = FindChains();
+		List<Chip[]> chains = FindSwaps();
 		if (chains.Count == 0)
 		{
 			return false;
@@ -142,7 +138,7 @@ public class LinkSessionAssistant : SessionAssistant
 		if (BadAssBot.ins != null && BadAssBot.ins.isBotActive)
 		{
 			BadAssBot.ins.SetMoveUsed();
-			PlayChain(chains[0]);
+			PlayChain(new List<Chip>(chains[0]));
 			return true;
 		}
 		if (TutorialManager.Instance.HasTuto())

@@ -115,7 +115,7 @@ public class SessionAssistant : MonoBehaviour
 			PluginScript.Instance.hidePub(1);
 		}
 		StartCoroutine(SessionLoop());
-		if (ControlAssistant.main != null && TutorialManager.Instance != null && !GameTypeManager.Instance.isLinkGame() && !GameTypeManager.Instance.IsSlide && TutorialManager.Instance.HasTuto())
+		if (ControlAssistant.main != null && TutorialManager.Instance != null && !GameTypeManager.Instance.isLinkGame() && TutorialManager.Instance.HasTuto())
 		{
 			ControlAssistant.main.nextTutoStep();
 		}
@@ -653,7 +653,7 @@ public class SessionAssistant : MonoBehaviour
 	}
 
 	// Swaps of two neighbours that make a line, the longest first.
-	public List<Chip[]> FindSwaps()
+	public virtual List<Chip[]> FindSwaps()
 	{
 		Chip[,] chips;
 		int[,] grid = ColorGrid(out chips);
@@ -738,15 +738,9 @@ public class SessionAssistant : MonoBehaviour
 		return true;
 	}
 
-	// Whether the player has a move on this board (else it is shuffled).
-	protected virtual bool HasMove()
-	{
-		return FindSwaps().Count > 0;
-	}
-
 	public virtual IEnumerator Shuffle(bool force)
 	{
-		if (!force && HasMove())
+		if (!force && FindSwaps().Count > 0)
 		{
 			yield break;
 		}
@@ -792,12 +786,12 @@ public class SessionAssistant : MonoBehaviour
 					chips[j] = c;
 				}
 			}
-			done = HasMove() && (attempt >= 100 || FindSolutions().Count == 0);
+			done = FindSwaps().Count > 0 && (attempt >= 100 || FindSolutions().Count == 0);
 			yield return 0;
 		}
 		GameManager.Instance.ShuffleHide();
 		GameManager.Instance.canMoveChip = true;
-		if (!done && !HasMove())
+		if (!done && FindSwaps().Count == 0)
 		{
 			ShowLosePopup();
 			yield break;
