@@ -113,6 +113,7 @@ public class BotStoreTests
 		{
 			AndroidPlugin.Core.AmazonBuild = false;
 		}
+		StringWriter log = FrontTests.Log();
 		Player p = Level("BlobParty");
 		RectTransform banner = UnityEngine.Object.FindObjectOfType<AdsSprite_Match>().GetComponent<RectTransform>();
 		Assert.Equal(new Vector2(100, 165), banner.sizeDelta);
@@ -122,6 +123,6 @@ public class BotStoreTests
 		Assert.Equal("Pause", promo.transform.parent.name);
 		Assert.NotEqual("BlobParty", promo.gameNameText.text);
 		promo.GetComponent<Button>().onClick.Invoke();
-		Assert.StartsWith("https://play.google.com/store/apps/details?id=com.example.game." + promo.gameNameText.text.ToLower() + "&", Application.OpenedURLs[Application.OpenedURLs.Count - 1]);
+		Assert.StartsWith("[Log] OpenURL https://play.google.com/store/apps/details?id=com.example.game." + promo.gameNameText.text.ToLower() + "&", log.ToString().TrimEnd().Split(Environment.NewLine)[^1]);
 	}
 }

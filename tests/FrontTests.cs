@@ -1,10 +1,24 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 public class FrontTests
 {
+	// The start's log (what the stand-ins and the engine write) from now on.
+	public static StringWriter Log()
+	{
+		StringWriter log = new StringWriter();
+		Console.SetError(log);
+		return log;
+	}
+
+	static int Count(StringWriter log, string line)
+	{
+		return Regex.Matches(log.ToString(), Regex.Escape(line)).Count;
+	}
+
 	// A new player on a fresh prefs file holding these saved keys (pairs key, value).
 	static Player Start(params string[] saved)
 	{
@@ -26,11 +40,12 @@ public class FrontTests
 	[Fact]
 	public void HomeOpensAndPlayGoesToLevelOneOrSelector()
 	{
+		StringWriter log = Log();
 		Player p = Start();
 		Assert.Equal("Menu", AudioAssistant.main.music);
 		Assert.Equal(1, Prefs.Instance.launchCount.val);
-		Assert.Equal(1, GameServicesManager.Instance.popupRequests);
-		Assert.Equal(1, PluginScript.Instance.promoShown);
+		Assert.Equal(1, Count(log, "[GameServices] sign-in popup asked"));
+		Assert.Equal(1, Count(log, "[Plugin] showPromo"));
 		Assert.Contains("scene: Main2 ", Scene(p, "click HomeManager.HomePlayButtonClick"));
 		Assert.Equal(LoadingManager.enumSceneToLoad.Game, GlobalManager.Instance.sceneToLoad);
 		Assert.Equal(0, GameManager.Instance.currentLevelIdx);
@@ -43,6 +58,7 @@ public class FrontTests
 	[Fact]
 	public void HomeButtonsSoundAndAreTracked()
 	{
+		StringWriter log = Log();
 		Player p = Start();
 		string[] buttons = { "GoSettings", "Home/Settings", "GoToQuitScreen", "Home/Quit", "Share", "Home/Share",
 			"FacebookClicked", "Home/Facebook", "NewsLetterClicked", "Home/NewsLetter", "PrivacyPolicy", "Settings/PrivacyPolicy",
@@ -51,15 +67,16 @@ public class FrontTests
 		{
 			p.Do("click UIServerNix.ShowPage Empty");
 			AudioAssistant.lastShot = "";
+			int tracked = Count(log, "[Plugin] track " + buttons[i + 1] + Environment.NewLine);
 			p.Do("click HomeManager." + buttons[i]);
 			Assert.Equal("nextPage", AudioAssistant.lastShot);
-			Assert.Equal(buttons[i + 1], PluginScript.Instance.trackedEvents[PluginScript.Instance.trackedEvents.Count - 1]);
+			Assert.Equal(tracked + 1, Count(log, "[Plugin] track " + buttons[i + 1] + Environment.NewLine));
 		}
-		Assert.Equal(3, PluginScript.Instance.openedUrls.Count);
-		Assert.Equal(5, Application.OpenedURLs.Count);
+		Assert.Equal(3, Count(log, "[Plugin] open "));
+		Assert.Equal(5, Count(log, "OpenURL "));
 		Assert.Contains("page: Settings", Scene(p, "click HomeManager.GoSettings"));
 		Assert.Contains("page: GameServicesPopup", Scene(p, "click HomeManager.GameCenterClicked"));
-		Assert.Equal(2, GameServicesManager.Instance.popupRequests);
+		Assert.Equal(2, Count(log, "[GameServices] sign-in popup asked"));
 
 		p.Do("click UIServerNix.ShowPage Empty");
 		Assert.Contains("page: Quit", Scene(p, "key Escape"));
@@ -67,9 +84,9 @@ public class FrontTests
 		Assert.Contains("page: Empty", Scene(p, "key Escape"));
 		Assert.Contains("page: Quit", Scene(p, "click HomeManager.GoToQuitScreen"));
 		Assert.Contains("page: Empty", Scene(p, "click HomeManager.QuitnoClicked"));
-		Assert.False(Application.quitRequested);
+		Assert.Equal(0, Count(log, "Application.Quit"));
 		p.Do("click HomeManager.YesQuit");
-		Assert.True(Application.quitRequested);
+		Assert.Equal(1, Count(log, "Application.Quit"));
 	}
 
 	// Job 3: the Easter 2016 selector has its skin and its own saved levels; home restores the normal ones.

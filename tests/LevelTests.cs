@@ -58,6 +58,7 @@ public class LevelTests
 	[Fact]
 	public void LevelStarts()
 	{
+		StringWriter log = FrontTests.Log();
 		Player p = Do(New("BlobParty"), Play, "wait 2");
 		Assert.Contains("scene: Main2   page: Tutorial", p.Do("show"));
 		Assert.Equal(4, BonusManager.livesLeft);
@@ -66,7 +67,7 @@ public class LevelTests
 		int[] cells = Enumerable.Range(0, 81).Where(i => l.GetSlot(i % 9, i / 9)).ToArray();
 		Assert.Equal(cells.Length, UnityEngine.Object.FindObjectsOfType<Slot>().Length);
 		Assert.Equal(cells.Count(i => l.GetBlock(i % 9, i / 9) > 0), UnityEngine.Object.FindObjectsOfType<Block>().Length);
-		Assert.Contains(0, PluginScript.Instance.visibleAds);
+		Assert.EndsWith("[Plugin] showPub 0", log.ToString().Split(Environment.NewLine).Last(l => l.Contains("Pub 0")));
 		Assert.True(S.IsPaused());
 		p.Do(Back);
 		Assert.Equal("Goal", Page);

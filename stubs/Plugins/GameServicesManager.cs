@@ -1,4 +1,4 @@
-// Stand-in for the game-services sign-in plugin: records that its popup was asked for; no sign-in.
+// Stand-in for the game-services sign-in plugin: logs that its popup was asked for; no sign-in.
 using UnityEngine;
 
 public class GameServicesManager : MonoBehaviour
@@ -24,8 +24,6 @@ public class GameServicesManager : MonoBehaviour
 		}
 	}
 
-	public int popupRequests;
-
 	void Awake()
 	{
 		if (instance == null)
@@ -34,7 +32,6 @@ public class GameServicesManager : MonoBehaviour
 
 	public void ShowGameservicePopup()
 	{
-		popupRequests++;
 		Debug.Log("[GameServices] sign-in popup asked");
 	}
 }

@@ -1,5 +1,4 @@
-// Stand-in for the hi-res screenshot tool: checks files with System.IO, records captures, writes nothing.
-using System.Collections.Generic;
+// Stand-in for the hi-res screenshot tool: checks files with System.IO, logs captures, writes nothing.
 using System.IO;
 using UnityEngine;
 
@@ -26,8 +25,6 @@ public class HiResScreenShots : MonoBehaviour
 		}
 	}
 
-	public List<string> captures = new List<string>();
-
 	void Awake()
 	{
 		if (instance == null)
@@ -51,7 +48,6 @@ public class HiResScreenShots : MonoBehaviour
 
 	public void CaptureNow(bool highRes, string path, string file)
 	{
-		captures.Add(Join(path, file));
 		Debug.Log("[HiResScreenShots] capture " + Join(path, file));
 	}
 

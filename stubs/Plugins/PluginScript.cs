@@ -1,4 +1,4 @@
-// Stand-in for the ads/analytics/share/promo plugin: records what the game asks and logs it; no network.
+// Stand-in for the ads/analytics/share/promo plugin: logs what the game asks; no network.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -53,12 +53,6 @@ public class PluginScript : MonoBehaviour
 	public string otherGamesURl = "http://www.gamestudio.example/othergames/";
 	public string facebookURl = "http://www.gamestudio.example/facebook/";
 
-	public List<string> trackedEvents = new List<string>();
-	public List<int> visibleAds = new List<int>();
-	public List<string> openedUrls = new List<string>();
-	public List<string> achievements = new List<string>();
-	public int promoShown;
-
 	void Awake()
 	{
 		if (instance == null)
@@ -69,20 +63,16 @@ public class PluginScript : MonoBehaviour
 	{
 		if (!pub)
 			return;
-		if (!visibleAds.Contains(index))
-			visibleAds.Add(index);
 		Debug.Log("[Plugin] showPub " + index);
 	}
 
 	public void hidePub(int index)
 	{
-		visibleAds.Remove(index);
 		Debug.Log("[Plugin] hidePub " + index);
 	}
 
 	public void track(string evt)
 	{
-		trackedEvents.Add(evt);
 		Debug.Log("[Plugin] track " + evt);
 	}
 
@@ -97,19 +87,16 @@ public class PluginScript : MonoBehaviour
 
 	public void showPromo()
 	{
-		promoShown++;
 		Debug.Log("[Plugin] showPromo");
 	}
 
 	public void submitAchievement(string id)
 	{
-		achievements.Add(id);
 		Debug.Log("[Plugin] submitAchievement " + id);
 	}
 
 	void Open(string url)
 	{
-		openedUrls.Add(url);
 		Debug.Log("[Plugin] open " + url);
 		Application.OpenURL(url);
 	}

@@ -20,8 +20,6 @@ public class VideoReward : MonoBehaviour
 
 	public bool ready = true;
 	public bool lastUnity = false;  // the last video came from the Unity network (else another one)
-	public int shownCount;
-	public ShowResult lastResult;
 
 	void Awake()
 	{
@@ -33,11 +31,9 @@ public class VideoReward : MonoBehaviour
 
 	public void Show(Action<ShowResult> callback)
 	{
-		lastResult = ready ? ShowResult.Finished : ShowResult.Failed;
-		if (ready)
-			shownCount++;
-		Debug.Log("[VideoReward] Show: " + lastResult);
+		ShowResult result = ready ? ShowResult.Finished : ShowResult.Failed;
+		Debug.Log("[VideoReward] Show: " + result);
 		if (callback != null)
-			callback(lastResult);
+			callback(result);
 	}
 }

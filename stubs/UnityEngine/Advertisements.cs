@@ -17,10 +17,9 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		// Driver: whether an ad is ready once initialized, the result a shown ad gives, and the placements shown.
+		// Driver: whether an ad is ready once initialized, and the result a shown ad gives.
 		public static bool adsReady = true;
 		public static ShowResult nextResult = ShowResult.Finished;
-		public static readonly System.Collections.Generic.List<string> ShownPlacements = new System.Collections.Generic.List<string>();
 
 		public static bool isSupported { get { return true; } }
 		public static bool isInitialized { get; private set; }
@@ -38,7 +37,6 @@ namespace UnityEngine.Advertisements
 		public static void Show(string placementId = null, ShowOptions showOptions = null)
 		{
 			ShowResult result = IsReady(placementId) ? nextResult : ShowResult.Failed;
-			ShownPlacements.Add(placementId);
 			if (showOptions != null && showOptions.resultCallback != null)
 			{
 				showOptions.resultCallback(result);
@@ -50,7 +48,6 @@ namespace UnityEngine.Advertisements
 			isInitialized = false;
 			adsReady = true;
 			nextResult = ShowResult.Finished;
-			ShownPlacements.Clear();
 		}
 	}
 }

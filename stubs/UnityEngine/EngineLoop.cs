@@ -30,9 +30,6 @@ namespace UnityEngine
 		static bool inEndOfFrame;
 		static string pendingScene;
 
-		// Exceptions thrown by game code that the engine called (logged and swallowed, as Unity does).
-		public static readonly List<Exception> Exceptions = new List<Exception>();
-
 		public static string CurrentScene { get; private set; }
 
 		public static void RegisterScene(string name, Action build)
@@ -159,7 +156,6 @@ namespace UnityEngine
 			}
 			coroutines.Clear();
 			invokes.Clear();
-			Exceptions.Clear();
 			suspended = 0;
 			inEndOfFrame = false;
 			pendingScene = null;
@@ -172,7 +168,6 @@ namespace UnityEngine
 			Time.frameCount = 0;
 			Input.Reset();
 			Random.InitState(0);
-			Application.Reset();
 			UnityEngine.Advertisements.Advertisement.Reset();
 		}
 
@@ -454,7 +449,6 @@ namespace UnityEngine
 
 		internal static void Report(Exception e)
 		{
-			Exceptions.Add(e);
 			Debug.LogException(e);
 		}
 
@@ -921,7 +915,6 @@ namespace UnityEngine
 			GameObject dst = new GameObject(src.name);
 			dst.active = src.active;
 			dst.tag = src.tag;
-			dst.layer = src.layer;
 			map[src] = dst;
 			foreach (Component c in src.components)
 			{

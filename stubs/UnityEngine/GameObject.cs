@@ -19,7 +19,6 @@ namespace UnityEngine
 		Transform trans;
 
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object")
 		{

@@ -43,15 +43,9 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		// Driver switch: when true nothing is written.
-		public static bool Silent;
-
 		static void Write(string kind, object message)
 		{
-			if (!Silent)
-			{
-				Console.Error.WriteLine("[" + kind + "] " + message);
-			}
+			Console.Error.WriteLine("[" + kind + "] " + message);
 		}
 
 		public static void Log(object message) { Write("Log", message); }
@@ -62,10 +56,6 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		// Driver view: the URLs the game opened, and whether it asked to quit.
-		public static readonly List<string> OpenedURLs = new List<string>();
-		public static bool quitRequested;
-
 		public static bool isPlaying { get { return true; } }
 
 		// Loads at the end of the current frame.
@@ -76,20 +66,12 @@ namespace UnityEngine
 
 		public static void OpenURL(string url)
 		{
-			OpenedURLs.Add(url);
 			Debug.Log("OpenURL " + url);
 		}
 
 		public static void Quit()
 		{
-			quitRequested = true;
 			Debug.Log("Application.Quit");
-		}
-
-		internal static void Reset()
-		{
-			OpenedURLs.Clear();
-			quitRequested = false;
 		}
 	}
 
