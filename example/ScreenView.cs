@@ -133,7 +133,7 @@ public static class ScreenView
 		Slot at = FieldAssistant.main.GetComponentsInChildren<Slot>().OrderBy(x => (x.transform.localPosition - hand).sqrMagnitude).FirstOrDefault();
 		int dimmed = Object.FindObjectsOfType<Chip>().Count(c => c.GetComponent<SpriteRenderer>().color.r < 1f);
 		s.Append("tutorial: ");
-		if (UIServerNix.main.IsPageShown("TutorialPopup") && tuto.tutoPopup)
+		if (tuto.tutoPopup && tuto.tutoPopup.transform.parent.gameObject.activeSelf)
 		{
 			s.Append('"').Append(tuto.tutoPopup.message.text).Append("\"   ");
 		}

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 // A branch holding the chip of its slot: the chip cannot move, and crushing it breaks the branch instead.
-// Shaken by an impulse, it springs back to its slot.
 public abstract class Branch : Block
 {
 	public SlotForChip parentSlot;
@@ -25,31 +24,5 @@ public abstract class Branch : Block
 
 	protected virtual void Update()
 	{
-		if (impulse == Vector3.zero)
-		{
-			return;
-		}
-		if (impulsParent.z == -1f)
-		{
-			if (!parentSlot)
-			{
-				impulse = Vector3.zero;
-				return;
-			}
-			move = true;
-			impulsParent = parentSlot.transform.position;
-		}
-		transform.position += impulse * Time.deltaTime;
-		transform.position += (impulsParent - transform.position) * Time.deltaTime;
-		impulse -= impulse * Time.deltaTime;
-		impulse -= transform.position - impulsParent;
-		impulse = impulse * Mathf.Max(0f, 1f - 6f * Time.deltaTime);
-		if ((transform.position - impulsParent).magnitude < 2f * Time.deltaTime && impulse.magnitude < 2f)
-		{
-			impulse = Vector3.zero;
-			transform.position = impulsParent;
-			impulsParent.z = -1f;
-			move = false;
-		}
 	}
 }

@@ -9,8 +9,6 @@ public class HomeBlobAnimItem : MonoBehaviour
 
 	public bool playing;
 
-	public int playCount;
-
 	public void playAnimNow()
 	{
 		if (playing)
@@ -23,7 +21,6 @@ public class HomeBlobAnimItem : MonoBehaviour
 	IEnumerator playAnim()
 	{
 		playing = true;
-		playCount++;
 		HomeManager home = HomeManager.Instance;
 		Image image = GetComponent<Image>();
 		Sprite rest = image != null ? image.sprite : null;

@@ -108,7 +108,6 @@ public class SessionAssistant : MonoBehaviour
 		}
 		CountBoard();
 		targetSugarDropsCount = Object.FindObjectsOfType<SugarChip>().Length;
-		level.branchesAtStartCount = branchesLeft;
 
 		if (PluginScript.Instance != null)
 		{

@@ -1,10 +1,4 @@
-using UnityEngine;
-
 // The page server of the match kit: UIServer.main is UIServerNix.main.
 public class UIServer : UIServerNix
 {
-	protected override void Awake()
-	{
-		base.Awake();
-	}
 }

@@ -142,10 +142,4 @@ public class UIServerNix : MonoBehaviour
 			page.SetActive(false);
 		}
 	}
-
-	public bool IsPageShown(string name)
-	{
-		GameObject page = GetPage(name);
-		return page != null && page.activeSelf;
-	}
 }
