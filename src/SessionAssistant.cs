@@ -46,8 +46,8 @@ public class SessionAssistant : MonoBehaviour
 	float idleTime;
 	int idleEvent = -1;
 	int shuffleCheckEvent = -1;
-	Dictionary<Chip, Vector3> chipPositions = new Dictionary<Chip, Vector3>(ReferenceEqualityComparer.Instance);
-	Dictionary<Chip, SeenChip> seenChips = new Dictionary<Chip, SeenChip>(ReferenceEqualityComparer.Instance);
+	Dictionary<Chip, Vector3> chipPositions = new Dictionary<Chip, Vector3>();
+	Dictionary<Chip, SeenChip> seenChips = new Dictionary<Chip, SeenChip>();
 
 	class SeenChip
 	{
