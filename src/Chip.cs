@@ -158,7 +158,7 @@ public abstract class Chip : MonoBehaviour
 		Destroy(gameObject);
 	}
 
-	// Tells the game a piece was crushed here (target trails, effects); an effect never stops the crush.
+	// Tells the game a piece was crushed here (target trails, effects).
 	public void Plop()
 	{
 		FieldAssistant.KilledBlob(GetComponent<SpriteRenderer>(), transform.position, id, chipType);
@@ -166,14 +166,7 @@ public abstract class Chip : MonoBehaviour
 		{
 			return;
 		}
-		try
-		{
-			GameManager.Instance.Plop(transform.position);
-		}
-		catch (System.Exception e)
-		{
-			Debug.LogException(e);
-		}
+		GameManager.Instance.Plop(transform.position);
 	}
 
 	public IEnumerator Shrink(float duration)

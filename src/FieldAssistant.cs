@@ -371,21 +371,14 @@ public abstract class FieldAssistant : MonoBehaviour
 		}
 	}
 
-	// Tells the game a piece was crushed (target trails); an effect never stops a crush.
+	// Tells the game a piece was crushed (target trails).
 	public static void KilledBlob(SpriteRenderer sprite, Vector3 position, int id, string kind)
 	{
 		if (!GameManager.Instance || !sprite || !sprite.sprite)
 		{
 			return;
 		}
-		try
-		{
-			GameManager.Instance.KilledBlob(sprite.sprite, position, id, kind);
-		}
-		catch (System.Exception e)
-		{
-			Debug.LogException(e);
-		}
+		GameManager.Instance.KilledBlob(sprite.sprite, position, id, kind);
 	}
 
 	public void BombEffect(Vector3 position)
