@@ -48,7 +48,29 @@ public class BotStoreTests
 		Assert.Equal(0, none.WonCount);
 	}
 
-	// Job 16: a slide plays only when it lines something up; SlideBot.Select ranks the moves found on the board.
+	// Level 5 a plain board (LevelTests.Plain) with red chips at the x,y pairs, the target jellies on cells 0-2 of that row:
+	// the bot, on for one move, plays the one that clears them, so the level is won (the other reds make a move too).
+	static void BotWinsInOneMove(string game, int jellyRow, params int[] reds)
+	{
+		Player p = new Player(game, Temp());
+		LevelProfile l = LevelTests.Plain(5, reds);
+		l.target = FieldTarget.Jelly;
+		for (int x = 0; x < 3; x++)
+		{
+			l.SetJelly(x, jellyRow, 1);
+		}
+		LevelTests.PlayLevel(p, 5);
+		p.Do("set BadAssBot.isBotActive true");
+		for (int i = 0; i < 30 && SessionAssistant.main.movesCount == l.moveCount; i++)
+		{
+			p.Do("wait 0.1");
+		}
+		p.Do("set BadAssBot.isBotActive false");
+		p.Do("wait 3");
+		Assert.True(SessionAssistant.main.reachedTheTarget);
+	}
+
+	// Job 16: a slide plays only when it lines something up; with the bot on, SlideBot.Select picks the best slide.
 	[Fact]
 	public void SlideLevelPlaysAndBotRanksMoves()
 	{
@@ -56,40 +78,21 @@ public class BotStoreTests
 		Assert.Equal(LevelProfile.main.target, SlideSessionAssistant.mainSlide.sessionType);
 		p.Do("swap 3 0 3 1");
 		Assert.Contains("moves: 30", p.Do("show"));
-		List<SlideSessionAssistant.SlideMove> moves = SlideSessionAssistant.mainSlide.FindSlideMoves();
-		SlideSessionAssistant.SlideMove best = SlideBot.Select(moves);
-		Assert.Same(moves[0], best);
-		Assert.True(best.score > 0 && moves.TrueForAll(m => m.score <= best.score));
 		Chip top = FieldAssistant.main.GetSlot(3, 0).GetChip();
 		p.Do("swap 3 1 3 0");
 		Assert.Contains("moves: 29", p.Do("show"));
 		Assert.Same(top, FieldAssistant.main.GetSlot(3, 8).GetChip());
 		p.Do("wait 2");
 		Assert.True(SessionAssistant.main.score > 0);
+		// Column 2 slid up by one lines up the reds on the jellies; column 8 slid up lines up the others.
+		BotWinsInOneMove("Slide3", 0, 0, 0, 1, 0, 2, 1, 6, 6, 7, 6, 8, 7);
 	}
 
-	// SameGameBot.Select ranks a whole board's groups (more than a short list: the sort must hold with ties).
+	// Job 16: with the bot on, SameGameBot.Select picks the group on the jellies over a bigger one.
 	[Fact]
 	public void SameGameBotRanksBoardGroups()
 	{
-		Level("SameGame");
-		Assert.Equal(LevelProfile.main.target, SameGameSessionAssistant.mainSame.sessionType);
-		List<SameGameSessionAssistant.SameGameMove> moves = new List<SameGameSessionAssistant.SameGameMove>();
-		for (int x = 0; x < LevelProfile.main.width; x++)
-		{
-			for (int y = 0; y < LevelProfile.main.height; y++)
-			{
-				SameGameSessionAssistant.SameGameMove m = new SameGameSessionAssistant.SameGameMove(x, y);
-				if (m.valid)
-				{
-					moves.Add(m);
-				}
-			}
-		}
-		Assert.True(moves.Count > 16);
-		SameGameSessionAssistant.SameGameMove best = SameGameBot.Select(moves);
-		Assert.Same(moves[0], best);
-		Assert.True(best.score > 0 && moves.TrueForAll(m => m.score <= best.score));
+		BotWinsInOneMove("SameGame", 8, 0, 8, 1, 8, 2, 8, 4, 0, 5, 0, 6, 0, 7, 0, 8, 0);
 	}
 
 	// Job 20: a store build trims and lays out home; in a level the banner area fits the ad and the pause promo opens a store page.

@@ -26,7 +26,7 @@ public class LevelTests
 	static Chip ChipAt(int x, int y) => FieldAssistant.main.GetSlot(x, y).GetChip();
 
 	// Level n made a plain board (colour (x + 2y) % 5: no line, no group) with red chips at the x,y pairs; target 50 red.
-	static LevelProfile Plain(int n, params int[] reds)
+	internal static LevelProfile Plain(int n, params int[] reds)
 	{
 		LevelProfile l = LevelsManagerPrefab.Instance.levels[n - 1];
 		LevelProfile d = new LevelProfile();
@@ -45,7 +45,7 @@ public class LevelTests
 	}
 
 	// Level n started from the level selector (levels 2..n unlocked), its goal closed.
-	static Player PlayLevel(Player p, int n)
+	internal static Player PlayLevel(Player p, int n)
 	{
 		for (int i = 1; i < n; i++)
 		{
