@@ -48,40 +48,41 @@ public class BotStoreTests
 		Assert.Equal(0, none.WonCount);
 	}
 
-	// Job 16: SlideBot.Select ranks the slide moves found on the board.
-	[Fact]
-	public void SlideLevelPlaysAndBotRanksMoves()
+	// Level 5 a plain board (LevelTests.Plain) with red chips at the x,y pairs, the target jellies on cells 0-2 of that row:
+	// the bot, on for one move, plays the one that clears them, so the level is won (the other reds make a move too).
+	static void BotWinsInOneMove(string game, int jellyRow, params int[] reds)
 	{
-		Level("Slide3");
-		Assert.Equal(LevelProfile.main.target, SlideSessionAssistant.mainSlide.sessionType);
-		List<SlideSessionAssistant.SlideMove> moves = SlideSessionAssistant.mainSlide.FindSlideMoves();
-		SlideSessionAssistant.SlideMove best = SlideBot.Select(moves);
-		Assert.Same(moves[0], best);
-		Assert.True(best.score > 0 && moves.TrueForAll(m => m.score <= best.score));
+		Player p = new Player(game, Temp());
+		LevelProfile l = LevelTests.Plain(5, reds);
+		l.target = FieldTarget.Jelly;
+		for (int x = 0; x < 3; x++)
+		{
+			l.SetJelly(x, jellyRow, 1);
+		}
+		LevelTests.PlayLevel(p, 5);
+		p.Do("set BadAssBot.isBotActive true");
+		for (int i = 0; i < 30 && SessionAssistant.main.movesCount == l.moveCount; i++)
+		{
+			p.Do("wait 0.1");
+		}
+		p.Do("set BadAssBot.isBotActive false");
+		p.Do("wait 3");
+		Assert.True(SessionAssistant.main.reachedTheTarget);
 	}
 
-	// SameGameBot.Select ranks a whole board's groups (more than a short list: the sort must hold with ties).
+	// Job 16: with the bot on, SlideBot.Select picks the best slide.
+	[Fact]
+	public void SlideBotRanksMoves()
+	{
+		// Column 2 slid up by one lines up the reds on the jellies; column 8 slid up lines up the others.
+		BotWinsInOneMove("Slide3", 0, 0, 0, 1, 0, 2, 1, 6, 6, 7, 6, 8, 7);
+	}
+
+	// Job 16: with the bot on, SameGameBot.Select picks the group on the jellies over a bigger one.
 	[Fact]
 	public void SameGameBotRanksBoardGroups()
 	{
-		Level("SameGame");
-		Assert.Equal(LevelProfile.main.target, SameGameSessionAssistant.mainSame.sessionType);
-		List<SameGameSessionAssistant.SameGameMove> moves = new List<SameGameSessionAssistant.SameGameMove>();
-		for (int x = 0; x < LevelProfile.main.width; x++)
-		{
-			for (int y = 0; y < LevelProfile.main.height; y++)
-			{
-				SameGameSessionAssistant.SameGameMove m = new SameGameSessionAssistant.SameGameMove(x, y);
-				if (m.valid)
-				{
-					moves.Add(m);
-				}
-			}
-		}
-		Assert.True(moves.Count > 16);
-		SameGameSessionAssistant.SameGameMove best = SameGameBot.Select(moves);
-		Assert.Same(moves[0], best);
-		Assert.True(best.score > 0 && moves.TrueForAll(m => m.score <= best.score));
+		BotWinsInOneMove("SameGame", 8, 0, 8, 1, 8, 2, 8, 4, 0, 5, 0, 6, 0, 7, 0, 8, 0);
 	}
 
 	// Job 20: a store build trims and lays out home; in a level the banner area fits the ad and the pause promo opens a store page.
@@ -105,6 +106,7 @@ public class BotStoreTests
 		{
 			AndroidPlugin.Core.AmazonBuild = false;
 		}
+		StringWriter log = FrontTests.Log();
 		Player p = Level("BlobParty");
 		RectTransform banner = UnityEngine.Object.FindObjectOfType<AdsSprite_Match>().GetComponent<RectTransform>();
 		Assert.Equal(new Vector2(100, 165), banner.sizeDelta);
@@ -114,6 +116,6 @@ public class BotStoreTests
 		Assert.Equal("Pause", promo.transform.parent.name);
 		Assert.NotEqual("BlobParty", promo.gameNameText.text);
 		promo.GetComponent<Button>().onClick.Invoke();
-		Assert.StartsWith("https://play.google.com/store/apps/details?id=com.example.game." + promo.gameNameText.text.ToLower() + "&", Application.OpenedURLs[Application.OpenedURLs.Count - 1]);
+		Assert.StartsWith("[Log] OpenURL https://play.google.com/store/apps/details?id=com.example.game." + promo.gameNameText.text.ToLower() + "&", log.ToString().TrimEnd().Split(Environment.NewLine)[^1]);
 	}
 }
