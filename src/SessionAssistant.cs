@@ -33,6 +33,7 @@ public class SessionAssistant : MonoBehaviour
 	public int branchesLeft;
 	public int jelliesLeft;
 	public int stonesLeft;
+	public int checkedEvent;
 
 	public float hintDelay = 5f;
 	public float botDelay = 0.3f;
@@ -165,6 +166,7 @@ public class SessionAssistant : MonoBehaviour
 			if ((isPlaying || isBurningEndLevel) && CanIMatch())
 			{
 				yield return StartCoroutine(FindingSolutionsRoutine());
+				checkedEvent = eventCount;
 			}
 			if (isPlaying && !isBurningEndLevel)
 			{

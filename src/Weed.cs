@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // Weed fills a slot and goes at the first crush next to it. After a move in which no weed was crushed
-// (lastSwapWithCrush older than the move), the weed spreads onto a neighbouring chip.
+// (lastSwapWithCrush older than the move), once the session has crushed the move's lines, the weed spreads onto a
+// neighbouring chip.
 public abstract class Weed : Block
 {
 	public static int lastSwapWithCrush = -1;
@@ -60,7 +61,7 @@ public abstract class Weed : Block
 			}
 			return;
 		}
-		if (!session.CanIWait())
+		if (!session.CanIWait() || session.checkedEvent != session.eventCount)
 		{
 			return;
 		}

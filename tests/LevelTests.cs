@@ -78,7 +78,8 @@ public class LevelTests
 		Assert.Equal("GoalPopupBooster", Page);
 	}
 
-	// Job 6: a swap making no line goes back; a line of 3 is crushed, scored, hits its jelly and the block beside, a move counted.
+	// Job 6: a swap making no line goes back; a line of 3 is crushed, scored, hits its jelly and the block and weed beside
+	// (before the weed can spread onto the line), a move counted.
 	[Fact]
 	public void SwapCrushesLine()
 	{
@@ -86,6 +87,10 @@ public class LevelTests
 		LevelProfile l = Plain(2, 0, 4, 1, 4, 2, 5);
 		l.SetJelly(0, 4, 1);
 		l.SetBlock(1, 5, 2);
+		l.SetBlock(1, 3, 4);
+		l.SetBlock(0, 3, 6);
+		l.SetBlock(2, 3, 6);
+		l.SetBlock(1, 2, 6);
 		PlayLevel(p, 2);
 		Chip a = ChipAt(7, 8);
 		Do(p, "swap 7 8 8 8", "wait 1");
@@ -97,6 +102,7 @@ public class LevelTests
 		Assert.Equal(47, S.countOfEachTargetCount[5]);
 		Assert.Null(FieldAssistant.main.GetSlot(0, 4).GetJelly());
 		Assert.Equal(1, FieldAssistant.main.GetSlot(1, 5).GetBlock().level);
+		Assert.Null(FieldAssistant.main.GetSlot(1, 3).GetBlock());
 		Assert.True(Enumerable.Range(0, 3).All(x => ChipAt(x, 4) && ChipAt(x, 4).id < 5));
 	}
 
