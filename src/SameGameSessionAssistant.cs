@@ -328,7 +328,7 @@ public class SameGameSessionAssistant : SessionAssistant
 		{
 			List<SameGameMove> list = new List<SameGameMove>();
 			list.AddRange(enumerable);
-			list.Sort(((SameGameMove a, SameGameMove b) => (b.score > a.score) ? 1 : (-1)));
+			list.Sort(((SameGameMove a, SameGameMove b) => b.score.CompareTo(a.score)));
 			SelectBestBotPlay(list);
 		}
 		else if (tutorialSameMove == null)
@@ -528,7 +528,7 @@ public class SameGameSessionAssistant : SessionAssistant
 	public SameGameMove GetTutorialMoveSame()
 	{
 		List<SameGameMove> list = new List<SameGameMove>(FindMovesSame(computeBomb: true));
-		list.Sort(((SameGameMove a, SameGameMove b) => (b.score > a.score) ? 1 : (-1)));
+		list.Sort(((SameGameMove a, SameGameMove b) => b.score.CompareTo(a.score)));
 		return SameGameBot.Select(list);
 	}
 }

@@ -223,11 +223,11 @@ public class LevelTests
 		Assert.Equal("Menu", UnityEngine.EngineLoop.CurrentScene);
 	}
 
-	// Job 16: with the bot on, a SameGame level plays itself to its end.
+	// Job 16: with the bot on, a SameGame level (level 6: more than 16 groups to rank) plays itself to its end.
 	[Fact]
 	public void BotPlaysSameGameLevel()
 	{
-		Do(New("SameGame"), "set BadAssBot.isBotActive true", Play, "wait 2", Back, Back, "wait 90");
+		Do(PlayLevel(New("SameGame"), 6), "set BadAssBot.isBotActive true", "wait 90");
 		Assert.True(S.reachedTheTarget && !S.isPlaying && S.movesCount == 0 && S.score > 0);
 	}
 }
