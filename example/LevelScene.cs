@@ -132,6 +132,8 @@ public static partial class Scenes
 		GameObject bomb = Obj("BombDrop", null, typeof(SpriteRenderer));
 		BombDrop drop = bomb.AddComponent<BombDrop>();
 		drop.Srenderer = bomb.GetComponent<SpriteRenderer>();
+		(drop.SimplebombSprite, drop.crossBombSprite, drop.VerticalBombSprite, drop.HorizontalBombSprite) = (Blank(), Blank(), Blank(), Blank());
+		drop.ColorBombSprites = new[] { Blank(), Blank(), Blank(), Blank(), Blank(), Blank(), Blank() };
 		drop.BombColors = new[] { Color.blue, Color.green, new Color(1f, 0.5f, 0f), new Color(1f, 0.5f, 0.8f), new Color(0.5f, 0f, 0.5f), Color.red, Color.yellow };
 		game.BombDropPrefab = EngineLoop.MakePrefab(bomb);
 		game.snowGameObject = Obj("Snow", ui.transform);

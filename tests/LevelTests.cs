@@ -127,7 +127,7 @@ public class LevelTests
 		Assert.Equal(LevelsManagerPrefab.Instance.levels[1].moveCount - 1, S.movesCount);
 	}
 
-	// Job 7: a single chip does nothing; a group of 5 is crushed, scores 5 x 5 and gives a powerup; a board with no group is shuffled.
+	// Job 7: a single chip does nothing; a group of 5 is crushed, scores 5 x 5 and gives a powerup (a colour bomb drops in too); a board with no group is shuffled.
 	[Fact]
 	public void SameGameTap()
 	{
@@ -139,6 +139,8 @@ public class LevelTests
 		Assert.Equal(29, S.movesCount);
 		Assert.Equal(5 * 5 * 30, S.score);
 		Assert.Single(UnityEngine.Object.FindObjectsOfType<Chip>(), c => c.chipType != "SimpleChip");
+		FieldAssistant.main.AddPowerup(Powerup.ColorBomb);
+		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Chip>().Count(c => c.chipType != "SimpleChip"));
 		p = New("SameGame");
 		Plain(5);
 		Do(PlayLevel(p, 5), "wait 1");
