@@ -107,6 +107,12 @@ public static partial class Scenes
 		Add<SwitchBoosterTittle>("Title", pages.Find("BoosterSwitch")).title = Label("Text", pages.Find("BoosterSwitch/Title"));
 		Add<FingerBoosterTittle>("Title", pages.Find("BoosterFinger")).title = Label("Text", pages.Find("BoosterFinger/Title"));
 
+		// Built before GameManager: its Start (the tutorial levels) runs first, as in the scene.
+		TutorialManager tutorial = Add<TutorialManager>("TutorialManager");
+		tutorial.tutoPopup = Add<TutorialPopup>("Popup", pages.Find("TutorialPopup"));
+		tutorial.tutoPopup.message = Label("Message", tutorial.tutoPopup.transform);
+		tutorial.tutoHand = Obj("Hand", null, typeof(SpriteRenderer));
+		tutorial.tutoHand.SetActive(false);
 		GameObject ui = pages.Find("GameUI").gameObject;
 		GameManager game = Add<GameManager>("GameManager");
 		game.uiRootGame = pages.gameObject;
@@ -145,11 +151,6 @@ public static partial class Scenes
 		background.AddComponent<BackgroundManager>();
 		background.AddComponent<BackgroundManagerBis>().BGs = new[] { Blank(), Blank() };
 
-		TutorialManager tutorial = Add<TutorialManager>("TutorialManager");
-		tutorial.tutoPopup = Add<TutorialPopup>("Popup", pages.Find("TutorialPopup"));
-		tutorial.tutoPopup.message = Label("Message", tutorial.tutoPopup.transform);
-		tutorial.tutoHand = Obj("Hand", null, typeof(SpriteRenderer));
-		tutorial.tutoHand.SetActive(false);
 		Obj("Values").AddComponent<VALUESMANAGER>();
 		StorePromo(pages, game);
 	}

@@ -154,7 +154,7 @@ public class ShopTests
 		Assert.Contains("lives: 5", p.Do("show"));
 	}
 
-	// Job 15: the popup text and the hand, chips off the move dimmed; SameGame takes only the suggested group.
+	// Job 15: the popup text and the hand, chips off the move dimmed; SameGame takes only the suggested group, past its tutorial levels none.
 	[Fact]
 	public void TutorialShowsTheMoveAndBlocksTheRest()
 	{
@@ -170,6 +170,7 @@ public class ShopTests
 		Slot on = move.flashed.First().parentSlot.slot;
 		p.Do("tap " + on.x + " " + on.y);
 		Assert.Contains("moves: 89", p.Do("show"));
+		Assert.DoesNotContain("tutorial:", Level("SameGame", 6).Do("show"));
 	}
 
 	// Job 19: the booster pages' titles in the game's language.
