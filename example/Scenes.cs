@@ -56,7 +56,17 @@ public static partial class Scenes
 	static void Globals(bool easter, bool levelsManager = true)
 	{
 		GameObject g = Obj("Globals");
-		g.AddComponent<GameTypeManager>().SetProject(project);
+		// The project and its skin as each scene holds them (the event game's home is in the normal skin).
+		GameTypeManager type = g.AddComponent<GameTypeManager>();
+		type.project = project;
+		type._skintype = project switch
+		{
+			BadAssBot.enumProjects.FruitParty => GameTypeManager.GameSkinType.Fruits,
+			BadAssBot.enumProjects.ValentineConnect => GameTypeManager.GameSkinType.Valentine,
+			BadAssBot.enumProjects.EasterConnect => GameTypeManager.GameSkinType.Easter,
+			BadAssBot.enumProjects.SlideSaintPatrick => GameTypeManager.GameSkinType.StPatrick,
+			_ => GameTypeManager.GameSkinType.Normal,
+		};
 		g.AddComponent<GlobalManager>();
 		g.AddComponent<Prefs>();
 		g.AddComponent<BadAssBot>().currentBotProject = project;

@@ -47,32 +47,6 @@ public class GameTypeManager : MonoBehaviour
 		}
 	}
 
-	// The project and the skin it starts with (what the scene file of that project holds).
-	public void SetProject(BadAssBot.enumProjects p)
-	{
-		project = p;
-		_skintype = DefaultSkin(p);
-	}
-
-	public static GameSkinType DefaultSkin(BadAssBot.enumProjects p)
-	{
-		switch (p)
-		{
-			case BadAssBot.enumProjects.FruitParty:
-				return GameSkinType.Fruits;
-			case BadAssBot.enumProjects.ValentineConnect:
-				return GameSkinType.Valentine;
-			case BadAssBot.enumProjects.EasterConnect:
-				return GameSkinType.Easter;
-			case BadAssBot.enumProjects.SlideSaintPatrick:
-				return GameSkinType.StPatrick;
-			case BadAssBot.enumProjects.BlobPartyEaster2016:
-				return GameSkinType.BlobPartyEaster2016;
-			default:
-				return GameSkinType.Normal;
-		}
-	}
-
 	public bool isMatchGame()
 	{
 		return project == BadAssBot.enumProjects.BlobParty
