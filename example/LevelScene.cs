@@ -90,6 +90,9 @@ public static partial class Scenes
 			content.prefabs.Add(Prefab(part, part));
 		}
 		content.prefabs.Add(Effect("M_2D_DarkHit_01 (S=1.00)"));
+		GameObject bubble = Obj("ScoreBubble", null, typeof(MatchScoreBubble));
+		Label("Score", bubble.transform);
+		content.prefabs.Add(EngineLoop.MakePrefab(bubble));
 
 		Transform pages = Pages("GameUI", "GameUI", "Pause", "Goal", "Tutorial", "TutorialPopup", "GoalPopupBooster", "YouWin", "YouLose",
 			"DialogMessage", "Shuffle", "BoosterCut", "BoosterSwitch", "BoosterFinger", "Shop", "BuyCoins", "BuyLives", "BuyLivesPopup");
