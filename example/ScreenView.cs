@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -111,10 +112,11 @@ public static class ScreenView
 		Board(s, level);
 	}
 
-	// The chips flashing to show an idle player a move.
+	// The chips flashing to show an idle player a move (Chip.Flashing; a chip bouncing after it lands is no hint).
 	static void Hint(StringBuilder s)
 	{
-		Chip[] flashing = Object.FindObjectsOfType<Chip>().Where(c => c.parentSlot && c.isBounceAnimPlaying()).ToArray();
+		FieldInfo flash = typeof(Chip).GetField("flashing", BindingFlags.NonPublic | BindingFlags.Instance);
+		Chip[] flashing = Object.FindObjectsOfType<Chip>().Where(c => c.parentSlot && (bool)flash.GetValue(c)).ToArray();
 		if (flashing.Length > 0 && SessionAssistant.main.CanIWait())
 		{
 			s.Append("hint:").Append(string.Concat(flashing.Select(c => "  " + c.parentSlot.slot.x + " " + c.parentSlot.slot.y))).Append('\n');
