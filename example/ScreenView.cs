@@ -28,10 +28,19 @@ public static class ScreenView
 		{
 			s.Append("message: ").Append(GlobalManager.Instance.DialogMessagePopupText).Append('\n');
 		}
+		Transform page = UIServerNix.main && GameObject.Find("Canvas") ? GameObject.Find("Canvas").transform.Find(UIServerNix.main._currentPage + "/Title") : null;
+		if (page && page.GetComponentInChildren<Text>())
+		{
+			s.Append("title: ").Append(page.GetComponentInChildren<Text>().text).Append('\n');
+		}
+		foreach (BottomAutoPromo promo in Object.FindObjectsOfType<BottomAutoPromo>().Where(b => b.gameNameText && b.gameNameText.gameObject.activeInHierarchy))
+		{
+			s.Append("promo: ").Append(promo.gameNameText.text).Append('\n');
+		}
 		if (BonusManager.Instance)
 		{
 			s.Append("coins: ").Append(BonusManager.coinsLeft).Append("   lives: ").Append(BonusManager.livesLeft).Append("   items:");
-			foreach (string item in new[] { "cut", "switch", "finger", "shake", "freebombs" })
+			foreach (string item in new[] { "cut", "switch", "finger", "shake", "freebombs", "boostermove", "boostercolor", "boosterbomb" })
 			{
 				s.Append(' ').Append(item).Append(' ').Append(BonusManager.GetItemBalance(item));
 			}

@@ -95,8 +95,7 @@ public class ShopTests
 		p.Do("click GameManager.goBackToPreviousPageIfAvailable");
 		p.Do("click LinkGoalPopup.ActiveBooster 1");
 		p.Do("click GameManager.BackToGame");
-		Assert.Contains("moves: 35", p.Do("show"));
-		Assert.Equal(0, BonusManager.GetItemBalance("boostermove"));
+		Assert.Contains("freebombs 3 boostermove 0 boostercolor 0 boosterbomb 0\nlevel: 7   moves: 35", p.Do("show"));
 		BonusManager.GiveItem("boostercolor", 1);
 		BonusManager.GiveItem("boosterbomb", 1);
 		int colours = FieldAssistant.main.field.chipCount;
@@ -179,12 +178,12 @@ public class ShopTests
 	{
 		Player p = Level("BlobParty", 2);
 		Press(p, "cut");
-		Assert.Equal("Tap a piece to remove it", Object.FindObjectOfType<CutBoosterTittle>().title.text);
+		Assert.Contains("page: BoosterCut   game: BlobParty (Normal)\ntitle: Tap a piece to remove it\n", p.Do("show"));
 		p.Do("click GameManager.BackToGame");
 		Press(p, "switch");
-		Assert.Equal("Swap two pieces", Object.FindObjectOfType<SwitchBoosterTittle>().title.text);
+		Assert.Contains("title: Swap two pieces\n", p.Do("show"));
 		p.Do("click GameManager.BackToGame");
 		Press(p, "finger");
-		Assert.Equal("Tap a piece to turn it into a bomb", Object.FindObjectOfType<FingerBoosterTittle>().title.text);
+		Assert.Contains("title: Tap a piece to turn it into a bomb\n", p.Do("show"));
 	}
 }
