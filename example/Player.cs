@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.UI;
 
 // What a player (and the editor's inspector) does: the commands of the start.
 public class Player
@@ -100,9 +101,22 @@ public class Player
 		return c;
 	}
 
-	// A UI button wired to that public method.
+	// A UI button wired to that public method; a name that is no Type.Method presses the Button of the object so named
+	// (one whose listener the code adds itself, e.g. BottomAutoPromo).
 	void Click(string member, string arg)
 	{
+		if (member.IndexOf('.') < 0)
+		{
+			string named = arg == null ? member : member + " " + arg;
+			Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == named);
+			if (button == null)
+			{
+				throw new Exception("no button named " + named);
+			}
+			button.onClick.Invoke();
+			EngineLoop.Run(ActionTime);
+			return;
+		}
 		Type type;
 		string name;
 		Split(member, out type, out name);

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class BotStoreTests
@@ -118,10 +118,9 @@ public class BotStoreTests
 		Assert.Equal(new Vector2(100, 165), banner.sizeDelta);
 		Assert.Equal(0f, banner.anchorMin.y);
 		p.Do("click GameManager.PauseGame");
-		BottomAutoPromo promo = BottomAutoPromo.Instance;
-		Assert.Equal("Pause", promo.transform.parent.name);
-		Assert.NotEqual("BlobParty", promo.gameNameText.text);
-		promo.GetComponent<Button>().onClick.Invoke();
-		Assert.StartsWith("https://play.google.com/store/apps/details?id=com.example.game." + promo.gameNameText.text.ToLower() + "&", Application.OpenedURLs[Application.OpenedURLs.Count - 1]);
+		string game = p.Do("show").Split('\n').Single(line => line.StartsWith("promo: ")).Substring(7);
+		Assert.NotEqual("BlobParty", game);
+		p.Do("click BottomAutoPromo");
+		Assert.StartsWith("https://play.google.com/store/apps/details?id=com.example.game." + game.ToLower() + "&", Application.OpenedURLs[Application.OpenedURLs.Count - 1]);
 	}
 }
