@@ -73,9 +73,16 @@ public static partial class Scenes
 		BonusManager bonus = g.AddComponent<BonusManager>();
 		bonus.bonusPref.key = "bonus";
 		bonus.bonusVersion.key = "bonusVersion";
-		MatchAudioAssistant audio = Obj("Audio").AddComponent<MatchAudioAssistant>();
+		MatchAudioAssistant audio = Obj("Audio", null, typeof(AudioSource)).AddComponent<MatchAudioAssistant>();
 		audio.click = new[] { Clip("click") };
 		audio.nextPage = new[] { Clip("nextPage") };
+		audio.clips.AddRange(new[] { audio.click[0], audio.nextPage[0], Clip("Menu") });
+		foreach (string sound in new[] { "backClicked", "blocked", "Buy", "boosterSelected", "removeBooster", "fruitOut", "Swap", "SwapBack",
+			"ChipCrush", "BombCrush", "CrossBombCrush", "ColorBombCrush", "CreateBomb", "CreateCrossBomb", "CreateColorBomb", "JellyCrush",
+			"StoneCrush", "BlockCrush", "WeedCrush", "BranchCrush", "SugarDrop", "shuffleIntro", "shuffleExit", "YouWin", "YouLose" })
+		{
+			audio.clips.Add(Clip(sound));
+		}
 		Obj("PluginScript").AddComponent<PluginScript>();
 		Obj("VideoReward").AddComponent<VideoReward>();
 

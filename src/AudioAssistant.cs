@@ -1,22 +1,20 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Nothing is played: the names of the last sound and of the music are kept for whoever looks.
+// Plays through the object's AudioSource: music as its looping clip, sounds once over it; clips found by name in clips.
 public class AudioAssistant : MonoBehaviour
 {
 	public static AudioAssistant main;
-
-	public static string lastShot = string.Empty;
-
-	public static List<string> shots = new List<string>();
 
 	public AudioClip[] click;
 
 	public AudioClip[] nextPage;
 
+	public List<AudioClip> clips;
+
 	public bool muteSound;
 
-	public string music = string.Empty;
+	AudioSource source;
 
 	protected virtual void Awake()
 	{
@@ -24,24 +22,30 @@ public class AudioAssistant : MonoBehaviour
 		{
 			main = this;
 		}
+		source = GetComponent<AudioSource>();
 	}
 
 	public static void Shot(string clip)
 	{
-		if (main != null && main.muteSound)
+		if (main == null || main.muteSound)
 		{
 			return;
 		}
-		lastShot = clip;
-		shots.Add(clip);
-		if (shots.Count > 20)
+		AudioClip found = main.clips.Find(c => c.name == clip);
+		if (found)
 		{
-			shots.RemoveAt(0);
+			main.source.PlayOneShot(found);
 		}
 	}
 
 	public void PlayMusic(string trackName)
 	{
-		music = trackName;
+		AudioClip found = clips.Find(c => c.name == trackName);
+		if (found && source.clip != found)
+		{
+			source.clip = found;
+			source.loop = true;
+			source.Play();
+		}
 	}
 }

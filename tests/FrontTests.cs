@@ -16,6 +16,23 @@ public class FrontTests
 		return new Player("BlobParty", PlayerPrefs.FilePath);
 	}
 
+	// What the engine stand-in logs while the action runs (e.g. each clip an AudioSource plays).
+	internal static string Log(Action action)
+	{
+		TextWriter error = Console.Error;
+		StringWriter log = new StringWriter();
+		Console.SetError(log);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetError(error);
+		}
+		return log.ToString();
+	}
+
 	static string Scene(Player p, string command)
 	{
 		p.Do(command);
@@ -26,8 +43,8 @@ public class FrontTests
 	[Fact]
 	public void HomeOpensAndPlayGoesToLevelOneOrSelector()
 	{
-		Player p = Start();
-		Assert.Equal("Menu", AudioAssistant.main.music);
+		Player p = null;
+		Assert.Contains("AudioSource Play Menu (loop)", Log(() => p = Start()));
 		Assert.Equal(1, Prefs.Instance.launchCount.val);
 		Assert.Equal(1, GameServicesManager.Instance.popupRequests);
 		Assert.Equal(1, PluginScript.Instance.promoShown);
@@ -50,9 +67,7 @@ public class FrontTests
 		for (int i = 0; i < buttons.Length; i += 2)
 		{
 			p.Do("click UIServerNix.ShowPage Empty");
-			AudioAssistant.lastShot = "";
-			p.Do("click HomeManager." + buttons[i]);
-			Assert.Equal("nextPage", AudioAssistant.lastShot);
+			Assert.Contains("AudioSource PlayOneShot nextPage", Log(() => p.Do("click HomeManager." + buttons[i])));
 			Assert.Equal(buttons[i + 1], PluginScript.Instance.trackedEvents[PluginScript.Instance.trackedEvents.Count - 1]);
 		}
 		Assert.Equal(3, PluginScript.Instance.openedUrls.Count);

@@ -115,8 +115,7 @@ public class ShopTests
 		p.Do("click NixLevelSelectorManagerV2.showShopPopup");
 		p.Do("click ButtonBuyItemShop.OnClickMe Shake_Coins");
 		p.Do("click ButtonBuyItemShop.OnClickMe Shake_Coins");
-		p.Do("click ButtonBuyItemShop.OnClickMe Cut_Coins");
-		Assert.Equal("blocked", AudioAssistant.lastShot);
+		Assert.Contains("AudioSource PlayOneShot blocked", FrontTests.Log(() => p.Do("click ButtonBuyItemShop.OnClickMe Cut_Coins")));
 		Assert.Contains("coins: 0   lives: 4   items: cut 3 switch 3 finger 3 shake 5", p.Do("show"));
 		BonusManager.setItemValueByForce("lives", 0);
 		for (int i = 0; i < 6; i++)
