@@ -94,6 +94,9 @@ public static partial class Scenes
 			content.prefabs.Add(Prefab(part, part));
 		}
 		content.prefabs.Add(Effect("M_2D_DarkHit_01 (S=1.00)"));
+		GameObject bubble = Obj("ScoreBubble", null, typeof(MatchScoreBubble));
+		Label("Score", bubble.transform);
+		content.prefabs.Add(EngineLoop.MakePrefab(bubble));
 
 		Transform pages = Pages("GameUI", "GameUI", "Pause", "Goal", "Tutorial", "TutorialPopup", "GoalPopupBooster", "YouWin", "YouLose",
 			"DialogMessage", "Shuffle", "BoosterCut", "BoosterSwitch", "BoosterFinger", "Shop", "BuyCoins", "BuyLives", "BuyLivesPopup");
@@ -111,6 +114,12 @@ public static partial class Scenes
 		Add<SwitchBoosterTittle>("Title", pages.Find("BoosterSwitch")).title = Label("Text", pages.Find("BoosterSwitch/Title"));
 		Add<FingerBoosterTittle>("Title", pages.Find("BoosterFinger")).title = Label("Text", pages.Find("BoosterFinger/Title"));
 
+		// Built before GameManager: its Start (the tutorial levels) runs first, as in the scene.
+		TutorialManager tutorial = Add<TutorialManager>("TutorialManager");
+		tutorial.tutoPopup = Add<TutorialPopup>("Popup", pages.Find("TutorialPopup"));
+		tutorial.tutoPopup.message = Label("Message", tutorial.tutoPopup.transform);
+		tutorial.tutoHand = Obj("Hand", null, typeof(SpriteRenderer));
+		tutorial.tutoHand.SetActive(false);
 		GameObject ui = pages.Find("GameUI").gameObject;
 		GameManager game = Add<GameManager>("GameManager");
 		game.uiRootGame = pages.gameObject;
@@ -136,6 +145,8 @@ public static partial class Scenes
 		GameObject bomb = Obj("BombDrop", null, typeof(SpriteRenderer));
 		BombDrop drop = bomb.AddComponent<BombDrop>();
 		drop.Srenderer = bomb.GetComponent<SpriteRenderer>();
+		(drop.SimplebombSprite, drop.crossBombSprite, drop.VerticalBombSprite, drop.HorizontalBombSprite) = (Blank(), Blank(), Blank(), Blank());
+		drop.ColorBombSprites = new[] { Blank(), Blank(), Blank(), Blank(), Blank(), Blank(), Blank() };
 		drop.BombColors = new[] { Color.blue, Color.green, new Color(1f, 0.5f, 0f), new Color(1f, 0.5f, 0.8f), new Color(0.5f, 0f, 0.5f), Color.red, Color.yellow };
 		game.BombDropPrefab = EngineLoop.MakePrefab(bomb);
 		game.snowGameObject = Obj("Snow", ui.transform);
@@ -147,11 +158,6 @@ public static partial class Scenes
 		background.AddComponent<BackgroundManager>();
 		background.AddComponent<BackgroundManagerBis>().BGs = new[] { Blank(), Blank() };
 
-		TutorialManager tutorial = Add<TutorialManager>("TutorialManager");
-		tutorial.tutoPopup = Add<TutorialPopup>("Popup", pages.Find("TutorialPopup"));
-		tutorial.tutoPopup.message = Label("Message", tutorial.tutoPopup.transform);
-		tutorial.tutoHand = Obj("Hand", null, typeof(SpriteRenderer));
-		tutorial.tutoHand.SetActive(false);
 		Obj("Values").AddComponent<VALUESMANAGER>().LinkPrefab = Effect("Link", typeof(SpriteRenderer));
 		StorePromo(pages, game);
 	}

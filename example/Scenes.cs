@@ -56,16 +56,33 @@ public static partial class Scenes
 	static void Globals(bool easter, bool levelsManager = true)
 	{
 		GameObject g = Obj("Globals");
-		g.AddComponent<GameTypeManager>().SetProject(project);
+		// The project and its skin as each scene holds them (the event game's home is in the normal skin).
+		GameTypeManager type = g.AddComponent<GameTypeManager>();
+		type.project = project;
+		type._skintype = project switch
+		{
+			BadAssBot.enumProjects.FruitParty => GameTypeManager.GameSkinType.Fruits,
+			BadAssBot.enumProjects.ValentineConnect => GameTypeManager.GameSkinType.Valentine,
+			BadAssBot.enumProjects.EasterConnect => GameTypeManager.GameSkinType.Easter,
+			BadAssBot.enumProjects.SlideSaintPatrick => GameTypeManager.GameSkinType.StPatrick,
+			_ => GameTypeManager.GameSkinType.Normal,
+		};
 		g.AddComponent<GlobalManager>();
 		g.AddComponent<Prefs>();
 		g.AddComponent<BadAssBot>().currentBotProject = project;
 		BonusManager bonus = g.AddComponent<BonusManager>();
 		bonus.bonusPref.key = "bonus";
 		bonus.bonusVersion.key = "bonusVersion";
-		MatchAudioAssistant audio = Obj("Audio").AddComponent<MatchAudioAssistant>();
+		MatchAudioAssistant audio = Obj("Audio", null, typeof(AudioSource)).AddComponent<MatchAudioAssistant>();
 		audio.click = new[] { Clip("click") };
 		audio.nextPage = new[] { Clip("nextPage") };
+		audio.clips.AddRange(new[] { audio.click[0], audio.nextPage[0], Clip("Menu") });
+		foreach (string sound in new[] { "backClicked", "blocked", "Buy", "boosterSelected", "removeBooster", "fruitOut", "Swap", "SwapBack",
+			"ChipCrush", "BombCrush", "CrossBombCrush", "ColorBombCrush", "CreateBomb", "CreateCrossBomb", "CreateColorBomb", "JellyCrush",
+			"StoneCrush", "BlockCrush", "WeedCrush", "BranchCrush", "SugarDrop", "shuffleIntro", "shuffleExit", "YouWin", "YouLose" })
+		{
+			audio.clips.Add(Clip(sound));
+		}
 		Obj("PluginScript").AddComponent<PluginScript>();
 		Obj("VideoReward").AddComponent<VideoReward>();
 

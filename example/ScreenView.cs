@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -27,10 +28,19 @@ public static class ScreenView
 		{
 			s.Append("message: ").Append(GlobalManager.Instance.DialogMessagePopupText).Append('\n');
 		}
+		Transform page = UIServerNix.main && GameObject.Find("Canvas") ? GameObject.Find("Canvas").transform.Find(UIServerNix.main._currentPage + "/Title") : null;
+		if (page && page.GetComponentInChildren<Text>())
+		{
+			s.Append("title: ").Append(page.GetComponentInChildren<Text>().text).Append('\n');
+		}
+		foreach (BottomAutoPromo promo in Object.FindObjectsOfType<BottomAutoPromo>().Where(b => b.gameNameText && b.gameNameText.gameObject.activeInHierarchy))
+		{
+			s.Append("promo: ").Append(promo.gameNameText.text).Append('\n');
+		}
 		if (BonusManager.Instance)
 		{
 			s.Append("coins: ").Append(BonusManager.coinsLeft).Append("   lives: ").Append(BonusManager.livesLeft).Append("   items:");
-			foreach (string item in new[] { "cut", "switch", "finger", "shake", "freebombs" })
+			foreach (string item in new[] { "cut", "switch", "finger", "shake", "freebombs", "boostermove", "boostercolor", "boosterbomb" })
 			{
 				s.Append(' ').Append(item).Append(' ').Append(BonusManager.GetItemBalance(item));
 			}
@@ -111,10 +121,11 @@ public static class ScreenView
 		Board(s, level);
 	}
 
-	// The chips flashing to show an idle player a move.
+	// The chips flashing to show an idle player a move (Chip.Flashing; a chip bouncing after it lands is no hint).
 	static void Hint(StringBuilder s)
 	{
-		Chip[] flashing = Object.FindObjectsOfType<Chip>().Where(c => c.parentSlot && c.isBounceAnimPlaying()).ToArray();
+		FieldInfo flash = typeof(Chip).GetField("flashing", BindingFlags.NonPublic | BindingFlags.Instance);
+		Chip[] flashing = Object.FindObjectsOfType<Chip>().Where(c => c.parentSlot && (bool)flash.GetValue(c)).ToArray();
 		if (flashing.Length > 0 && SessionAssistant.main.CanIWait())
 		{
 			s.Append("hint:").Append(string.Concat(flashing.Select(c => "  " + c.parentSlot.slot.x + " " + c.parentSlot.slot.y))).Append('\n');

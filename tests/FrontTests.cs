@@ -42,7 +42,7 @@ public class FrontTests
 	{
 		StringWriter log = Log();
 		Player p = Start();
-		Assert.Equal("Menu", AudioAssistant.main.music);
+		Assert.Contains("AudioSource Play Menu (loop)", log.ToString());
 		Assert.Equal(1, Prefs.Instance.launchCount.val);
 		Assert.Equal(1, Count(log, "[GameServices] sign-in popup asked"));
 		Assert.Equal(1, Count(log, "[Plugin] showPromo"));
@@ -66,10 +66,10 @@ public class FrontTests
 		for (int i = 0; i < buttons.Length; i += 2)
 		{
 			p.Do("click UIServerNix.ShowPage Empty");
-			AudioAssistant.lastShot = "";
 			int tracked = Count(log, "[Plugin] track " + buttons[i + 1] + Environment.NewLine);
+			int sounds = Count(log, "AudioSource PlayOneShot nextPage");
 			p.Do("click HomeManager." + buttons[i]);
-			Assert.Equal("nextPage", AudioAssistant.lastShot);
+			Assert.Equal(sounds + 1, Count(log, "AudioSource PlayOneShot nextPage"));
 			Assert.Equal(tracked + 1, Count(log, "[Plugin] track " + buttons[i + 1] + Environment.NewLine));
 		}
 		Assert.Equal(3, Count(log, "[Plugin] open "));

@@ -134,7 +134,7 @@ public class LevelTests
 		Assert.Equal(LevelsManagerPrefab.Instance.levels[1].moveCount - 1, S.movesCount);
 	}
 
-	// Job 7: a single chip does nothing; a group of 5 is crushed, scores 5 x 5 and gives a powerup; a board with no group is shuffled.
+	// Job 7: a single chip does nothing; a group of 5 is crushed, scores 5 x 5 and gives a powerup (a colour bomb drops in too); a board with no group is shuffled.
 	[Fact]
 	public void SameGameTap()
 	{
@@ -146,6 +146,8 @@ public class LevelTests
 		Assert.Equal(29, S.movesCount);
 		Assert.Equal(5 * 5 * 30, S.score);
 		Assert.Single(UnityEngine.Object.FindObjectsOfType<Chip>(), c => c.chipType != "SimpleChip");
+		FieldAssistant.main.AddPowerup(Powerup.ColorBomb);
+		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Chip>().Count(c => c.chipType != "SimpleChip"));
 		p = New("SameGame");
 		Plain(5);
 		Do(PlayLevel(p, 5), "wait 1");
@@ -259,11 +261,12 @@ public class LevelTests
 		Assert.Equal("Menu", UnityEngine.EngineLoop.CurrentScene);
 	}
 
-	// Job 16: with the bot on, a SameGame level and a slide level (holes in its lines) play themselves to their end.
+	// Job 16: with the bot on, a SameGame level (level 6: more than 16 groups to rank) and a slide level (holes in its lines)
+	// play themselves to their end.
 	[Fact]
 	public void BotPlaysSameGameLevel()
 	{
-		Do(New("SameGame"), "set BadAssBot.isBotActive true", Play, "wait 2", Back, Back, "wait 90");
+		Do(PlayLevel(New("SameGame"), 6), "set BadAssBot.isBotActive true", "wait 90");
 		Assert.True(S.reachedTheTarget && !S.isPlaying && S.movesCount == 0 && S.score > 0);
 		Do(PlayLevel(Do(New("SlideSaintPatrick"), "set BadAssBot.isBotActive true"), 8), "wait 90");
 		Assert.True(S.reachedTheTarget && !S.isPlaying && S.movesCount == 0);

@@ -95,8 +95,7 @@ public class ShopTests
 		p.Do("click GameManager.goBackToPreviousPageIfAvailable");
 		p.Do("click LinkGoalPopup.ActiveBooster 1");
 		p.Do("click GameManager.BackToGame");
-		Assert.Contains("moves: 35", p.Do("show"));
-		Assert.Equal(0, BonusManager.GetItemBalance("boostermove"));
+		Assert.Contains("freebombs 3 boostermove 0 boostercolor 0 boosterbomb 0\nlevel: 7   moves: 35", p.Do("show"));
 		BonusManager.GiveItem("boostercolor", 1);
 		BonusManager.GiveItem("boosterbomb", 1);
 		int colours = FieldAssistant.main.field.chipCount;
@@ -116,8 +115,9 @@ public class ShopTests
 		p.Do("click NixLevelSelectorManagerV2.showShopPopup");
 		p.Do("click ButtonBuyItemShop.OnClickMe Shake_Coins");
 		p.Do("click ButtonBuyItemShop.OnClickMe Shake_Coins");
+		StringWriter log = FrontTests.Log();
 		p.Do("click ButtonBuyItemShop.OnClickMe Cut_Coins");
-		Assert.Equal("blocked", AudioAssistant.lastShot);
+		Assert.Contains("AudioSource PlayOneShot blocked", log.ToString());
 		Assert.Contains("coins: 0   lives: 4   items: cut 3 switch 3 finger 3 shake 5", p.Do("show"));
 		BonusManager.setItemValueByForce("lives", 0);
 		for (int i = 0; i < 6; i++)
@@ -155,7 +155,7 @@ public class ShopTests
 	}
 
 	// Job 15: the popup text and the hand, chips off the move dimmed; link games take only the step's chain, step by step;
-	// SameGame takes only the suggested group, slide games the suggested slide.
+	// SameGame takes only the suggested group, past its tutorial levels none; slide games the suggested slide.
 	[Fact]
 	public void TutorialShowsTheMoveAndBlocksTheRest()
 	{
@@ -176,6 +176,7 @@ public class ShopTests
 		Slot on = move.flashed.First().parentSlot.slot;
 		p.Do("tap " + on.x + " " + on.y);
 		Assert.Contains("moves: 89", p.Do("show"));
+		Assert.DoesNotContain("tutorial:", Level("SameGame", 6).Do("show"));
 		p = Level("SlideSaintPatrick", 1);
 		Assert.Matches("tutorial: hand at [0-9] [0-9]   dimmed chips: [1-9]", p.Do("show"));
 		Chip[] slide = SessionAssistant.main.FindSwaps()[0];
@@ -192,12 +193,12 @@ public class ShopTests
 	{
 		Player p = Level("BlobParty", 2);
 		Press(p, "cut");
-		Assert.Equal("Tap a piece to remove it", Object.FindObjectOfType<CutBoosterTittle>().title.text);
+		Assert.Contains("page: BoosterCut   game: BlobParty (Normal)\ntitle: Tap a piece to remove it\n", p.Do("show"));
 		p.Do("click GameManager.BackToGame");
 		Press(p, "switch");
-		Assert.Equal("Swap two pieces", Object.FindObjectOfType<SwitchBoosterTittle>().title.text);
+		Assert.Contains("title: Swap two pieces\n", p.Do("show"));
 		p.Do("click GameManager.BackToGame");
 		Press(p, "finger");
-		Assert.Equal("Tap a piece to turn it into a bomb", Object.FindObjectOfType<FingerBoosterTittle>().title.text);
+		Assert.Contains("title: Tap a piece to turn it into a bomb\n", p.Do("show"));
 	}
 }
