@@ -44,6 +44,7 @@ public static partial class Scenes
 	static GameObject Prefab(string name, params string[] parts)
 	{
 		GameObject go = Obj(name, null, typeof(SpriteRenderer));
+		go.GetComponent<SpriteRenderer>().sprite = Blank();
 		foreach (string part in parts)
 		{
 			go.AddComponent(Kit(part));
@@ -54,6 +55,7 @@ public static partial class Scenes
 	static GameObject ChipPrefab(string kind)
 	{
 		GameObject go = Obj(kind, null, typeof(SpriteRenderer), typeof(Animation));
+		go.GetComponent<SpriteRenderer>().sprite = Blank();
 		go.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
 		go.AddComponent(Kit("Chip"));
 		go.AddComponent(Kit(kind));
