@@ -87,10 +87,14 @@ public static partial class Scenes
 		Obj("VideoReward").AddComponent<VideoReward>();
 
 		Obj("Main Camera", null, typeof(Camera)).tag = "MainCamera";
-		if (!levelsManager)
+		if (levelsManager)
 		{
-			return;
+			LevelsManager(easter);
 		}
+	}
+
+	static void LevelsManager(bool easter)
+	{
 		string skin = easter ? "BlobPartyEASTER2016" : (project == BadAssBot.enumProjects.BlobPartyEaster2016 ? "BlobParty" : project.ToString());
 		LevelsManagerPrefab levels = Obj(skin + "LevelsManagerPrefab").AddComponent<LevelsManagerPrefab>();
 		List<LevelProfile> list = new List<LevelProfile>();
@@ -185,9 +189,10 @@ public static partial class Scenes
 		counter.text = counter.gameObject.AddComponent<Text>();
 	}
 
+	// HomeManager wakes before the levels manager: it sets the skin back to Normal that the levels manager checks.
 	static void Menu()
 	{
-		Globals(false);
+		Globals(false, false);
 		Transform pages = Pages("Empty", "Empty", "Home", "Quit", "Settings", "Shop", "BuyCoins", "BuyLives", "GameServicesPopup", "DialogMessage");
 		Shop(pages);
 		HomeManager home = Add<HomeManager>("HomeManager");
@@ -198,6 +203,7 @@ public static partial class Scenes
 		}
 		home.blobAnimSprites = new[] { Blank(), Blank() };
 		home.levelSelectorObject = Obj("LevelSelector", pages);
+		LevelsManager(false);
 		HomeLayout(pages);
 	}
 

@@ -1026,7 +1026,7 @@ public class GameManager : MonoBehaviour
 			
 			Instance.DoNotDisplayHeartHideAtNextDisplay = true;
 			
-			AudioAssistant.Shot("nextpage");
+			AudioAssistant.Shot("nextPage");
 			
 			UIServerNix.main.ShowPage("BuyLivesPopup", "YouLose");
             

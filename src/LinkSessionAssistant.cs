@@ -27,7 +27,7 @@ public class LinkSessionAssistant : SessionAssistant
 
 	public static bool CanLink(Chip chip)
 	{
-		return CanSwap(chip) && chip.IsMatcheble();
+		return chip && chip.IsMatcheble();
 	}
 
 	// Chips side by side or corner to corner.
@@ -38,8 +38,9 @@ public class LinkSessionAssistant : SessionAssistant
 		return a != b && Mathf.Abs(sa.x - sb.x) <= 1 && Mathf.Abs(sa.y - sb.y) <= 1;
 	}
 
-	// Each chip of the chain scores and is crushed, hitting the blockers beside it and the jelly under it. A long chain,
-	// or one that passed a vertical bomb on, leaves a vertical bomb at its end; a chain ending on one sets it off.
+	// Each chip of the chain scores and is crushed, hitting the blockers beside it and the jelly under it (a branch's chip
+	// breaks its branch). A long chain, or one that passes a vertical bomb on, leaves a vertical bomb at its end; a chain
+	// ending on one sets it off.
 	public void PlayChain(List<Chip> chain)
 	{
 		EventCounter();
@@ -53,6 +54,10 @@ public class LinkSessionAssistant : SessionAssistant
 		foreach (Chip chip in chain)
 		{
 			Slot slot = chip.parentSlot.slot;
+			if (chip != last && chip.GetComponent<VerticalBomb>())
+			{
+				chip.GetComponent<VerticalBomb>().PassTheBomb();
+			}
 			chip.SetScore(1);
 			if (!slot.GetBlock())
 			{

@@ -156,17 +156,23 @@ public class LevelTests
 	}
 
 	// Job 21: a chain of 2, one dragged onto another colour or drawn back to 2 does nothing; a chain of 3 (diagonals too) is
-	// crushed, scored, hits its jelly, a move counted. Nothing matches by itself. A board with no chain is shuffled.
+	// crushed, scored, hits its jelly, a move counted; a chain through a branch's chip breaks the branch. Nothing matches by
+	// itself. A board with no chain is shuffled.
 	[Fact]
 	public void LinkChain()
 	{
 		Player p = New("FruityConnect");
-		Plain(8, 0, 8, 1, 7, 2, 7, 3, 7, 4, 7).SetJelly(1, 7, 1);
+		LevelProfile l = Plain(8, 0, 8, 1, 7, 2, 7, 3, 7, 4, 7, 5, 7);
+		l.SetJelly(1, 7, 1);
+		l.SetBlock(4, 7, 5);
 		Do(PlayLevel(p, 8), "link 0 8 1 7", "link 0 8 1 8", "link 0 8 1 7 2 7 1 7", "wait 1");
 		Assert.Equal((30, 0), (S.movesCount, S.score));
 		Do(p, "link 0 8 1 7 2 7", "wait 2");
 		Assert.Equal((29, 3 * 30, 47), (S.movesCount, S.score, S.countOfEachTargetCount[5]));
 		Assert.Null(FieldAssistant.main.GetSlot(1, 7).GetJelly());
+		Do(p, "link 3 7 4 7 5 7", "wait 2");
+		Assert.Equal(28, S.movesCount);
+		Assert.Null(FieldAssistant.main.GetSlot(4, 7).GetBlock());
 		p = New("FruityConnect");
 		Plain(8);
 		Do(PlayLevel(p, 8), "wait 1");
