@@ -50,19 +50,6 @@ public class BoosterButton : MonoBehaviour
 		}
 	}
 
-	// Presses the booster button of that item (bonus name: cut, switch, finger, shake, freebombs).
-	public void PressBooster(string item)
-	{
-		foreach (BoosterButton b in FindObjectsOfType<BoosterButton>())
-		{
-			if (BonusManager.GetBonusStringName(b.bonusType) == item)
-			{
-				b.OnClick();
-				return;
-			}
-		}
-	}
-
 	public void OnClick()
 	{
 		if (Time.time - Prefs.Instance.lastClick < 0.35f)

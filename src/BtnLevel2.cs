@@ -77,17 +77,4 @@ public class BtnLevel2 : MonoBehaviour
 			LoadingManager.LoadLevel(LoadingManager.enumSceneToLoad.Game);
 		}
 	}
-
-	// Starts the level of that number (1 = first) from its button on the map.
-	public void PlayLevel(int number)
-	{
-		foreach (BtnLevel2 b in FindObjectsOfType<BtnLevel2>())
-		{
-			if (b.index == number - 1)
-			{
-				b.OnClick();
-				return;
-			}
-		}
-	}
 }

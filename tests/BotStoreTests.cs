@@ -7,22 +7,6 @@ using Xunit;
 
 public class BotStoreTests
 {
-	static string Temp()
-	{
-		return Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
-	}
-
-	// Level 1 of the game, its tutorial and goal pages closed.
-	static Player Level(string game)
-	{
-		Player p = new Player(game, Temp());
-		p.Do("click HomeManager.HomePlayButtonClick");
-		p.Do("wait 2");
-		p.Do("click GameManager.goBackToPreviousPageIfAvailable");
-		p.Do("click GameManager.goBackToPreviousPageIfAvailable");
-		return p;
-	}
-
 	// Job 17: a bot run file gives win percent, moves and score figures and the ideal move count.
 	[Fact]
 	public void BotRunStatistics()
@@ -52,7 +36,7 @@ public class BotStoreTests
 	// the bot, on for one move, plays the one that clears them, so the level is won (the other reds make a move too).
 	static void BotWinsInOneMove(string game, int jellyRow, params int[] reds)
 	{
-		Player p = new Player(game, Temp());
+		Player p = LevelTests.New(game);
 		LevelProfile l = LevelTests.Plain(5, reds);
 		l.target = FieldTarget.Jelly;
 		for (int x = 0; x < 3; x++)
@@ -92,7 +76,7 @@ public class BotStoreTests
 		AndroidPlugin.Core.AmazonBuild = true;
 		try
 		{
-			new Player("BlobParty", Temp());
+			LevelTests.New("BlobParty");
 			Transform canvas = GameObject.Find("Canvas").transform;
 			Transform bottom = canvas.Find("Home/Panel (Bottom Center)");
 			Assert.True(bottom.Find("AOD") == null && bottom.Find("ButtonGameServices") == null && canvas.Find("GameServicesPopup") == null);
@@ -107,7 +91,7 @@ public class BotStoreTests
 			AndroidPlugin.Core.AmazonBuild = false;
 		}
 		StringWriter log = FrontTests.Log();
-		Player p = Level("BlobParty");
+		Player p = LevelTests.PlayLevel(LevelTests.New("BlobParty"), 1);
 		RectTransform banner = UnityEngine.Object.FindObjectOfType<AdsSprite_Match>().GetComponent<RectTransform>();
 		Assert.Equal(new Vector2(100, 165), banner.sizeDelta);
 		Assert.Equal(0f, banner.anchorMin.y);

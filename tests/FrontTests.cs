@@ -22,7 +22,7 @@ public class FrontTests
 	// A new player on a fresh prefs file holding these saved keys (pairs key, value).
 	static Player Start(params string[] saved)
 	{
-		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
+		PlayerPrefs.FilePath = LevelTests.NewPrefs();
 		for (int i = 0; i < saved.Length; i += 2)
 		{
 			PlayerPrefs.SetString(saved[i], saved[i + 1]);
@@ -118,7 +118,7 @@ public class FrontTests
 		Assert.Contains("stars: 4/450   levels: 1*** 2* 3# 4#", Scene(p, "click HomeManager.HomePlayButtonClick"));
 		Assert.Equal("4/450", NixLevelSelectorManagerV2.Instance.txtStars.text);
 		Assert.Equal(150, NixLevelSelectorManagerV2.Instance.map.levels.Count);
-		Assert.Contains("scene: LevelSelector ", Scene(p, "click BtnLevel2.PlayLevel 3"));
+		Assert.Contains("scene: LevelSelector ", Scene(p, "click Level_3"));
 		Assert.Contains("page: Shop", Scene(p, "click NixLevelSelectorManagerV2.showShopPopup"));
 		p.Do("click UIServerNix.ShowPage Empty");
 		Assert.Contains("page: BuyLives", Scene(p, "click NixLevelSelectorManagerV2.showBuyHeartsPopup"));
@@ -127,6 +127,6 @@ public class FrontTests
 		p.Do("click UIServerNix.ShowPage Empty");
 		Assert.Contains("scene: Menu ", Scene(p, "click NixLevelSelectorManagerV2.backToHome"));
 		p.Do("click HomeManager.HomePlayButtonClick");
-		Assert.Contains("level: 2 ", Scene(p, "click BtnLevel2.PlayLevel 2"));
+		Assert.Contains("level: 2 ", Scene(p, "click Level_2"));
 	}
 }

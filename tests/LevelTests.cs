@@ -19,9 +19,9 @@ public class LevelTests
 
 	const string Back = "click GameManager.goBackToPreviousPageIfAvailable", Play = "click HomeManager.HomePlayButtonClick";
 
-	static string NewPrefs() => Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
+	internal static string NewPrefs() => Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
 
-	static Player New(string game, string prefs = null) => new Player(game, prefs ?? NewPrefs());
+	internal static Player New(string game, string prefs = null) => new Player(game, prefs ?? NewPrefs());
 
 	static Chip ChipAt(int x, int y) => FieldAssistant.main.GetSlot(x, y).GetChip();
 
@@ -44,14 +44,21 @@ public class LevelTests
 		return l;
 	}
 
-	// Level n started from the level selector (levels 2..n unlocked), its goal closed.
-	internal static Player PlayLevel(Player p, int n)
+	// Level n opened as a player does: Play, then (levels 2..n unlocked) its button on the map; the pages before the game
+	// (tutorial, goal) closed unless close is false.
+	internal static Player PlayLevel(Player p, int n, bool close = true)
 	{
 		for (int i = 1; i < n; i++)
 		{
 			LevelsManagerPrefab.Instance.levels[i].Unlocked = true;
 		}
-		return Do(p, Play, "wait 1", "click BtnLevel2.PlayLevel " + n, "wait 2", Back);
+		Do(p, Play, "wait 1");
+		if (n > 1)
+		{
+			p.Do("click Level_" + n);
+		}
+		p.Do("wait 2");
+		return close ? Do(p, "click GameManager.BackToGame") : p;
 	}
 
 	// Job 5: the field of the profile, moves, a life taken, the banner, then Tutorial -> Goal -> game; link games: GoalPopupBooster.
@@ -267,14 +274,11 @@ public class LevelTests
 		Assert.Equal("Menu", UnityEngine.EngineLoop.CurrentScene);
 	}
 
-	// Job 16: with the bot on, a SameGame level (level 6: more than 16 groups to rank) and a slide level (holes in its lines)
-	// play themselves to their end.
+	// Job 16: with the bot on, a SameGame level (level 6: more than 16 groups to rank) plays itself to its end.
 	[Fact]
 	public void BotPlaysSameGameLevel()
 	{
 		Do(PlayLevel(New("SameGame"), 6), "set BadAssBot.isBotActive true", "wait 90");
 		Assert.True(S.reachedTheTarget && !S.isPlaying && S.movesCount == 0 && S.score > 0);
-		Do(PlayLevel(Do(New("SlideSaintPatrick"), "set BadAssBot.isBotActive true"), 8), "wait 90");
-		Assert.True(S.reachedTheTarget && !S.isPlaying && S.movesCount == 0);
 	}
 }

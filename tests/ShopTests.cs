@@ -7,31 +7,7 @@ using Xunit;
 
 public class ShopTests
 {
-	static string NewPrefs()
-	{
-		return Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
-	}
-
-	// Plays that level (those before unlocked), the goal popup closed.
-	static Player Level(string game, int number, bool close = true)
-	{
-		Player p = new Player(game, NewPrefs());
-		for (int i = 1; i < number; i++)
-		{
-			LevelsManagerPrefab.Instance.levels[i].Unlocked = true;
-		}
-		GamePrefs.Instance.saveLevelsPrefs();
-		p.Do("click HomeManager.HomePlayButtonClick");
-		p.Do("wait 1");
-		p.Do("click BtnLevel2.PlayLevel " + number);
-		p.Do("wait 1");
-		if (close)
-		{
-			p.Do("click GameManager.BackToGame");
-			p.Do("wait 2");
-		}
-		return p;
-	}
+	static Player Level(string game, int number, bool close = true) => LevelTests.PlayLevel(LevelTests.New(game), number, close);
 
 	// Presses a booster once the board is still (a shuffle may be on).
 	static void Press(Player p, string booster)
@@ -40,7 +16,7 @@ public class ShopTests
 		{
 			p.Do("wait 0.5");
 		}
-		p.Do("click BoosterButton.PressBooster " + booster);
+		p.Do("click BoosterButton.OnClick Booster" + booster);
 	}
 
 	static int Bombs()
@@ -55,22 +31,22 @@ public class ShopTests
 		Player p = Level("BlobParty", 2);
 		Assert.Equal(5, Object.FindObjectsOfType<MatchBoosterButton>().Length);
 		Chip chip = FieldAssistant.main.GetSlot(0, 0).GetChip();
-		Press(p, "cut");
+		Press(p, "Cut");
 		p.Do("tap 0 0");
 		p.Do("wait 1.5");
 		Assert.False(chip);
-		Press(p, "switch");
+		Press(p, "Switch");
 		p.Do("swap 0 0 1 0");
-		Press(p, "finger");
+		Press(p, "Finger");
 		p.Do("tap 4 0");
-		Press(p, "freebombs");
+		Press(p, "Freebombs");
 		p.Do("wait 1");
 		Assert.Equal(4, Bombs());
-		Press(p, "shake");
+		Press(p, "Shake");
 		p.Do("wait 3");
 		Assert.Contains("items: cut 2 switch 2 finger 2 shake 2 freebombs 2", p.Do("show"));
 		BonusManager.setItemValueByForce("cut", 0);
-		p.Do("click BoosterButton.PressBooster cut");
+		p.Do("click BoosterButton.OnClick BoosterCut");
 		Assert.Contains("page: Shop", p.Do("show"));
 		LevelProfile.main.limitation = Limitation.Time;
 		p.Do("click GameManager.BackToGame");
@@ -139,11 +115,8 @@ public class ShopTests
 	[Fact]
 	public void ItemsAndLivesAreKept()
 	{
-		string path = NewPrefs();
-		Player p = new Player("BlobParty", path);
-		p.Do("click HomeManager.HomePlayButtonClick");
-		p.Do("wait 1");
-		p.Do("click GameManager.BackToGame");
+		string path = LevelTests.NewPrefs();
+		Player p = LevelTests.PlayLevel(LevelTests.New("BlobParty", path), 1);
 		p.Do("click GameManager.showShop");
 		p.Do("click ButtonBuyItemShop.OnClickMe Finger_Coins");
 		p = new Player("BlobParty", path);
@@ -159,8 +132,8 @@ public class ShopTests
 	[Fact]
 	public void TutorialShowsTheMoveAndBlocksTheRest()
 	{
-		Player p = new Player("FruityConnect", NewPrefs());
-		Array.ForEach(new[] { "click HomeManager.HomePlayButtonClick", "wait 2", "click GameManager.BackToGame", "link 2 1 3 1 4 1" }, c => p.Do(c));
+		Player p = Level("FruityConnect", 1);
+		p.Do("link 2 1 3 1 4 1");
 		Assert.Matches("moves: 30(.|\n)*tutorial: \"JOIN PIECES OF THE SAME COLOUR TO CLEAR THEM!\"   hand at [0-9] [0-9]   dimmed chips: [1-9]", p.Do("show"));
 		Array.ForEach(new[] { "link 0 0 0 1 1 2", "wait 1" }, c => p.Do(c));
 		Assert.Matches("moves: 29(.|\n)*tutorial: \"BIGGER COMBOS MAKE BOMBS!\"", p.Do("show"));
@@ -192,13 +165,13 @@ public class ShopTests
 	public void BoosterTitlesAreTranslated()
 	{
 		Player p = Level("BlobParty", 2);
-		Press(p, "cut");
+		Press(p, "Cut");
 		Assert.Contains("page: BoosterCut   game: BlobParty (Normal)\ntitle: Tap a piece to remove it\n", p.Do("show"));
 		p.Do("click GameManager.BackToGame");
-		Press(p, "switch");
+		Press(p, "Switch");
 		Assert.Contains("title: Swap two pieces\n", p.Do("show"));
 		p.Do("click GameManager.BackToGame");
-		Press(p, "finger");
+		Press(p, "Finger");
 		Assert.Contains("title: Tap a piece to turn it into a bomb\n", p.Do("show"));
 	}
 }

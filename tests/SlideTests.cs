@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Xunit;
 
 public class SlideTests
@@ -8,7 +7,7 @@ public class SlideTests
 
 	static Chip ChipAt(int x, int y) => FieldAssistant.main.GetSlot(x, y).GetChip();
 
-	static Player New() => new Player("Slide3", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs"));
+	static Player New() => LevelTests.New("Slide3");
 
 	// Job 22: a row with a hole and a stone slides over them (its chips wrap round, the stone stays) and its red line is crushed;
 	// a slide lining nothing up is refused; a board with no slide is shuffled once and play goes on.
