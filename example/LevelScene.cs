@@ -34,10 +34,6 @@ public static partial class Scenes
 				return t;
 			}
 		}
-		if (part == "SessionAssistant" && Family() == "Slide")
-		{
-			return typeof(SlideSessionAssistant);
-		}
 		throw new Exception("no class for " + part);
 	}
 
@@ -103,7 +99,7 @@ public static partial class Scenes
 		Transform pages = Pages("GameUI", "GameUI", "Pause", "Goal", "Tutorial", "TutorialPopup", "GoalPopupBooster", "YouWin", "YouLose",
 			"DialogMessage", "Shuffle", "BoosterCut", "BoosterSwitch", "BoosterFinger", "Shop", "BuyCoins", "BuyLives", "BuyLivesPopup");
 		Shop(pages);
-		pages.Find("Goal").gameObject.AddComponent<GoalPopup>().targetText = Label("Target", pages.Find("Goal"));
+		pages.Find("Goal").gameObject.AddComponent<GoalPopup>();
 		LinkGoalPopup linkGoal = pages.Find("GoalPopupBooster").gameObject.AddComponent<LinkGoalPopup>();
 		linkGoal.boosters = Obj("Boosters", linkGoal.transform);
 		linkGoal.btn_Move = PreLevelBooster(linkGoal, 1, out linkGoal.btn_MoveOk);

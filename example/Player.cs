@@ -83,10 +83,6 @@ public class Player
 
 	static object Convert(string value, Type to)
 	{
-		if (to.IsEnum)
-		{
-			return Enum.Parse(to, value);
-		}
 		return System.Convert.ChangeType(value, to, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
@@ -149,7 +145,7 @@ public class Player
 		return t != null && (t.name == name || Named(t.parent, name));
 	}
 
-	// What the editor's inspector sets: a field or property of the scene's component (or a static one).
+	// What the editor's inspector sets: a field of the scene's component (or a static one).
 	void Set(string member, string value)
 	{
 		Type type;
@@ -157,17 +153,11 @@ public class Player
 		Split(member, out type, out name);
 		const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 		FieldInfo f = type.GetField(name, all);
-		if (f != null)
-		{
-			f.SetValue(f.IsStatic ? null : Active(type), Convert(value, f.FieldType));
-			return;
-		}
-		PropertyInfo p = type.GetProperty(name, all);
-		if (p == null)
+		if (f == null)
 		{
 			throw new Exception("no field " + member);
 		}
-		p.SetValue(p.GetGetMethod(true).IsStatic ? null : Active(type), Convert(value, p.PropertyType));
+		f.SetValue(f.IsStatic ? null : Active(type), Convert(value, f.FieldType));
 	}
 
 	// Press on the first slot of the x, y pairs, drag through the others and release: a tap for one slot.
