@@ -36,7 +36,6 @@ public class AnimationAssistant : MonoBehaviour
 			session.EventCounter();
 			session.swapEvent++;
 			session.movesCount--;
-			session.firstChipGeneration = false;
 		}
 		else
 		{

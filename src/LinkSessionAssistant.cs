@@ -46,7 +46,6 @@ public class LinkSessionAssistant : SessionAssistant
 		EventCounter();
 		swapEvent++;
 		movesCount--;
-		firstChipGeneration = false;
 		Chip last = chain[chain.Count - 1];
 		Slot end = last.parentSlot.slot;
 		int id = last.id;

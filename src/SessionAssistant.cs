@@ -76,15 +76,12 @@ public class SessionAssistant : MonoBehaviour
 		eventCount = 0;
 		swapEvent = 0;
 		score = 0;
-		scoreBeforeBurst = 0;
-		MoveLeftBeforeParty = 0;
 		movesCount = level.moveCount;
 		timeLeft = level.moveCount;
 		isPlaying = true;
 		reachedTheTarget = false;
 		isBurningEndLevel = false;
 		inShuffleAnim = false;
-		firstChipGeneration = true;
 		canPlayBounce = true;
 		animate = 0;
 		matching = 0;
@@ -846,7 +843,6 @@ public class SessionAssistant : MonoBehaviour
 	protected virtual IEnumerator BurnLastMovesToPowerups()
 	{
 		yield return StartCoroutine(CollapseAllPowerups());
-		MoveLeftBeforeParty = movesCount;
 		int newBombs = limitation == Limitation.Time ? Mathf.CeilToInt(timeLeft) : movesCount;
 		while (newBombs > 0)
 		{
@@ -874,7 +870,6 @@ public class SessionAssistant : MonoBehaviour
 			ControlAssistant.main.StopMatchTutorial();
 		}
 		UnblockAll();
-		scoreBeforeBurst = score;
 		yield return new WaitForSeconds(0.5f);
 		yield return StartCoroutine(BurnLastMovesToPowerups());
 		yield return StartCoroutine(Utils.WaitFor(CanIWait, 0.5f));

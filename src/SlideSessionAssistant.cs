@@ -195,7 +195,6 @@ public class SlideSessionAssistant : SessionAssistant
 			session.EventCounter();
 			session.swapEvent++;
 			session.movesCount--;
-			session.firstChipGeneration = false;
 			SlotForChip[] slots = new SlotForChip[chips.Length];
 			for (int i = 0; i < chips.Length; i++)
 			{
