@@ -30,14 +30,6 @@ public class ControlAssistant : MonoBehaviour
 
 	void Update()
 	{
-		if (!controlCamera)
-		{
-			controlCamera = FindControlCamera();
-			if (!controlCamera)
-			{
-				return;
-			}
-		}
 		SessionAssistant session = SessionAssistant.main;
 		if (session == null || FieldAssistant.main == null)
 		{
@@ -51,19 +43,6 @@ public class ControlAssistant : MonoBehaviour
 		DecktopUpdate();
 	}
 
-	static Camera FindControlCamera()
-	{
-		if (FieldCamera.main)
-		{
-			Camera camera = FieldCamera.main.GetComponent<Camera>();
-			if (camera)
-			{
-				return camera;
-			}
-		}
-		return Camera.main;
-	}
-
 	Vector2 PointerPosition()
 	{
 		if (Input.touchCount > 0)
@@ -75,10 +54,6 @@ public class ControlAssistant : MonoBehaviour
 
 	public Chip GetChipFromTouch()
 	{
-		if (!controlCamera)
-		{
-			controlCamera = FindControlCamera();
-		}
 		Vector2 cursorPos = (Vector2)controlCamera.ScreenPointToRay(PointerPosition()).origin;
 		hit = Physics2D.Raycast(cursorPos, Vector2.zero);
 		if (!hit.transform)
