@@ -46,10 +46,6 @@ public abstract class FieldAssistant : MonoBehaviour
 		{
 			LevelProfile.main = GameManager.Instance.currentLevel;
 		}
-		if (LevelProfile.main == null)
-		{
-			LevelProfile.main = new LevelProfile();
-		}
 		LevelProfile level = LevelProfile.main;
 		if (level.level == 0 && GameManager.Instance)
 		{
@@ -141,24 +137,9 @@ public abstract class FieldAssistant : MonoBehaviour
 		slots = null;
 	}
 
-	GameObject Prefab(string prefabName)
-	{
-		GameObject prefab = ContentAssistant.main ? ContentAssistant.main.GetPrefab(prefabName) : null;
-		if (!prefab)
-		{
-			Debug.LogError("FieldAssistant: no prefab " + prefabName + " in ContentAssistant");
-		}
-		return prefab;
-	}
-
 	GameObject Spawn(string prefabName, string objectName, Transform parent, Vector3 localPosition)
 	{
-		GameObject prefab = Prefab(prefabName);
-		if (!prefab)
-		{
-			return null;
-		}
-		GameObject go = (GameObject)Instantiate(prefab);
+		GameObject go = (GameObject)Instantiate(ContentAssistant.main.GetPrefab(prefabName));
 		go.name = objectName;
 		go.transform.SetParent(parent, false);
 		go.transform.localPosition = localPosition;
@@ -168,10 +149,6 @@ public abstract class FieldAssistant : MonoBehaviour
 	Slot NewSlot(int x, int y, bool generator)
 	{
 		GameObject go = Spawn("Slot", "Slot_" + x + "x" + y, fieldRoot, SlotPosition(x, y));
-		if (!go)
-		{
-			return null;
-		}
 		Slot slot = go.GetComponent<Slot>();
 		slot.x = x;
 		slot.y = y;
@@ -210,10 +187,6 @@ public abstract class FieldAssistant : MonoBehaviour
 	{
 		string prefabName = code <= 3 ? "Block" : code == 4 ? "Weed" : code == 5 ? "Branch" : "UnbreakableBlock";
 		GameObject go = Spawn(prefabName, prefabName, slot.transform, Vector3.zero);
-		if (!go)
-		{
-			return null;
-		}
 		go.SetActive(true);
 		Block block = go.GetComponent<Block>();
 		block.Initialize(slot, code <= 3 ? code : 1);
@@ -223,10 +196,6 @@ public abstract class FieldAssistant : MonoBehaviour
 	public Jelly CreateJelly(Slot slot, int level)
 	{
 		GameObject go = Spawn("Jelly", "Jelly_" + slot.x + "x" + slot.y, slot.transform, Vector3.zero);
-		if (!go)
-		{
-			return null;
-		}
 		go.SetActive(true);
 		Jelly jelly = go.GetComponent<Jelly>();
 		jelly.Initialize(slot, level);
@@ -263,15 +232,7 @@ public abstract class FieldAssistant : MonoBehaviour
 
 	Chip NewChip(string prefabName, Slot slot, Vector3 position, int id)
 	{
-		if (!slot)
-		{
-			return null;
-		}
 		GameObject go = Spawn(prefabName, prefabName, slot.transform, Vector3.zero);
-		if (!go)
-		{
-			return null;
-		}
 		go.transform.position = position;
 		go.SetActive(true);
 		Chip chip = go.GetComponent<Chip>();
@@ -379,10 +340,6 @@ public abstract class FieldAssistant : MonoBehaviour
 	// Tells the game a piece was crushed (target trails).
 	public static void KilledBlob(SpriteRenderer sprite, Vector3 position, int id, string kind)
 	{
-		if (!GameManager.Instance || !sprite || !sprite.sprite)
-		{
-			return;
-		}
 		GameManager.Instance.KilledBlob(sprite.sprite, position, id, kind);
 	}
 
@@ -407,10 +364,6 @@ public abstract class FieldAssistant : MonoBehaviour
 
 	public void RemoveChipsAboveChipCount()
 	{
-		if (field == null || slots == null)
-		{
-			return;
-		}
 		int count = Mathf.Max(1, field.chipCount);
 		foreach (Slot s in slots)
 		{
@@ -426,10 +379,6 @@ public abstract class FieldAssistant : MonoBehaviour
 	// from the move counter, else it drops in.
 	public void AddPowerup(Powerup powerup, bool burn = false)
 	{
-		if (slots == null)
-		{
-			return;
-		}
 		List<Chip> chips = new List<Chip>();
 		foreach (Slot s in slots)
 		{
