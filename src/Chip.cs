@@ -43,10 +43,7 @@ public abstract class Chip : MonoBehaviour
 				return;
 			}
 			mFalling = value;
-			if (SessionAssistant.main)
-			{
-				SessionAssistant.main.gravity += mFalling ? 1 : -1;
-			}
+			SessionAssistant.main.gravity += mFalling ? 1 : -1;
 		}
 	}
 
@@ -64,10 +61,7 @@ public abstract class Chip : MonoBehaviour
 				return;
 			}
 			mMatching = value;
-			if (SessionAssistant.main)
-			{
-				SessionAssistant.main.matching += mMatching ? 1 : -1;
-			}
+			SessionAssistant.main.matching += mMatching ? 1 : -1;
 		}
 	}
 
@@ -104,7 +98,7 @@ public abstract class Chip : MonoBehaviour
 	public void SetScore(float s)
 	{
 		int points = Mathf.RoundToInt(s * scoreUnit);
-		if (points <= 0 || !SessionAssistant.main)
+		if (points <= 0)
 		{
 			return;
 		}
@@ -133,7 +127,6 @@ public abstract class Chip : MonoBehaviour
 				return;
 			}
 		}
-		StartCoroutine(Crush());
 	}
 
 	static bool HasCrushFunction(System.Type type)
@@ -146,16 +139,6 @@ public abstract class Chip : MonoBehaviour
 			}
 		}
 		return false;
-	}
-
-	IEnumerator Crush()
-	{
-		matching = true;
-		Plop();
-		ParentRemove();
-		yield return StartCoroutine(Shrink(0.2f));
-		matching = false;
-		Destroy(gameObject);
 	}
 
 	// Tells the game a piece was crushed here (target trails, effects).

@@ -13,7 +13,7 @@ public abstract class ColorBomb : MonoBehaviour
 	{
 		chip = GetComponent<Chip>();
 		chip.chipType = "ColorBomb";
-		birth = SessionAssistant.main ? SessionAssistant.main.eventCount : 0;
+		birth = SessionAssistant.main.eventCount;
 		AudioAssistant.Shot("CreateColorBomb");
 	}
 

@@ -12,7 +12,7 @@ public abstract class CrossBomb : MonoBehaviour
 	{
 		chip = GetComponent<Chip>();
 		chip.chipType = "CrossBomb";
-		birth = SessionAssistant.main ? SessionAssistant.main.eventCount : 0;
+		birth = SessionAssistant.main.eventCount;
 		AudioAssistant.Shot("CreateCrossBomb");
 	}
 

@@ -12,7 +12,7 @@ public abstract class SimpleBomb : MonoBehaviour
 	{
 		chip = GetComponent<Chip>();
 		chip.chipType = "SimpleBomb";
-		birth = SessionAssistant.main ? SessionAssistant.main.eventCount : 0;
+		birth = SessionAssistant.main.eventCount;
 		AudioAssistant.Shot("CreateBomb");
 	}
 

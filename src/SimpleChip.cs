@@ -12,7 +12,7 @@ public abstract class SimpleChip : MonoBehaviour
 	{
 		chip = GetComponent<Chip>();
 		chip.chipType = "SimpleChip";
-		birth = SessionAssistant.main ? SessionAssistant.main.eventCount : 0;
+		birth = SessionAssistant.main.eventCount;
 	}
 
 	protected virtual IEnumerator DestroyChipFunction()

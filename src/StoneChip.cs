@@ -13,7 +13,7 @@ public abstract class StoneChip : MonoBehaviour
 		chip = GetComponent<Chip>();
 		chip.chipType = "SimpleChip";
 		chip.id = -1;
-		birth = SessionAssistant.main ? SessionAssistant.main.eventCount : 0;
+		birth = SessionAssistant.main.eventCount;
 	}
 
 	protected virtual IEnumerator DestroyChipFunction()
