@@ -36,10 +36,6 @@ public class GamePrefs
 	public void loadLevelsPrefs()
 	{
 		LevelsManagerPrefab manager = LevelsManagerPrefab.Instance;
-		if (manager == null)
-		{
-			return;
-		}
 		string prefix = Prefix;
 		for (int i = 0; i < manager.levels.Count; i++)
 		{
@@ -56,10 +52,6 @@ public class GamePrefs
 	public void saveLevelsPrefs()
 	{
 		LevelsManagerPrefab manager = LevelsManagerPrefab.Instance;
-		if (manager == null)
-		{
-			return;
-		}
 		string prefix = Prefix;
 		for (int i = 0; i < manager.levels.Count; i++)
 		{

@@ -11,14 +11,6 @@ public class ItemCounter : MonoBehaviour
 
 	public Text text;
 
-	void Awake()
-	{
-		if (text == null)
-		{
-			text = GetComponent<Text>();
-		}
-	}
-
 	void OnEnable()
 	{
 		if (!all.Contains(this))
