@@ -22,62 +22,37 @@ namespace Cloud
 		public virtual void register_onchange(System.Action onchange) { }
 	}
 
-	// An int kept in PlayerPrefs under key (in memory only while key is empty).
+	// An int kept in PlayerPrefs under key.
 	[System.Serializable]
 	public class PlayerPreference
 	{
 		public string key;
 		public int defaultValue;
-		int memory;
-		bool hasMemory;
 
 		public PlayerPreference() { }
 		public PlayerPreference(string key, int defaultValue = 0) { this.key = key; this.defaultValue = defaultValue; }
 
 		public int val
 		{
-			get
-			{
-				if (string.IsNullOrEmpty(key))
-					return hasMemory ? memory : defaultValue;
-				return PlayerPrefs.GetInt(key, defaultValue);
-			}
-			set
-			{
-				if (string.IsNullOrEmpty(key)) { memory = value; hasMemory = true; }
-				else PlayerPrefs.SetInt(key, value);
-			}
+			get { return PlayerPrefs.GetInt(key, defaultValue); }
+			set { PlayerPrefs.SetInt(key, value); }
 		}
 	}
 
-	// A string kept in PlayerPrefs under key (in memory only while key is empty); tells its listeners of a change.
+	// A string kept in PlayerPrefs under key.
 	[System.Serializable]
 	public class PlayerPreferenceString
 	{
 		public string key;
 		public string defaultValue = "";
-		string memory;
-		System.Action onChange;
 
 		public string val
 		{
-			get
-			{
-				if (string.IsNullOrEmpty(key))
-					return memory ?? defaultValue ?? "";
-				return PlayerPrefs.GetString(key, defaultValue ?? "");
-			}
-			set
-			{
-				string old = val;
-				value = value ?? "";
-				if (string.IsNullOrEmpty(key)) memory = value;
-				else PlayerPrefs.SetString(key, value);
-				if (old != value && onChange != null)
-					onChange();
-			}
+			get { return PlayerPrefs.GetString(key, defaultValue ?? ""); }
+			set { PlayerPrefs.SetString(key, value ?? ""); }
 		}
 
-		public void addOnChange(System.Action action) { onChange += action; }
+		// The cloud would be told of a change; nothing here listens.
+		public void addOnChange(System.Action action) { }
 	}
 }
