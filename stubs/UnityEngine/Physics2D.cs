@@ -5,8 +5,6 @@ namespace UnityEngine
 {
 	public class Collider2D : Behaviour
 	{
-		public Vector2 offset;
-
 		internal virtual bool Contains(Vector2 p)
 		{
 			return false;
@@ -19,7 +17,7 @@ namespace UnityEngine
 
 		internal override bool Contains(Vector2 p)
 		{
-			Vector3 c = transform.TransformPoint(offset);
+			Vector3 c = transform.position;
 			Vector3 s = transform.lossyScale;
 			return Math.Abs(p.x - c.x) <= Math.Abs(size.x * s.x) / 2f && Math.Abs(p.y - c.y) <= Math.Abs(size.y * s.y) / 2f;
 		}
