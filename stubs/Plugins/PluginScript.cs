@@ -20,24 +20,8 @@ public class PluginScript : MonoBehaviour
 {
 	static PluginScript instance;
 
-	// Lazily made (persistent) when no scene holds one: callers use it without checking.
-	public static PluginScript Instance
-	{
-		get
-		{
-			if (instance == null)
-			{
-				instance = FindObjectOfType<PluginScript>();
-				if (instance == null)
-				{
-					GameObject go = new GameObject("PluginScript");
-					DontDestroyOnLoad(go);
-					instance = go.AddComponent<PluginScript>();
-				}
-			}
-			return instance;
-		}
-	}
+	// Every scene holds one; its Awake sets it.
+	public static PluginScript Instance { get { return instance; } }
 
 	public bool pub = true;
 	// Ad slots by index: 0 is the level banner (GameManager, LoadingManager).
