@@ -202,11 +202,6 @@ namespace UnityEngine
 
 		internal static Component AddComponent(GameObject go, Type type)
 		{
-			if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
-			{
-				Debug.LogError("AddComponent: " + type + " is not a component type");
-				return null;
-			}
 			if (type == typeof(Transform) || (type == typeof(RectTransform) && go.transform is RectTransform))
 			{
 				return go.transform;
@@ -458,18 +453,13 @@ namespace UnityEngine
 			Message(mb, name, null);
 		}
 
-		internal static bool Message(MonoBehaviour mb, string name, object value)
+		internal static void Message(MonoBehaviour mb, string name, object value)
 		{
 			object result;
-			if (!TryInvoke(mb, name, value, out result))
-			{
-				return false;
-			}
-			if (result is IEnumerator && !mb.destroyed)
+			if (TryInvoke(mb, name, value, out result) && result is IEnumerator && !mb.destroyed)
 			{
 				StartCoroutine(mb, (IEnumerator)result, name);
 			}
-			return true;
 		}
 
 		internal static object CallMethod(MonoBehaviour mb, string name, object value)
@@ -486,16 +476,6 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
 		{
-			if (routine == null)
-			{
-				Debug.LogError("StartCoroutine: routine is null");
-				return null;
-			}
-			if (mb.destroyed || !mb.go.activeInHierarchy)
-			{
-				Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
-				return null;
-			}
 			Coroutine co = new Coroutine();
 			co.owner = mb;
 			co.methodName = methodName;
@@ -681,11 +661,6 @@ namespace UnityEngine
 
 		internal static void ScheduleDestroy(Object obj, float delay)
 		{
-			if (obj is Transform)
-			{
-				Debug.LogError("Can't destroy the Transform of " + obj.name + "; destroy its GameObject");
-				return;
-			}
 			pendingDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + Math.Max(0f, delay)));
 		}
 
@@ -753,11 +728,6 @@ namespace UnityEngine
 			Component comp = obj as Component;
 			if (comp != null)
 			{
-				if (comp is Transform)
-				{
-					Debug.LogError("Can't destroy the Transform of " + comp.name);
-					return;
-				}
 				MonoBehaviour mb = comp as MonoBehaviour;
 				if (mb != null)
 				{
@@ -860,10 +830,6 @@ namespace UnityEngine
 
 		internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
 		{
-			if (original == null)
-			{
-				throw new ArgumentException("The Object you want to instantiate is null.");
-			}
 			GameObject root = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
 			if (root == null)
 			{

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
 	public enum SendMessageOptions
 	{
-		RequireReceiver,
 		DontRequireReceiver
 	}
 
@@ -163,18 +162,13 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			bool received = false;
 			foreach (Component c in activeInHierarchy ? components.ToArray() : new Component[0])
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null && !mb.destroyed)
 				{
-					received |= EngineLoop.Message(mb, methodName, value);
+					EngineLoop.Message(mb, methodName, value);
 				}
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 			}
 		}
 

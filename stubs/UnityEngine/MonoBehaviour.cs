@@ -19,13 +19,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
-			object result = EngineLoop.CallMethod(this, methodName, value);
-			if (!(result is IEnumerator))
-			{
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started on " + name);
-				return null;
-			}
-			return EngineLoop.StartCoroutine(this, (IEnumerator)result, methodName);
+			return EngineLoop.StartCoroutine(this, (IEnumerator)EngineLoop.CallMethod(this, methodName, value), methodName);
 		}
 
 		public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, c => c.methodName == methodName); }

@@ -95,14 +95,6 @@ namespace UnityEngine
 
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
-			for (Transform t = p; t != null; t = t.parentTransform)
-			{
-				if (t == this)
-				{
-					Debug.LogError("SetParent: " + name + " cannot be parented to its own child");
-					return;
-				}
-			}
 			Vector3 pos = position;
 			Quaternion rot = rotation;
 			Vector3 scale = lossyScale;
