@@ -17,10 +17,6 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		// Driver: whether an ad is ready once initialized, and the result a shown ad gives.
-		public static bool adsReady = true;
-		public static ShowResult nextResult = ShowResult.Finished;
-
 		public static bool isSupported { get { return true; } }
 		public static bool isInitialized { get; private set; }
 
@@ -31,12 +27,12 @@ namespace UnityEngine.Advertisements
 
 		public static bool IsReady(string placementId = null)
 		{
-			return isInitialized && adsReady;
+			return isInitialized;
 		}
 
 		public static void Show(string placementId = null, ShowOptions showOptions = null)
 		{
-			ShowResult result = IsReady(placementId) ? nextResult : ShowResult.Failed;
+			ShowResult result = IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed;
 			if (showOptions != null && showOptions.resultCallback != null)
 			{
 				showOptions.resultCallback(result);
@@ -46,8 +42,6 @@ namespace UnityEngine.Advertisements
 		internal static void Reset()
 		{
 			isInitialized = false;
-			adsReady = true;
-			nextResult = ShowResult.Finished;
 		}
 	}
 }
