@@ -32,6 +32,7 @@ public class AdsSprite_Match : MonoBehaviour
 		if( PluginScript.Instance.pub == false)
 		{
 			gameObject.SetActive(false);
+			return;
 		}
 		else if (autoPub && indexPubPluginScript != -1)
         {

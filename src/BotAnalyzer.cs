@@ -100,7 +100,7 @@ public class BotAnalyzer
             WonFinalScore.Sort((x, y) => y.CompareTo(x));
         }
         float add_percent = 0.0f;
-        for (int i=0; i< maxMovesCount; i++)
+        for (int i=0; i<= maxMovesCount; i++)
         {
             if (movesCountWonDistribution.ContainsKey(i))
             {

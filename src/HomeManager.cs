@@ -29,6 +29,7 @@ public class HomeManager : MonoBehaviour
         else
         {
             instance = this;
+            canClick = true;
         }
 
         if (GameTypeManager.Instance.IsBlobPartyEaster2016)

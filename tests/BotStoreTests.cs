@@ -17,6 +17,8 @@ public class BotStoreTests
 			+ "Won,10,0,1234,2500,1266\nWon,12,1,1500,3100,1600\nWon,20,0,1800,3600,1800\nLost,30,2,900,900,0\n");
 		BotAnalyzer a = new BotAnalyzer(0.35f);
 		a.loadCSV(dir, name);
+		BotAnalyzer most = new BotAnalyzer(0.7f);
+		most.loadCSV(dir, name);
 		File.Delete(dir + name + ".csv");
 		Assert.Equal(4, a.totalCount());
 		Assert.Equal(new[] { 3, 1 }, new[] { a.WonCount, a.LostCount });
@@ -26,6 +28,7 @@ public class BotStoreTests
 		Assert.Equal(new[] { 610, 1500, 3000 }, new[] { a.firstScorePredict, a.secondScorePredict, a.thirdScorePredict });
 		Assert.Equal(new List<int> { 3600, 3100, 2500 }, a.WonFinalScore);
 		Assert.Equal(12, a.idealMoveCount);
+		Assert.Equal(20, most.idealMoveCount);
 		BotAnalyzer none = new BotAnalyzer(0.35f);
 		none.loadCSV(dir, name);
 		Assert.Equal(0, none.totalCount());

@@ -87,6 +87,13 @@ public class FrontTests
 		Assert.Equal(0, Count(log, "Application.Quit"));
 		p.Do("click HomeManager.YesQuit");
 		Assert.Equal(1, Count(log, "Application.Quit"));
+
+		// More games tapped, then Play before its sound ends: on the next home, More games still works.
+		AudioAssistant.main.nextPage[0] = AudioClip.Create("nextPage", 44100, 1, 44100, false);
+		LevelTests.Do(p, "click HomeManager.MoreGamesClick", "click HomeManager.HomePlayButtonClick", "wait 2", "click GameManager.backToHome", "wait 1");
+		int more = Count(log, "[Plugin] track Home/MoreGames");
+		LevelTests.Do(p, "click HomeManager.MoreGamesClick", "wait 2");
+		Assert.Equal(more + 1, Count(log, "[Plugin] track Home/MoreGames"));
 	}
 
 	// Job 3: the Easter 2016 selector has its skin and its own saved levels; home restores the normal ones.

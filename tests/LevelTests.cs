@@ -8,7 +8,7 @@ public class LevelTests
 	static SessionAssistant S => SessionAssistant.main;
 	static string Page => UIServerNix.main._currentPage;
 
-	static Player Do(Player p, params string[] lines)
+	public static Player Do(Player p, params string[] lines)
 	{
 		foreach (string line in lines)
 		{
