@@ -34,6 +34,7 @@ public class BackgroundManagerBis : MonoBehaviour {
 		if ( BGs.Length <= 0 )
 		{
 			Debug.LogError ( "MANQUE LES BACKGROUNDS !!!" );
+			return;
 		}
 		// An out-of-range ID falls back to the first sprite. For example, ID 7 with five sprites
 		// shows BGs[0].

@@ -66,6 +66,8 @@ public static class Common {
     {
         try
         {
+            if (Screen.dpi == 0)
+                return false;
             float width_in = Screen.width / Screen.dpi;
             float height_in = Screen.height / Screen.dpi;
             double diag_in = Mathf.Sqrt(width_in * width_in + height_in * height_in);
@@ -83,6 +85,8 @@ public static class Common {
     {
         try
         {
+            if (Screen.dpi == 0)
+                return false;
             float minimalSize = Mathf.Min(Screen.width, Screen.height);
             float scaleFactor = Screen.dpi / 160;
             return minimalSize >= tabletMoPubSize * scaleFactor;
@@ -123,7 +127,7 @@ public static class Common {
     }
     public static int RoundTenUp(int toRound)
     {
-        return 10 - (toRound % 10) + toRound;
+        return toRound % 10 == 0 ? toRound : 10 - (toRound % 10) + toRound;
     }
 
     public static int RoundHundredDown(int toRound)
@@ -132,7 +136,7 @@ public static class Common {
     }
     public static int RoundHundredUp(int toRound)
     {
-        return 100 - (toRound % 100) + toRound;
+        return toRound % 100 == 0 ? toRound : 100 - (toRound % 100) + toRound;
     }
 
     public static Color Interpolate(this Color source, Color target, double percent)

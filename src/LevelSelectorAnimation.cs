@@ -12,6 +12,7 @@ public class LevelSelectorAnimation : MonoBehaviour
     {
         anim = GetComponent<Animator>();
         anim.enabled = false;
+        StopAllCoroutines();
         StartCoroutine(playAnim(UnityEngine.Random.Range(2f, 10f)));
     }
     void OnEnable()

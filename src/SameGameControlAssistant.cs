@@ -41,7 +41,8 @@ public class SameGameControlAssistant: ControlAssistant
 		}
 		if(Input.GetMouseButtonUp(0) && pressedChip != null)
 		{
-			Chip chip = hit.transform.GetComponent<Chip>();
+			hit = Physics2D.Raycast((Vector2)(controlCamera.ScreenPointToRay(Input.mousePosition).origin),Vector2.zero);
+			Chip chip = hit.transform ? hit.transform.GetComponent<Chip>() : null;
 			if(pressedChip == chip)
 			{
 				EndMove();
