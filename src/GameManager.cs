@@ -103,6 +103,7 @@ public class GameManager : MonoBehaviour
         }
         
         instance = this;
+        canClickShare = true;
     }
 
     public bool ScreenCaptureAllLevels
