@@ -7,7 +7,7 @@ using Xunit;
 
 public class BotStoreTests
 {
-	// Job 17: a bot run file gives win percent, moves and score figures and the ideal move count.
+	// A bot run file gives win percent, moves and score figures and the ideal move count.
 	[Fact]
 	public void BotRunStatistics()
 	{
@@ -57,7 +57,7 @@ public class BotStoreTests
 		Assert.True(SessionAssistant.main.reachedTheTarget);
 	}
 
-	// Job 16: with the bot on, SlideBot.Select picks the best slide.
+	// With the bot on, SlideBot.Select picks the best slide.
 	[Fact]
 	public void SlideBotRanksMoves()
 	{
@@ -65,14 +65,14 @@ public class BotStoreTests
 		BotWinsInOneMove("Slide3", 0, 0, 0, 1, 0, 2, 1, 6, 6, 7, 6, 8, 7);
 	}
 
-	// Job 16: with the bot on, SameGameBot.Select picks the group on the jellies over a bigger one.
+	// With the bot on, SameGameBot.Select picks the group on the jellies over a bigger one.
 	[Fact]
 	public void SameGameBotRanksBoardGroups()
 	{
 		BotWinsInOneMove("SameGame", 8, 0, 8, 1, 8, 2, 8, 4, 0, 5, 0, 6, 0, 7, 0, 8, 0);
 	}
 
-	// Job 20: a store build trims and lays out home; in a level the banner area fits the ad and the pause promo opens a store page.
+	// A store build trims and lays out home; in a level the banner area fits the ad and the pause promo opens a store page.
 	[Fact]
 	public void StoreBuildTrimsHomeAndPromoOpensStore()
 	{

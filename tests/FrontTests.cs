@@ -36,7 +36,7 @@ public class FrontTests
 		return p.Do("show");
 	}
 
-	// Job 1: home opens; Play goes through Loading to level 1, or to the selector once level 2 is unlocked.
+	// Home opens; Play goes through Loading to level 1, or to the selector once level 2 is unlocked.
 	[Fact]
 	public void HomeOpensAndPlayGoesToLevelOneOrSelector()
 	{
@@ -54,7 +54,7 @@ public class FrontTests
 		Assert.Contains("scene: LevelSelector ", Scene(p, "click HomeManager.HomePlayButtonClick"));
 	}
 
-	// Job 2: each home button sounds, then is tracked and does its part.
+	// Each home button sounds, then is tracked and does its part.
 	[Fact]
 	public void HomeButtonsSoundAndAreTracked()
 	{
@@ -96,7 +96,7 @@ public class FrontTests
 		Assert.Equal(more + 1, Count(log, "[Plugin] track Home/MoreGames"));
 	}
 
-	// Job 3: the Easter 2016 selector has its skin and its own saved levels; home restores the normal ones.
+	// The Easter 2016 selector has its skin and its own saved levels; home restores the normal ones.
 	[Fact]
 	public void EasterPlayButtonsOpenItsSelectorAndHomeRestores()
 	{
@@ -117,7 +117,7 @@ public class FrontTests
 		Assert.Equal(2, LevelsManagerPrefab.Instance.starsTotal);
 	}
 
-	// Job 4: the selector shows stars and the map; a locked level does nothing, an unlocked one starts; its buttons.
+	// The selector shows stars and the map; a locked level does nothing, an unlocked one starts; its buttons.
 	[Fact]
 	public void LevelSelectorShowsMapAndStartsUnlockedLevels()
 	{

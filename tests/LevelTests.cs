@@ -61,7 +61,7 @@ public class LevelTests
 		return close ? Do(p, "click GameManager.BackToGame") : p;
 	}
 
-	// Job 5: the field of the profile, moves, a life taken, the banner, then Tutorial -> Goal -> game; link games: GoalPopupBooster.
+	// The field of the profile, moves, a life taken, the banner, then Tutorial -> Goal -> game; link games: GoalPopupBooster.
 	[Fact]
 	public void LevelStarts()
 	{
@@ -85,7 +85,7 @@ public class LevelTests
 		Assert.Equal("GoalPopupBooster", Page);
 	}
 
-	// Job 6: a swap making no line goes back; a line of 3 is crushed, scored, hits its jelly and the block and weed beside
+	// A swap making no line goes back; a line of 3 is crushed, scored, hits its jelly and the block and weed beside
 	// (before the weed can spread onto the line), a move counted.
 	[Fact]
 	public void SwapCrushesLine()
@@ -113,7 +113,7 @@ public class LevelTests
 		Assert.True(Enumerable.Range(0, 3).All(x => ChipAt(x, 4) && ChipAt(x, 4).id < 5));
 	}
 
-	// Job 6: four in a line make a bomb, five a colour bomb, a line each way a cross bomb.
+	// Four in a line make a bomb, five a colour bomb, a line each way a cross bomb.
 	[Fact]
 	public void LongLinesMakeBombs()
 	{
@@ -128,7 +128,7 @@ public class LevelTests
 		Assert.Equal("CrossBomb", ChipAt(6, 7).chipType);
 	}
 
-	// Job 16: an idle player is shown a move: the two flashing chips are a swap that plays.
+	// An idle player is shown a move: the two flashing chips are a swap that plays.
 	[Fact]
 	public void IdlePlayerIsShownAMove()
 	{
@@ -141,7 +141,7 @@ public class LevelTests
 		Assert.Equal(LevelsManagerPrefab.Instance.levels[1].moveCount - 1, S.movesCount);
 	}
 
-	// Job 7: a single chip does nothing; a group of 5 is crushed, scores 5 x 5 and gives a powerup (a colour bomb drops in too); a board with no group is shuffled.
+	// A single chip does nothing; a group of 5 is crushed, scores 5 x 5 and gives a powerup (a colour bomb drops in too); a board with no group is shuffled.
 	[Fact]
 	public void SameGameTap()
 	{
@@ -162,7 +162,7 @@ public class LevelTests
 		Assert.True(SameGameSessionAssistant.mainSame.canMove && S.isPlaying);
 	}
 
-	// Job 21: a chain of 2, one dragged onto another colour or drawn back to 2 does nothing; a chain of 3 (diagonals too) is
+	// A chain of 2, one dragged onto another colour or drawn back to 2 does nothing; a chain of 3 (diagonals too) is
 	// crushed, scored, hits its jelly, a move counted; a chain through a branch's chip breaks the branch. Nothing matches by
 	// itself. A board with no chain is shuffled.
 	[Fact]
@@ -187,7 +187,7 @@ public class LevelTests
 		Assert.True(S.FindSwaps().Count > 0 && S.isPlaying);
 	}
 
-	// Job 8 in link games: a chain of 6 leaves a vertical bomb at its end; a chain through it passes it on to its own end;
+	// In link games: a chain of 6 leaves a vertical bomb at its end; a chain through it passes it on to its own end;
 	// a chain ending on it sets it off: its column is crushed.
 	[Fact]
 	public void LinkChainMakesAndSetsOffVerticalBomb()
@@ -206,7 +206,7 @@ public class LevelTests
 		Assert.NotNull(FieldAssistant.main.GetSlot(5, 8).GetJelly());
 	}
 
-	// Job 8: a bomb in a red line goes off: simple 3x3, cross row and column, colour all red (jellies left).
+	// A bomb in a red line goes off: simple 3x3, cross row and column, colour all red (jellies left).
 	[Theory]
 	[InlineData("SimpleBomb", "3,3 5,3 4,5", "4,6 6,4")]
 	[InlineData("CrossBomb", "0,4 8,4 4,0 4,8", "3,3 5,5")]
@@ -227,7 +227,7 @@ public class LevelTests
 
 	static int[][] Cells(string list) => list.Split(' ').Select(c => c.Split(',').Select(int.Parse).ToArray()).ToArray();
 
-	// Job 9: target reached, moves left go off, YouWin; stars, best score and level 3 kept for the next run. Moves out: YouLose.
+	// Target reached, moves left go off, YouWin; stars, best score and level 3 kept for the next run. Moves out: YouLose.
 	[Fact]
 	public void LevelWonAndLost()
 	{
@@ -248,7 +248,7 @@ public class LevelTests
 		Assert.Equal("YouLose", Page);
 	}
 
-	// Job 10: pause, goal and tutorial from pause, shop, resume; retry; next level; level selector; home.
+	// Pause, goal and tutorial from pause, shop, resume; retry; next level; level selector; home.
 	[Fact]
 	public void PauseAndLevelButtons()
 	{
@@ -274,7 +274,7 @@ public class LevelTests
 		Assert.Equal("Menu", UnityEngine.EngineLoop.CurrentScene);
 	}
 
-	// Job 16: with the bot on, a SameGame level (level 6: more than 16 groups to rank) plays itself to its end.
+	// With the bot on, a SameGame level (level 6: more than 16 groups to rank) plays itself to its end.
 	[Fact]
 	public void BotPlaysSameGameLevel()
 	{

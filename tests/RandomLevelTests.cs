@@ -18,7 +18,7 @@ public class RandomLevelTests
 		return s.ToString();
 	}
 
-	// Job 18: the same index gives the same level; SameGame levels have four colours and 90 moves.
+	// The same index gives the same level; SameGame levels have four colours and 90 moves.
 	[Fact]
 	public void SameIndexGivesSameLevel()
 	{

@@ -24,7 +24,7 @@ public class ShopTests
 		return Object.FindObjectsOfType<Chip>().Count(c => c.chipType != "SimpleChip" && c.chipType != "StoneChip");
 	}
 
-	// Job 11: each booster does its work and takes its item; with none left the Shop opens; the list follows the limitation.
+	// Each booster does its work and takes its item; with none left the Shop opens; the list follows the limitation.
 	[Fact]
 	public void BoostersTakeTheirItem()
 	{
@@ -61,7 +61,7 @@ public class ShopTests
 		p.Do("click GameManager.BackToGame");
 	}
 
-	// Job 12: none left opens the Shop; bought, +5 moves; one colour fewer; two bombs.
+	// None left opens the Shop; bought, +5 moves; one colour fewer; two bombs.
 	[Fact]
 	public void PreLevelBoostersInLinkGames()
 	{
@@ -82,7 +82,7 @@ public class ShopTests
 		Assert.Equal(0, BonusManager.GetItemBalance("boostercolor") + BonusManager.GetItemBalance("boosterbomb"));
 	}
 
-	// Job 13: coins buy until too few (refused, a sound); videos give coins or a life up to the day's limit; none ready: "later".
+	// Coins buy until too few (refused, a sound); videos give coins or a life up to the day's limit; none ready: "later".
 	[Fact]
 	public void ShopSellsForCoinsAndVideos()
 	{
@@ -111,7 +111,7 @@ public class ShopTests
 		Assert.Contains("message: No video available right now. Please try again later.\ncoins: 25", p.Do("show"));
 	}
 
-	// Job 14: balances come back on the next run; a lost life comes back over time.
+	// Balances come back on the next run; a lost life comes back over time.
 	[Fact]
 	public void ItemsAndLivesAreKept()
 	{
@@ -127,7 +127,7 @@ public class ShopTests
 		Assert.Contains("lives: 5", p.Do("show"));
 	}
 
-	// Job 15: the popup text and the hand, chips off the move dimmed; link games take only the step's chain, step by step;
+	// The popup text and the hand, chips off the move dimmed; link games take only the step's chain, step by step;
 	// SameGame takes only the suggested group, past its tutorial levels none; slide games the suggested slide.
 	[Fact]
 	public void TutorialShowsTheMoveAndBlocksTheRest()
@@ -160,7 +160,7 @@ public class ShopTests
 		Assert.Contains("moves: 29", p.Do("show"));
 	}
 
-	// Job 19: the booster pages' titles in the game's language.
+	// The booster pages' titles in the game's language.
 	[Fact]
 	public void BoosterTitlesAreTranslated()
 	{

@@ -9,7 +9,7 @@ public class SlideTests
 
 	static Player New() => LevelTests.New("Slide3");
 
-	// Job 22: a row with a hole and a stone slides over them (its chips wrap round, the stone stays) and its red line is crushed;
+	// A row with a hole and a stone slides over them (its chips wrap round, the stone stays) and its red line is crushed;
 	// a slide lining nothing up is refused; a board with no slide is shuffled once and play goes on.
 	[Fact]
 	public void SlideOverHoleAndStone()
