@@ -223,7 +223,7 @@ public class GameManager : MonoBehaviour
 
     public void displayGoalFromPause()
     {
-        if (Time.time - (float)Prefs.Instance.lastClick >= 0.35f)
+        if (Time.time - Prefs.Instance.lastClick >= 0.35f)
         {
             Prefs.Instance.lastClick = Time.time;
 
@@ -235,7 +235,7 @@ public class GameManager : MonoBehaviour
 
     public void displayTutorialFromPause()
     {
-        if (Time.time - (float)Prefs.Instance.lastClick >= 0.35f)
+        if (Time.time - Prefs.Instance.lastClick >= 0.35f)
         {
             Prefs.Instance.lastClick = Time.time;
 
@@ -333,7 +333,7 @@ public class GameManager : MonoBehaviour
 		}
 		
 		
-			shuffleFxObj = (GameObject) Instantiate(shuffleFX);
+			shuffleFxObj = Instantiate(shuffleFX);
 			Destroy(shuffleFxObj, 10.0f);
 			Thinksquirrel.Utilities.CameraShake.ShakeAll();
     }
@@ -573,7 +573,7 @@ public class GameManager : MonoBehaviour
 
     public void shareTexture()
     {
-        if (Time.time - (float)Prefs.Instance.lastClick >= 0.35f)
+        if (Time.time - Prefs.Instance.lastClick >= 0.35f)
         {
 
             Prefs.Instance.lastClick = Time.time;
@@ -619,7 +619,7 @@ public class GameManager : MonoBehaviour
     {
         
         
-        if(Time.time - (float) Prefs.Instance.lastClick >= 3.0f || forced){
+        if(Time.time - Prefs.Instance.lastClick >= 3.0f || forced){
             
 
             if(UIServerNix.main._currentPage == "YouWin"){
@@ -1022,7 +1022,7 @@ public class GameManager : MonoBehaviour
 
     public void MoreLife()
     {
-        if (Time.time - (float)Prefs.Instance.lastClick >= 0.35f)
+        if (Time.time - Prefs.Instance.lastClick >= 0.35f)
         {
 			
 			Instance.DoNotDisplayHeartHideAtNextDisplay = true;
@@ -1036,7 +1036,7 @@ public class GameManager : MonoBehaviour
 
     public void PauseGame()
     {
-        if (Time.time - (float)Prefs.Instance.lastClick >= 0.35f)
+        if (Time.time - Prefs.Instance.lastClick >= 0.35f)
         {
             Prefs.Instance.lastClick = Time.time;
 
@@ -1072,7 +1072,7 @@ public class GameManager : MonoBehaviour
 
     public void UnPauseGame()
     {
-        if (Time.time - (float)Prefs.Instance.lastClick >= 0.35f)
+        if (Time.time - Prefs.Instance.lastClick >= 0.35f)
         {
             Prefs.Instance.lastClick = Time.time;
 
