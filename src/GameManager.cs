@@ -359,11 +359,11 @@ public class GameManager : MonoBehaviour
 	public void PartyBurstBomb(Transform destTransform)
 	{
 		Camera cameraUI = GameObject.Find("UICamera").GetComponent<Camera>();
-		Vector3 worlPos = FieldCamera.main.GetComponent<Camera>().WorldToScreenPoint(destTransform.position);
+		Vector3 screenPos = FieldCamera.main.GetComponent<Camera>().WorldToScreenPoint(destTransform.position);
 		
 		GameObject fakeTouch = new GameObject();
 		fakeTouch.transform.SetParent(uiRootGame.transform);
-		fakeTouch.transform.position = cameraUI.ScreenToWorldPoint(worlPos);
+		fakeTouch.transform.position = cameraUI.ScreenToWorldPoint(screenPos);
 		
 		Destroy(fakeTouch, 0.2f);
 		
@@ -398,10 +398,10 @@ public class GameManager : MonoBehaviour
                         
 						go.GetComponent<MoveTrail>().fastPool=fastPool;
 						
-                        Vector3 worlPos = FieldCamera.main.GetComponent<Camera>().WorldToScreenPoint(startPos);
+                        Vector3 screenPos = FieldCamera.main.GetComponent<Camera>().WorldToScreenPoint(startPos);
                         Camera cameraUI = GameObject.Find("UICamera").GetComponent<Camera>();
 
-                        go.transform.position = cameraUI.ScreenToWorldPoint(worlPos);
+                        go.transform.position = cameraUI.ScreenToWorldPoint(screenPos);
                         go.GetComponent<MoveTrail>().target = colorTargetBarMain.items[id].transform;
                         go.GetComponent<Renderer>().material.mainTexture = sprite.texture;
                         go.GetComponent<Renderer>().material.mainTextureScale = new Vector2(sprite.textureRect.width / sprite.texture.width, sprite.textureRect.height / sprite.texture.height);
@@ -426,10 +426,10 @@ public class GameManager : MonoBehaviour
 					 go.GetComponent<MoveTrail>().fastPool=fastPool;
 					
 
-                    Vector3 worlPos = FieldCamera.main.GetComponent<Camera>().WorldToScreenPoint(startPos);
+                    Vector3 screenPos = FieldCamera.main.GetComponent<Camera>().WorldToScreenPoint(startPos);
                     Camera cameraUI = GameObject.Find("UICamera").GetComponent<Camera>();
 
-                    go.transform.position = cameraUI.ScreenToWorldPoint(worlPos);
+                    go.transform.position = cameraUI.ScreenToWorldPoint(screenPos);
                     go.GetComponent<MoveTrail>().target = stoneTargetBarMain.transform;
                     go.GetComponent<Renderer>().material.mainTexture = sprite.texture;
                     go.GetComponent<Renderer>().material.mainTextureScale = new Vector2(sprite.textureRect.width / sprite.texture.width, sprite.textureRect.height / sprite.texture.height);
@@ -451,10 +451,10 @@ public class GameManager : MonoBehaviour
 					Common.ParentToPoolRoot(go);
 					go.GetComponent<MoveTrail>().fastPool=fastPool;
 					
-                    Vector3 worlPos = FieldCamera.main.GetComponent<Camera>().WorldToScreenPoint(startPos);
+                    Vector3 screenPos = FieldCamera.main.GetComponent<Camera>().WorldToScreenPoint(startPos);
                     Camera cameraUI = GameObject.Find("UICamera").GetComponent<Camera>();
 
-                    go.transform.position = cameraUI.ScreenToWorldPoint(worlPos);
+                    go.transform.position = cameraUI.ScreenToWorldPoint(screenPos);
                     go.GetComponent<MoveTrail>().target = sugarTargetBarMain.transform;
                     go.GetComponent<Renderer>().material.mainTexture = sprite.texture;
                     go.GetComponent<Renderer>().material.mainTextureScale = new Vector2(sprite.textureRect.width / sprite.texture.width, sprite.textureRect.height / sprite.texture.height);
@@ -481,10 +481,10 @@ public class GameManager : MonoBehaviour
 					 go.GetComponent<MoveTrail>().fastPool=fastPool;
 				
    
-                    Vector3 worlPos = FieldCamera.main.GetComponent<Camera>().WorldToScreenPoint(startPos);
+                    Vector3 screenPos = FieldCamera.main.GetComponent<Camera>().WorldToScreenPoint(startPos);
                     Camera cameraUI = GameObject.Find("UICamera").GetComponent<Camera>();
 
-                    go.transform.position = cameraUI.ScreenToWorldPoint(worlPos);
+                    go.transform.position = cameraUI.ScreenToWorldPoint(screenPos);
                     go.GetComponent<MoveTrail>().target = blockTargetBarMain.transform;
                     go.GetComponent<Renderer>().material.mainTexture = sprite.texture;
                     go.GetComponent<Renderer>().material.mainTextureScale = new Vector2(sprite.textureRect.width / sprite.texture.width, sprite.textureRect.height / sprite.texture.height);
@@ -513,10 +513,10 @@ public class GameManager : MonoBehaviour
 					 go.GetComponent<MoveTrail>().fastPool=fastPool;
 		
                     
-                    Vector3 worlPos = FieldCamera.main.GetComponent<Camera>().WorldToScreenPoint(startPos);
+                    Vector3 screenPos = FieldCamera.main.GetComponent<Camera>().WorldToScreenPoint(startPos);
                     Camera cameraUI = GameObject.Find("UICamera").GetComponent<Camera>();
 
-                    go.transform.position = cameraUI.ScreenToWorldPoint(worlPos);
+                    go.transform.position = cameraUI.ScreenToWorldPoint(screenPos);
                     go.GetComponent<MoveTrail>().target = jellyTargetBarMain.transform;
                     
                     if (GameTypeManager.Instance.isLinkGame()
@@ -555,10 +555,10 @@ public class GameManager : MonoBehaviour
 					 go.GetComponent<MoveTrail>().fastPool=fastPool;
 		
                     
-                    Vector3 worlPos = FieldCamera.main.GetComponent<Camera>().WorldToScreenPoint(startPos);
+                    Vector3 screenPos = FieldCamera.main.GetComponent<Camera>().WorldToScreenPoint(startPos);
                     Camera cameraUI = GameObject.Find("UICamera").GetComponent<Camera>();
 
-                    go.transform.position = cameraUI.ScreenToWorldPoint(worlPos);
+                    go.transform.position = cameraUI.ScreenToWorldPoint(screenPos);
                     go.GetComponent<MoveTrail>().target = branchTargetBarMain.transform;
                     go.GetComponent<Renderer>().material.mainTexture = sprite.texture;
                     go.GetComponent<Renderer>().material.mainTextureScale = new Vector2(sprite.textureRect.width / sprite.texture.width, sprite.textureRect.height / sprite.texture.height);
@@ -589,8 +589,8 @@ public class GameManager : MonoBehaviour
 
     private void goShare()
     {
-        string str = TextManager.translate["res_share"].Replace("%1s", TextManager.translate["app_name"]).Replace("%2s", PluginScript.Instance.googlshare);
-        PluginScript.Instance.share(str, TextManager.translate["app_name"], TextManager.translate["app_name"],PluginScript.Instance.minipage);
+        string shareText = TextManager.translate["res_share"].Replace("%1s", TextManager.translate["app_name"]).Replace("%2s", PluginScript.Instance.googlshare);
+        PluginScript.Instance.share(shareText, TextManager.translate["app_name"], TextManager.translate["app_name"],PluginScript.Instance.minipage);
         Prefs.Instance.share.val++;
         PluginScript.Instance.track(PrefixAnalytics + "YouWin/Share");
     }
@@ -794,8 +794,8 @@ public class GameManager : MonoBehaviour
                     ) 
                    {
                     if(snowGameObject != null && rainGameObject != null && idx > 10){
-                        int num = UnityEngine.Random.Range(0,10);
-                        switch(num)
+                        int weatherPick = UnityEngine.Random.Range(0,10);
+                        switch(weatherPick)
                         {
                             case 1:
                                 if(!snowGameObject.activeSelf)
