@@ -30,7 +30,7 @@ public class BackgroundManager : MonoBehaviour {
 			{
 				// The lazy scene lookup lets callers reach the manager before its Awake has run.
 				// If no active manager exists, it yields null.
-				instance = FindObjectOfType<BackgroundManager>() as BackgroundManager;
+				instance = FindObjectOfType<BackgroundManager>();
 			}
 
 			return instance;  

@@ -53,7 +53,7 @@ public class LinkControlAssistant : ControlAssistant
 	{
 		if (values.previousChip)
 		{
-			values.allLinks.Add((GameObject)Instantiate(values.LinkPrefab, (values.previousChip.transform.position + chip.transform.position) / 2f, Quaternion.identity));
+			values.allLinks.Add(Instantiate(values.LinkPrefab, (values.previousChip.transform.position + chip.transform.position) / 2f, Quaternion.identity));
 		}
 		values.SelectedChips.Add(chip);
 		Follow(values);
