@@ -78,7 +78,7 @@ public class BombDrop : MonoBehaviour {
 		dropTo = to.transform.localPosition;
 		// The chip's type name picks the colour-bomb sprite and the tint. A name outside the seven
 		// listed leaves both unchanged.
-		string type2 = FieldAssistant.main.chipTypes [to.GetChip ().id];
+		string colorName = FieldAssistant.main.chipTypes [to.GetChip ().id];
 		switch (type) {
 		case bombDropType.simple:
 			growTo = new Vector3(1.5f, 1.5f, 1);
@@ -92,7 +92,7 @@ public class BombDrop : MonoBehaviour {
 			growTo = new Vector3(1.5f, 1.5f, 1);
 			// Names map to slots 0–6 in the order blue, green, orange, pink, purple, red, yellow,
 			// so ColorBombSprites and BombColors need seven entries in that order.
-			switch (type2.ToLower())
+			switch (colorName.ToLower())
 			{
 			case "blue":
 				Srenderer.sprite = ColorBombSprites[0];
@@ -131,7 +131,7 @@ public class BombDrop : MonoBehaviour {
 
 
 
-		switch (type2.ToLower()) {
+		switch (colorName.ToLower()) {
 		
 		case "blue":
 			Srenderer.color = BombColors [0];
