@@ -10,33 +10,32 @@ public static class SlideBot
 		{
 			return 0;
 		}
-		Side[] array = new Side[4]
+		Side[] sides = new Side[4]
 		{
 			Side.Bottom,
 			Side.Left,
 			Side.Right,
 			Side.Top
 		};
-		int num = 0;
-		Side[] array2 = array;
-		foreach (Side index in array2)
+		int connections = 0;
+		foreach (Side side in sides)
 		{
-			Slot slot2 = slot[index];
-			if ((bool)slot2)
+			Slot neighbour = slot[side];
+			if (neighbour)
 			{
-				num += 3;
-				if ((bool)slot2.GetChip() && slot2.GetChip().id != -1)
+				connections += 3;
+				if (neighbour.GetChip() && neighbour.GetChip().id != -1)
 				{
-					num++;
+					connections++;
 				}
 			}
 		}
-		return num;
+		return connections;
 	}
 
 	public static SlideSessionAssistant.SlideMove Select(List<SlideSessionAssistant.SlideMove> moves)
 	{
-		float num = ((BadAssBot.ins.botVersion == BadAssBot.enumBotVersion.Nix) ? 1f : 3f);
+		float falloff = ((BadAssBot.ins.botVersion == BadAssBot.enumBotVersion.Nix) ? 1f : 3f);
 		FieldTarget sessionType = SlideSessionAssistant.mainSlide.sessionType;
 		int height = LevelProfile.main.height;
 		int width = LevelProfile.main.width;
@@ -57,7 +56,7 @@ public static class SlideBot
 				colorsNeed[j] = 1;
 			}
 		}
-		float[,] array = new float[width, height];
+		float[,] objectifs = new float[width, height];
 		for (int k = 0; k < width; k++)
 		{
 			for (int l = 0; l < height; l++)
@@ -69,54 +68,54 @@ public static class SlideBot
 				}
 				xofslot[slot] = k;
 				yofslot[slot] = l;
-				if ((bool)slot.GetComponentInChildren<SugarChip>())
+				if (slot.GetComponentInChildren<SugarChip>())
 				{
 					for (int m = 0; m < l; m++)
 					{
-						array[k, m] += 1000f;
+						objectifs[k, m] += 1000f;
 					}
 				}
-				if ((bool)slot.GetComponentInChildren<Weed>())
+				if (slot.GetComponentInChildren<Weed>())
 				{
-					array[k, l] += 300f;
+					objectifs[k, l] += 300f;
 				}
-				if ((bool)slot.GetComponentInChildren<Branch>())
+				if (slot.GetComponentInChildren<Branch>())
 				{
-					array[k, l] += ((sessionType == FieldTarget.Branch) ? 100 : 50);
+					objectifs[k, l] += ((sessionType == FieldTarget.Branch) ? 100 : 50);
 				}
-				if ((bool)slot.GetComponentInChildren<StoneChip>())
+				if (slot.GetComponentInChildren<StoneChip>())
 				{
-					array[k, l] += 10f;
+					objectifs[k, l] += 10f;
 				}
-				if ((bool)slot.GetComponentInChildren<Block>())
+				if (slot.GetComponentInChildren<Block>())
 				{
-					array[k, l] += ((sessionType == FieldTarget.Block) ? 100 : 30) * slot.GetComponentInChildren<Block>().level;
+					objectifs[k, l] += ((sessionType == FieldTarget.Block) ? 100 : 30) * slot.GetComponentInChildren<Block>().level;
 				}
-				if ((bool)slot.GetComponentInChildren<Jelly>())
+				if (slot.GetComponentInChildren<Jelly>())
 				{
-					array[k, l] += ((sessionType != FieldTarget.Jelly) ? 0 : 100) * slot.GetComponentInChildren<Jelly>().level;
+					objectifs[k, l] += ((sessionType != FieldTarget.Jelly) ? 0 : 100) * slot.GetComponentInChildren<Jelly>().level;
 				}
-				if ((bool)slot.GetChip())
+				if (slot.GetChip())
 				{
-					array[k, l] += ((slot.GetChip().id == -1) ? 2 : 1);
+					objectifs[k, l] += ((slot.GetChip().id == -1) ? 2 : 1);
 				}
 			}
 		}
 		float[,] objectifsFlou = new float[width, height];
-		for (int n = 0; n < width; n++)
+		for (int x = 0; x < width; x++)
 		{
-			for (int num2 = 0; num2 < height; num2++)
+			for (int y = 0; y < height; y++)
 			{
-				float num3 = 0f;
-				for (int num4 = 0; num4 < width; num4++)
+				float sum = 0f;
+				for (int x2 = 0; x2 < width; x2++)
 				{
-					for (int num5 = 0; num5 < height; num5++)
+					for (int y2 = 0; y2 < height; y2++)
 					{
-						float num6 = (float)(1 + (n - num4) * (n - num4) + (num2 - num5) * (num2 - num5));
-						num3 += array[num4, num5] / UnityEngine.Mathf.Exp(num6 * num);
+						float distance = (float)(1 + (x - x2) * (x - x2) + (y - y2) * (y - y2));
+						sum += objectifs[x2, y2] / UnityEngine.Mathf.Exp(distance * falloff);
 					}
 				}
-				objectifsFlou[n, num2] = num3;
+				objectifsFlou[x, y] = sum;
 			}
 		}
 		moves.ForEach(delegate(SlideSessionAssistant.SlideMove m)
@@ -135,7 +134,7 @@ public static class SlideBot
 	{
 		for (int i = 0; i < chips.Length; i++)
 		{
-			if ((bool)chips[i])
+			if (chips[i])
 			{
 				ofslot[chips[i].parentSlot.GetComponent<Slot>()] = i;
 			}
@@ -152,32 +151,32 @@ public static class SlideBot
 		{
 			applyLine(m.newLine, xofslot);
 		}
-		float num = 0f;
-		foreach (Chip item in m.flashed)
+		float score = 0f;
+		foreach (Chip chip in m.flashed)
 		{
-			Slot key = item.parentSlot.GetComponent<Slot>();
-			if (item.id == -1)
+			Slot slot = chip.parentSlot.GetComponent<Slot>();
+			if (chip.id == -1)
 			{
-				num += objectifs[xofslot[key], yofslot[key]];
+				score += objectifs[xofslot[slot], yofslot[slot]];
 			}
 			else
 			{
-				num += objectifs[xofslot[key], yofslot[key]] * (float)colorsNeed[item.id];
+				score += objectifs[xofslot[slot], yofslot[slot]] * colorsNeed[chip.id];
 			}
 		}
-		num *= 3f;
-		foreach (Chip item2 in m.bombed)
+		score *= 3f;
+		foreach (Chip chip in m.bombed)
 		{
-			Slot key2 = item2.parentSlot.GetComponent<Slot>();
-			if (item2.id == -1)
+			Slot slot = chip.parentSlot.GetComponent<Slot>();
+			if (chip.id == -1)
 			{
-				num += objectifs[xofslot[key2], yofslot[key2]];
+				score += objectifs[xofslot[slot], yofslot[slot]];
 			}
 			else
 			{
-				num += (objectifs[xofslot[key2], yofslot[key2]] + 1f) * (float)colorsNeed[item2.id];
+				score += (objectifs[xofslot[slot], yofslot[slot]] + 1f) * colorsNeed[chip.id];
 			}
 		}
-		return num;
+		return score;
 	}
 }
