@@ -111,18 +111,18 @@ public class NixLevelSelectorManagerV2 : MonoBehaviour
 
 	private void positionFriend(int indexlevel, GameObject go)
 	{
-		Vector3 vector = this.map.levels_ordered[indexlevel].transform.localPosition;
-		Debug.Log("transform : " + this.cameramain.WorldToViewportPoint(go.transform.parent.TransformPoint(vector + new Vector3(-90f, 0f, 0f))));
-		bool flag = this.cameramain.WorldToViewportPoint(go.transform.parent.TransformPoint(vector + new Vector3(-90f, 0f, 0f))).x < 0f;
+		Vector3 levelPosition = this.map.levels_ordered[indexlevel].transform.localPosition;
+		Debug.Log("transform : " + this.cameramain.WorldToViewportPoint(go.transform.parent.TransformPoint(levelPosition + new Vector3(-90f, 0f, 0f))));
+		bool pastLeftEdge = this.cameramain.WorldToViewportPoint(go.transform.parent.TransformPoint(levelPosition + new Vector3(-90f, 0f, 0f))).x < 0f;
 		Debug.Log(string.Concat(new object[]
 		{
 			"FRIEND INDEX : ",
 			indexlevel,
 			" ",
-			flag
+			pastLeftEdge
 		}));
-		go.transform.localPosition = new Vector3(vector.x + (float)((!flag) ? -45 : 45), vector.y, vector.z);
-		go.transform.localScale = ((!flag) ? Vector3.one : new Vector3(-1f, 1f, 1f));
+		go.transform.localPosition = new Vector3(levelPosition.x + ((!pastLeftEdge) ? -45 : 45), levelPosition.y, levelPosition.z);
+		go.transform.localScale = ((!pastLeftEdge) ? Vector3.one : new Vector3(-1f, 1f, 1f));
 		go.transform.FindChild("Image").transform.localScale = go.transform.localScale;
 	}
 
@@ -159,14 +159,14 @@ public class NixLevelSelectorManagerV2 : MonoBehaviour
 		this.map.InitMap();
 		if (this.map.selectorType == NixItemsForManager.enumSelectorType.Packs)
 		{
-			int num = 0;
-			Vector3 localPosition = Vector3.zero;
+			int lastUnlocked = 0;
+			Vector3 lastUnlockedPosition = Vector3.zero;
 			for (int i = 0; i < this.map.packs.Count; i++)
 			{
 				if (!this.map.packs[i].isLocked)
 				{
-					num = i;
-					localPosition = this.map.packs[i].transform.localPosition;
+					lastUnlocked = i;
+					lastUnlockedPosition = this.map.packs[i].transform.localPosition;
 				}
 				else
 				{
@@ -174,21 +174,21 @@ public class NixLevelSelectorManagerV2 : MonoBehaviour
 				}
 			}
 			RectTransform content = this.scrollRect.content;
-			Vector3 localPosition2 = content.transform.localPosition;
-			localPosition2.y += this.uiRoot.GetComponent<RectTransform>().rect.height / 2f - localPosition.y;
-			content.transform.localPosition = localPosition2;
+			Vector3 contentPosition = content.transform.localPosition;
+			contentPosition.y += this.uiRoot.GetComponent<RectTransform>().rect.height / 2f - lastUnlockedPosition.y;
+			content.transform.localPosition = contentPosition;
 			this.scrollRect.velocity = Vector2.up * 25f;
 		}
 		else if (this.map.selectorType == NixItemsForManager.enumSelectorType.Levels)
 		{
-			int num2 = 0;
-			Vector3 localPosition3 = Vector3.zero;
+			int lastUnlocked = 0;
+			Vector3 lastUnlockedPosition = Vector3.zero;
 			for (int j = 0; j < this.map.levels.Count; j++)
 			{
 				if (!this.map.levels[j].isLocked)
 				{
-					num2 = j;
-					localPosition3 = this.map.levels[j].transform.localPosition;
+					lastUnlocked = j;
+					lastUnlockedPosition = this.map.levels[j].transform.localPosition;
 				}
 				else
 				{
@@ -198,9 +198,9 @@ public class NixLevelSelectorManagerV2 : MonoBehaviour
 					}
 				}
 			}
-			RectTransform content2 = this.scrollRect.content;
-			Vector3 localPosition4 = content2.transform.localPosition;
-			content2.transform.localPosition = localPosition4;
+			RectTransform content = this.scrollRect.content;
+			Vector3 contentPosition = content.transform.localPosition;
+			content.transform.localPosition = contentPosition;
 			this.scrollRect.velocity = Vector2.up * 25f;
 		}
 	}
