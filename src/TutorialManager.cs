@@ -183,9 +183,9 @@ public void StartHandAnim()
 {
 	tutoHand.gameObject.SetActive (true);
 	handVisible = true;
-	int[] currentStep = allSteps [this.currentStep] [0];
+	int[] currentStart = allSteps [this.currentStep] [0];
 	int[] currentDest = allSteps [this.currentStep] [1];
-	Slot initSlot = FieldAssistant.main.GetSlot (currentStep [0], currentStep [1]);
+	Slot initSlot = FieldAssistant.main.GetSlot (currentStart [0], currentStart [1]);
 	Slot destSlot = FieldAssistant.main.GetSlot (currentDest [0], currentDest [1]);
 	animStepCount = allSteps [this.currentStep].Count -1;
 	currentAnimStep = 0;
@@ -277,16 +277,16 @@ public string GetTutorialStringForLevel(int lvl){
 	if (lvl == 3 ) {
 		if(currentStep ==0)
 		{
-			string spell = string.Empty;
+			string jelly = string.Empty;
 			if (GameTypeManager.Instance.isLinkGame ())
 			{
-				spell = TextManager.translate ["res_jellies"];
+				jelly = TextManager.translate ["res_jellies"];
 			}
 			else if(GameTypeManager.Instance.isMatchGame())
 			{
-				spell = TextManager.translate ["res_glasses"];
+				jelly = TextManager.translate ["res_glasses"];
 			}
-			return TextManager.translate ["res_tutoLinkJelly"].Replace ("%1s", spell);
+			return TextManager.translate ["res_tutoLinkJelly"].Replace ("%1s", jelly);
 		}
 	}
 	if (lvl == 4) {
@@ -553,8 +553,8 @@ public bool CanSelectThisChip(int x, int y){
 public bool IsThisTheTutorialCombo(List<Chip> combo){
 	List<int[]> currentStepList = allSteps [currentStep];
 	if (combo.Count == currentStepList.Count) {
-		foreach (Chip tmpChip in combo) {
-			if (!CanSelectThisChip (tmpChip.parentSlot.slot.x, tmpChip.parentSlot.slot.y)) {
+		foreach (Chip chip in combo) {
+			if (!CanSelectThisChip (chip.parentSlot.slot.x, chip.parentSlot.slot.y)) {
 				return false;
 			}
 		}
