@@ -167,10 +167,10 @@ public static class Common {
 
     public static Color GetTrafficLightColor(float pCurrentValue, float pMaxValue, float pScale, bool pReverse)
     {
-        float heu;
-        if (pReverse) heu = (1 - ((pCurrentValue) / (float)(pMaxValue)))*(1);
-        else heu = ((pCurrentValue) / (float)(pMaxValue)) * (1);
-        return new Color(pScale * (heu), pScale * (1 - heu), 0, 1);
+        float ratio;
+        if (pReverse) ratio = (1 - ((pCurrentValue) / (pMaxValue)))*(1);
+        else ratio = ((pCurrentValue) / (pMaxValue)) * (1);
+        return new Color(pScale * (ratio), pScale * (1 - ratio), 0, 1);
     }
 
     public static Color ColorInterpolate(Color color1, Color color2, float fraction)
@@ -188,13 +188,13 @@ public static class Common {
 
     public static string FormatSeconds(float elapsed, bool withMilisec)
     {
-        int d = (int)(elapsed * 100.00f);
-        int minutes = d / (60 * 100);
-        int seconds = (d % (60 * 100)) / 100;
-        int milliseconds = (d % 100);
+        int totalHundredths = (int)(elapsed * 100.00f);
+        int minutes = totalHundredths / (60 * 100);
+        int seconds = (totalHundredths % (60 * 100)) / 100;
+        int hundredths = (totalHundredths % 100);
         if (withMilisec)
         {
-            return String.Format("{0:00}:{1:00}.{2:00}", minutes, seconds, milliseconds);
+            return String.Format("{0:00}:{1:00}.{2:00}", minutes, seconds, hundredths);
         }
         return String.Format("{0:00}:{1:00}", minutes, seconds);
     }
