@@ -5,8 +5,8 @@ public class SetParticleRenderLayerScript : MonoBehaviour
 {
 	private void Start()
 	{
-		SpriteRenderer component = base.GetComponent<SpriteRenderer>();
-		base.GetComponent<ParticleSystem>().GetComponent<Renderer>().sortingLayerID = component.sortingLayerID;
-		base.GetComponent<ParticleSystem>().GetComponent<Renderer>().sortingOrder = component.sortingOrder;
+		SpriteRenderer spriteRenderer = base.GetComponent<SpriteRenderer>();
+		base.GetComponent<ParticleSystem>().GetComponent<Renderer>().sortingLayerID = spriteRenderer.sortingLayerID;
+		base.GetComponent<ParticleSystem>().GetComponent<Renderer>().sortingOrder = spriteRenderer.sortingOrder;
 	}
 }
