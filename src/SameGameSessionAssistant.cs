@@ -54,11 +54,11 @@ public class SameGameSessionAssistant : SessionAssistant
 				if (!(chip == null) && !flashed.Contains(chip) && chip.id == color)
 				{
 					flashed.Add(chip);
-					int[] array = new int[4] { -1, 1, 0, 0 };
-					int[] array2 = new int[4] { 0, 0, -1, 1 };
+					int[] dx = new int[4] { -1, 1, 0, 0 };
+					int[] dy = new int[4] { 0, 0, -1, 1 };
 					for (int i = 0; i < 4; i++)
 					{
-						check(x + array[i], y + array2[i], color);
+						check(x + dx[i], y + dy[i], color);
 					}
 				}
 			}
@@ -87,25 +87,25 @@ public class SameGameSessionAssistant : SessionAssistant
 				{
 					FieldAssistant.main.BlockCrush(slot.x, slot.y, true);
 				}
-				if ((bool)slot.GetJelly())
+				if (slot.GetJelly())
 				{
 					FieldAssistant.main.JellyCrush(slot.x, slot.y);
 				}
 				current.DestroyChip();
 			}
-			int num = count / 5;
-			for (int i = 0; i < num; i++)
+			int bonusCount = count / 5;
+			for (int i = 0; i < bonusCount; i++)
 			{
-				int num2 = UnityEngine.Random.Range(0, 9);
-				if (num2 == 0 || num2 == 1 || num2 == 2 || num2 == 3)
+				int pick = UnityEngine.Random.Range(0, 9);
+				if (pick == 0 || pick == 1 || pick == 2 || pick == 3)
 				{
 					FieldAssistant.main.AddPowerup(Powerup.SimpleBomb);
 				}
-				else if (num2 == 4 || num2 == 5 || num2 == 6)
+				else if (pick == 4 || pick == 5 || pick == 6)
 				{
 					FieldAssistant.main.AddPowerup(Powerup.CrossBomb);
 				}
-				else if (num2 == 7 || num2 == 8)
+				else if (pick == 7 || pick == 8)
 				{
 					FieldAssistant.main.AddPowerup(Powerup.ColorBomb);
 				}
@@ -159,8 +159,7 @@ public class SameGameSessionAssistant : SessionAssistant
 			IEnumerator enumerator = base.BurnLastMovesToPowerups();
 			while (enumerator.MoveNext())
 			{
-				object current = enumerator.Current;
-				yield return current;
+				yield return enumerator.Current;
 			}
 		}
 	}
@@ -217,7 +216,7 @@ public class SameGameSessionAssistant : SessionAssistant
 	{
 		int width = LevelProfile.main.width;
 		int height = LevelProfile.main.height;
-		HashSet<Chip> hashSet = new HashSet<Chip>();
+		HashSet<Chip> grouped = new HashSet<Chip>();
 		for (int i = 0; i < width; i++)
 		{
 			for (int j = 0; j < height; j++)
@@ -228,7 +227,7 @@ public class SameGameSessionAssistant : SessionAssistant
 					continue;
 				}
 				Chip chip = slot.GetChip();
-				if (!chip || chip.id == -1 || hashSet.Contains(chip))
+				if (!chip || chip.id == -1 || grouped.Contains(chip))
 				{
 					continue;
 				}
@@ -239,7 +238,7 @@ public class SameGameSessionAssistant : SessionAssistant
 				}
 				foreach (Chip item in smg.flashed)
 				{
-					hashSet.Add(item);
+					grouped.Add(item);
 				}
 				yield return smg;
 			}
@@ -248,22 +247,22 @@ public class SameGameSessionAssistant : SessionAssistant
 
 	public int checkSlideAligns(SameGameMove m, Chip[] chips)
 	{
-		int num = 0;
+		int added = 0;
 		for (int i = 1; i < chips.Length - 1; i++)
 		{
-			if ((bool)chips[i] && (bool)chips[i - 1] && (bool)chips[i + 1] && chips[i].id == chips[i - 1].id && chips[i].id == chips[i + 1].id)
+			if (chips[i] && chips[i - 1] && chips[i + 1] && chips[i].id == chips[i - 1].id && chips[i].id == chips[i + 1].id)
 			{
 				for (int j = -1; j <= 1; j++)
 				{
 					if (!m.flashed.Contains(chips[i + j]))
 					{
 						m.flashed.Add(chips[i + j]);
-						num++;
+						added++;
 					}
 				}
 			}
 		}
-		return num;
+		return added;
 	}
 
 	private void SelectBestBotPlay(List<SameGameMove> moves)
@@ -323,25 +322,25 @@ public class SameGameSessionAssistant : SessionAssistant
 				return false;
 			}
 		}
-		IEnumerable<SameGameMove> enumerable = FindMovesSame(BadAssBot.ins.isBotActive);
+		IEnumerable<SameGameMove> moves = FindMovesSame(BadAssBot.ins.isBotActive);
 		if (BadAssBot.ins.isBotActive)
 		{
-			List<SameGameMove> list = new List<SameGameMove>();
-			list.AddRange(enumerable);
-			list.Sort(((SameGameMove a, SameGameMove b) => b.score.CompareTo(a.score)));
-			SelectBestBotPlay(list);
+			List<SameGameMove> botMoves = new List<SameGameMove>();
+			botMoves.AddRange(moves);
+			botMoves.Sort(((SameGameMove a, SameGameMove b) => b.score.CompareTo(a.score)));
+			SelectBestBotPlay(botMoves);
 		}
 		else if (tutorialSameMove == null)
 		{
-			List<SameGameMove> list2 = new List<SameGameMove>();
-			using IEnumerator<SameGameMove> enumerator2 = enumerable.GetEnumerator();
-			for (int i = 0; i < 3 && enumerator2.MoveNext(); i++)
+			List<SameGameMove> hints = new List<SameGameMove>();
+			using IEnumerator<SameGameMove> enumerator = moves.GetEnumerator();
+			for (int i = 0; i < 3 && enumerator.MoveNext(); i++)
 			{
-				list2.Add(enumerator2.Current);
+				hints.Add(enumerator.Current);
 			}
-			if (list2.Count != 0)
+			if (hints.Count != 0)
 			{
-				list2[UnityEngine.Random.Range(0, list2.Count)].flash();
+				hints[UnityEngine.Random.Range(0, hints.Count)].flash();
 			}
 		}
 		return true;
@@ -351,8 +350,8 @@ public class SameGameSessionAssistant : SessionAssistant
 	{
 		get
 		{
-			IEnumerable<SameGameMove> enumerable = FindMovesSame(computeBomb: false);
-			using IEnumerator<SameGameMove> enumerator = enumerable.GetEnumerator();
+			IEnumerable<SameGameMove> moves = FindMovesSame(computeBomb: false);
+			using IEnumerator<SameGameMove> enumerator = moves.GetEnumerator();
 			if (enumerator.MoveNext())
 			{
 				return true;
@@ -399,28 +398,27 @@ public class SameGameSessionAssistant : SessionAssistant
 		isPlaying = false;
 		Slot[] slots = UnityEngine.Object.FindObjectsOfType<Slot>();
 		Dictionary<Slot, Vector3> positions = new Dictionary<Slot, Vector3>();
-		Slot[] array = slots;
-		foreach (Slot key in array)
+		foreach (Slot slot in slots)
 		{
-			positions.Add(key, key.transform.position);
+			positions.Add(slot, slot.transform.position);
 		}
-		float num = 0f;
-		while (num < 1f)
+		float progress = 0f;
+		while (progress < 1f)
 		{
-			num += Time.unscaledDeltaTime * 3f;
+			progress += Time.unscaledDeltaTime * 3f;
 			for (int i = 0; i < slots.Length; i++)
 			{
-				slots[i].transform.position = Vector3.Lerp(positions[slots[i]], Vector3.zero, num);
+				slots[i].transform.position = Vector3.Lerp(positions[slots[i]], Vector3.zero, progress);
 			}
 			yield return 0;
 		}
 		int itrn = 0;
-		bool c = canMove;
-		while (force || !c)
+		bool movable = canMove;
+		while (force || !movable)
 		{
 			if (itrn > 150)
 			{
-				if (!c)
+				if (!movable)
 				{
 					ShowLosePopup();
 					GameManager.Instance.ShuffleHide();
@@ -431,46 +429,46 @@ public class SameGameSessionAssistant : SessionAssistant
 			}
 			force = false;
 			EventCounter();
-			SlotForChip[] array2 = UnityEngine.Object.FindObjectsOfType<SlotForChip>();
-			for (int j = 0; j < array2.Length; j++)
+			SlotForChip[] cells = UnityEngine.Object.FindObjectsOfType<SlotForChip>();
+			for (int j = 0; j < cells.Length; j++)
 			{
-				int num2 = UnityEngine.Random.Range(j, array2.Length);
-				if (num2 == j)
+				int other = UnityEngine.Random.Range(j, cells.Length);
+				if (other == j)
 				{
 					continue;
 				}
-				if (!array2[j].chip || !array2[num2].chip)
+				if (!cells[j].chip || !cells[other].chip)
 				{
 					continue;
 				}
-				if (array2[j].chip.chipType == "SugarChip" || array2[num2].chip.chipType == "SugarChip")
+				if (cells[j].chip.chipType == "SugarChip" || cells[other].chip.chipType == "SugarChip")
 				{
 					continue;
 				}
-				if (array2[j].chip.chipType == "SimpleChip" && (bool)array2[j].chip.GetComponent<StoneChip>())
+				if (cells[j].chip.chipType == "SimpleChip" && cells[j].chip.GetComponent<StoneChip>())
 				{
 					continue;
 				}
-				if (array2[j].chip.chipType == "SimpleChip" && FieldAssistant.main.IsThisAStone(array2[j].slot.x, array2[j].slot.y) || array2[num2].chip.chipType == "SimpleChip" && FieldAssistant.main.IsThisAStone(array2[num2].slot.x, array2[num2].slot.y))
+				if (cells[j].chip.chipType == "SimpleChip" && FieldAssistant.main.IsThisAStone(cells[j].slot.x, cells[j].slot.y) || cells[other].chip.chipType == "SimpleChip" && FieldAssistant.main.IsThisAStone(cells[other].slot.x, cells[other].slot.y))
 				{
 					continue;
 				}
-				AnimationAssistant.main.SwapTwoItemNow(array2[j].chip, array2[num2].chip);
+				AnimationAssistant.main.SwapTwoItemNow(cells[j].chip, cells[other].chip);
 			}
 			yield return 0;
-			c = canMove;
-			Debug.Log("canMove = " + c);
+			movable = canMove;
+			Debug.Log("canMove = " + movable);
 			itrn++;
 			yield return 0;
 		}
 		GameManager.Instance.ShuffleHide();
-		num = 0f;
-		while (num < 1f)
+		progress = 0f;
+		while (progress < 1f)
 		{
-			num += Time.unscaledDeltaTime * 3f;
+			progress += Time.unscaledDeltaTime * 3f;
 			for (int i = 0; i < slots.Length; i++)
 			{
-				slots[i].transform.position = Vector3.Lerp(Vector3.zero, positions[slots[i]], num);
+				slots[i].transform.position = Vector3.Lerp(Vector3.zero, positions[slots[i]], progress);
 			}
 			yield return 0;
 		}
@@ -485,8 +483,8 @@ public class SameGameSessionAssistant : SessionAssistant
 			return;
 		}
 		tutorialSameMove = _move;
-		List<Chip> list = new List<Chip>();
-		List<Chip> list2 = new List<Chip>();
+		List<Chip> moveChips = new List<Chip>();
+		List<Chip> otherChips = new List<Chip>();
 		Chip chip = null;
 		for (int i = 0; i < FieldAssistant.main.field.width; i++)
 		{
@@ -497,27 +495,27 @@ public class SameGameSessionAssistant : SessionAssistant
 				{
 					continue;
 				}
-				Chip chip2 = slot.GetChip();
-				if (!chip2)
+				Chip current = slot.GetChip();
+				if (!current)
 				{
 					continue;
 				}
-				if (_move.flashed.Contains(chip2))
+				if (_move.flashed.Contains(current))
 				{
-					chip = chip2;
-					list.Add(chip2);
+					chip = current;
+					moveChips.Add(current);
 				}
 				else
 				{
-					list2.Add(chip2);
+					otherChips.Add(current);
 				}
 			}
 		}
-		foreach (Chip item in list)
+		foreach (Chip item in moveChips)
 		{
 			item.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
 		}
-		foreach (Chip item2 in list2)
+		foreach (Chip item2 in otherChips)
 		{
 			item2.GetComponent<SpriteRenderer>().color = new Color(0.5f, 0.5f, 0.5f, 1f);
 		}
@@ -527,8 +525,8 @@ public class SameGameSessionAssistant : SessionAssistant
 
 	public SameGameMove GetTutorialMoveSame()
 	{
-		List<SameGameMove> list = new List<SameGameMove>(FindMovesSame(computeBomb: true));
-		list.Sort(((SameGameMove a, SameGameMove b) => b.score.CompareTo(a.score)));
-		return SameGameBot.Select(list);
+		List<SameGameMove> moves = new List<SameGameMove>(FindMovesSame(computeBomb: true));
+		moves.Sort(((SameGameMove a, SameGameMove b) => b.score.CompareTo(a.score)));
+		return SameGameBot.Select(moves);
 	}
 }
