@@ -25,12 +25,12 @@ public class SameGameControlAssistant: ControlAssistant
 		
 		if(!waitingforbonustap && Input.GetMouseButtonDown(0))
 		{
-			Vector2 cursorPos = (Vector2)(controlCamera.ScreenPointToRay(Input.mousePosition).origin);
+			Vector2 cursorPos = controlCamera.ScreenPointToRay(Input.mousePosition).origin;
 			hit = Physics2D.Raycast(cursorPos,Vector2.zero);
 			if(!hit.transform)
 				return;
 			pressedChip = hit.transform.GetComponent<Chip>();
-			pressPoint = (Vector2)Input.mousePosition;
+			pressPoint = Input.mousePosition;
 			
 			if(pressedChip != null && pressedChip.id == -1) pressedChip = null;
 			
@@ -112,11 +112,11 @@ public class SameGameControlAssistant: ControlAssistant
 				yield break;
 			if (SessionAssistant.main.isBurningEndLevel)
 				yield break;
-			SameGameSessionAssistant.SameGameMove m = SameGameSessionAssistant.mainSame.GetTutorialMoveSame ();
+			SameGameSessionAssistant.SameGameMove move = SameGameSessionAssistant.mainSame.GetTutorialMoveSame ();
 			if (tutoCanceled)
 				yield break;
-			if (m != null) {
-				SameGameSessionAssistant.mainSame.BlockAllButMove (m);
+			if (move != null) {
+				SameGameSessionAssistant.mainSame.BlockAllButMove (move);
 				yield break;
 			}
 		}
