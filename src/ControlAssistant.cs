@@ -54,7 +54,7 @@ public class ControlAssistant : MonoBehaviour
 
 	public Chip GetChipFromTouch()
 	{
-		Vector2 cursorPos = (Vector2)controlCamera.ScreenPointToRay(PointerPosition()).origin;
+		Vector2 cursorPos = controlCamera.ScreenPointToRay(PointerPosition()).origin;
 		hit = Physics2D.Raycast(cursorPos, Vector2.zero);
 		if (!hit.transform)
 		{
@@ -98,7 +98,7 @@ public class ControlAssistant : MonoBehaviour
 				if (SessionAssistant.CanSwap(chip))
 				{
 					pressedChip = chip;
-					pressPoint = (Vector2)Input.mousePosition;
+					pressPoint = Input.mousePosition;
 				}
 			}
 		}
@@ -138,7 +138,7 @@ public class ControlAssistant : MonoBehaviour
 			{
 				continue;
 			}
-			Vector2 step = (Vector2)(next.transform.position - slot.transform.position);
+			Vector2 step = next.transform.position - slot.transform.position;
 			float dot = Vector2.Dot(drag, step.normalized);
 			if (dot > bestDot)
 			{
@@ -175,7 +175,7 @@ public class ControlAssistant : MonoBehaviour
 	{
 		Vector3 from = controlCamera.ScreenToWorldPoint(new Vector3(pressPoint.x, pressPoint.y, 0f));
 		Vector3 to = controlCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0f));
-		return (Vector2)(to - from);
+		return to - from;
 	}
 
 	static Vector2 CellStep(Slot slot, int dx, int dy)
@@ -185,13 +185,13 @@ public class ControlAssistant : MonoBehaviour
 		int ny = slot.y + dy;
 		if (nx >= 0 && ny >= 0 && nx < field.width && ny < field.height && FieldAssistant.main.GetSlot(nx, ny))
 		{
-			return (Vector2)(FieldAssistant.main.GetSlot(nx, ny).transform.position - slot.transform.position);
+			return FieldAssistant.main.GetSlot(nx, ny).transform.position - slot.transform.position;
 		}
 		nx = slot.x - dx;
 		ny = slot.y - dy;
 		if (nx >= 0 && ny >= 0 && nx < field.width && ny < field.height && FieldAssistant.main.GetSlot(nx, ny))
 		{
-			return (Vector2)(slot.transform.position - FieldAssistant.main.GetSlot(nx, ny).transform.position);
+			return slot.transform.position - FieldAssistant.main.GetSlot(nx, ny).transform.position;
 		}
 		return Vector2.zero;
 	}
