@@ -16,7 +16,7 @@ public class SlideChip : Chip
 	public override void DestroyChip()
 	{
 		base.DestroyChip();
-		if ((bool)Prefs.Instance)
+		if (Prefs.Instance)
 		{
 			Prefs.Instance.fruitCollected.val++;
 		}
