@@ -82,7 +82,7 @@ public class BotAnalyzer
                     break;
             }
         }
-        WonPercent = (float)WonCount / (float)(WonCount + LostCount) * 100.0f;
+        WonPercent = (float)WonCount / (WonCount + LostCount) * 100.0f;
         if (WonCount > 0)
         {
             avgMovesCount = float.Parse(WonMovesCount.Average().ToString());
@@ -104,10 +104,10 @@ public class BotAnalyzer
         {
             if (movesCountWonDistribution.ContainsKey(i))
             {
-                add_percent += (float)movesCountWonDistribution[i] / (float)csv.Count;
+                add_percent += (float)movesCountWonDistribution[i] / csv.Count;
                 if(add_percent >= idealPercent)
                 {
-                    idealMoveCount = (int)i;
+                    idealMoveCount = i;
                     break;
                 }
             }
@@ -123,20 +123,20 @@ public class BotAnalyzer
         return csv.Count;
     }
 
-    public int Sum(params int[] customerssalary)
+    public int Sum(params int[] values)
     {
         int result = 0;
-        for (int i = 0; i < customerssalary.Length; i++)
+        for (int i = 0; i < values.Length; i++)
         {
-            result += customerssalary[i];
+            result += values[i];
         }
         return result;
     }
 
-    public decimal Average(params int[] customerssalary)
+    public decimal Average(params int[] values)
     {
-        int result = Sum(customerssalary);
-        decimal avg = (decimal)result / customerssalary.Length;
+        int result = Sum(values);
+        decimal avg = (decimal)result / values.Length;
         return avg;
     }
     
