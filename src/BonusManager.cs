@@ -51,7 +51,7 @@ public class BonusManager : DataBehaviour {
 		get {
 			if(__instance == null)
 			{
-				__instance = FindObjectOfType<BonusManager>() as BonusManager;
+				__instance = FindObjectOfType<BonusManager>();
 				__instance.Start();
 			}
 			
@@ -239,19 +239,19 @@ public class BonusManager : DataBehaviour {
 
 		for(int i = 0; i < bonusString.Length; i++)
 		{
-			string[] as_bonus = bonusString[i].Split(";".ToCharArray());
-			if(bonus.ContainsKey(GetBonusFromName(as_bonus[0])))
+			string[] nameAndCount = bonusString[i].Split(";".ToCharArray());
+			if(bonus.ContainsKey(GetBonusFromName(nameAndCount[0])))
 			{
-				bonus[GetBonusFromName(as_bonus[0])] = int.Parse(as_bonus[1]);
+				bonus[GetBonusFromName(nameAndCount[0])] = int.Parse(nameAndCount[1]);
 			}
 			else
 			{
-				bonus.Add(GetBonusFromName(as_bonus[0]), int.Parse(as_bonus[1]));
+				bonus.Add(GetBonusFromName(nameAndCount[0]), int.Parse(nameAndCount[1]));
 			}	
 
-			if(bonus[GetBonusFromName(as_bonus[0])] < 0)
+			if(bonus[GetBonusFromName(nameAndCount[0])] < 0)
 			{
-				bonus[GetBonusFromName(as_bonus[0])] = 0;
+				bonus[GetBonusFromName(nameAndCount[0])] = 0;
 			}
 		}
 	}
@@ -503,12 +503,12 @@ public class BonusManager : DataBehaviour {
 		if(version > bonusVersion.val)
 		{
 			bonusVersion.val = version;
-			char[] tabCars = new char[size-4];
-			for(int i = 0; i < tabCars.Length; i++)
+			char[] chars = new char[size-4];
+			for(int i = 0; i < chars.Length; i++)
 			{
-				tabCars[i] = (char) data[i + start + 4];
+				chars[i] = (char) data[i + start + 4];
 			}
-			bonusPref.val = new string(tabCars);
+			bonusPref.val = new string(chars);
 			loadBonus();
 		}
 	}
