@@ -139,17 +139,17 @@ public class LevelsManagerPrefab : MonoBehaviour
             addRandomEmpty(l, r);
 
         r.Next();
-        int ty = r.Next() % 7;
+        int obstacle = r.Next() % 7;
 
         int rt = r.Next() % 5;
 
-        if (ty > 0 && ty <= 3 && rt == 1)
+        if (obstacle > 0 && obstacle <= 3 && rt == 1)
             rt = 0;
-        if (ty == 5 && rt == 2)
+        if (obstacle == 5 && rt == 2)
             rt = 0;
-        if (ty == 0 && rt == 3)
+        if (obstacle == 0 && rt == 3)
             rt = 0;
-        if (ty == 4 && rt == 4)
+        if (obstacle == 4 && rt == 4)
             rt = 0;
 
 
@@ -176,23 +176,23 @@ public class LevelsManagerPrefab : MonoBehaviour
                 addRandomnStone(l, r);
         }
 
-        int[] btc = { 1, 15, 15, 15, 8, 8 };
+        int[] obstacleCountRange = { 1, 15, 15, 15, 8, 8 };
         // количество блоков
-        int bc = ty == 6 ? 0 : (10 + r.Next() % btc[ty]) * 100 / totalscore;
-        for (int i = 0; i < bc; i++)
+        int obstacleCount = obstacle == 6 ? 0 : (10 + r.Next() % obstacleCountRange[obstacle]) * 100 / totalscore;
+        for (int i = 0; i < obstacleCount; i++)
         {
-            if (ty != 4)
-                addRandomBlock(l, r, ty);
+            if (obstacle != 4)
+                addRandomBlock(l, r, obstacle);
         }
 
-        int jc2 = bc == 0 ? (10 + r.Next() % 10) * 100 / totalscore : 0;
-        for (int i = 0; i < jc2; i++)
+        int jellyCount = obstacleCount == 0 ? (10 + r.Next() % 10) * 100 / totalscore : 0;
+        for (int i = 0; i < jellyCount; i++)
         {
             addRandomnjelly(l, r);
         }
 
-        int bc4 = ty == 4 ? bc : 0;
-        for (int i = 0; i < bc4; i++)
+        int stoneCount = obstacle == 4 ? obstacleCount : 0;
+        for (int i = 0; i < stoneCount; i++)
             addRandomnStone(l, r);
 
         if (r.Next() % 10 > 2)
@@ -202,21 +202,21 @@ public class LevelsManagerPrefab : MonoBehaviour
                 addRandomBlock(l, r, 4, 4);
         }
 
-        int bc6 = ty == 5 ? bc : 0;
-        int sc7 = 0;
+        int branchCount = obstacle == 5 ? obstacleCount : 0;
+        int sugarDropCount = 0;
 
-        bc = ty >= 1 && ty <= 3 ? bc : 0;
+        obstacleCount = obstacle >= 1 && obstacle <= 3 ? obstacleCount : 0;
 
         // в этом уровне цель: собрать блоки
-        if (bc != 0)
+        if (obstacleCount != 0)
             l.target = FieldTarget.Block;
-        else if (jc2 != 0)
+        else if (jellyCount != 0)
             l.target = FieldTarget.Jelly;
-        else if (bc4 != 0)
+        else if (stoneCount != 0)
             l.target = FieldTarget.Stone;
-        else if (bc6 != 0)
+        else if (branchCount != 0)
             l.target = FieldTarget.Branch;
-        else if (sc7 != 0)
+        else if (sugarDropCount != 0)
             l.target = FieldTarget.SugarDrop;
         else
         {
@@ -224,13 +224,13 @@ public class LevelsManagerPrefab : MonoBehaviour
             // в этом уровне цель: собрать фигурки
             int n = 1 + r.Next() % Mathf.Min(4, l.chipCount);
             l.targetColorCount = n;
-            int[] ls = { 0, 1, 2, 3, 4, 5, 6, 7 };
+            int[] colors = { 0, 1, 2, 3, 4, 5, 6, 7 };
             for (int i = 0; i < n; i++)
             {
                 int k = i + r.Next() % (l.chipCount - i);
-                int j3 = ls[k];
-                ls[k] = ls[i];
-                ls[i] = j3;
+                int color = colors[k];
+                colors[k] = colors[i];
+                colors[i] = color;
             }
             for (int i = 0; i < n; i++)
             {
@@ -286,10 +286,10 @@ public class LevelsManagerPrefab : MonoBehaviour
 
         for (int j = 0; j < l.height; j++)
         {
-            int i28 = 0;
-            while (!l.GetSlot(i28, j))
-                i28++;
-            xofy.Add(i28);
+            int x = 0;
+            while (!l.GetSlot(x, j))
+                x++;
+            xofy.Add(x);
         }
         List<int> res = new List<int>();
         for (int j = 0; j < l.height - 1; j++)
@@ -351,17 +351,17 @@ public class LevelsManagerPrefab : MonoBehaviour
         l.SetChip(l.width - 1 - lx[k], ly[k], 9);
     }
 
-    private static void addRandomBlock(LevelProfile l, LevelsManagerPrefab.Rand r, int ty, int minY = 1)
+    private static void addRandomBlock(LevelProfile l, LevelsManagerPrefab.Rand r, int blockType, int minY = 1)
     {
-        if (ty >= 0 && ty <= 3)
-            ty = r.Next() % 4;
+        if (blockType >= 0 && blockType <= 3)
+            blockType = r.Next() % 4;
         var lx = new List<int>();
         var ly = new List<int>();
         getSlots(l, lx, ly, minY);
         // случайным образом выбираем координаты
         int k = r.Next() % ly.Count;
-        l.SetBlock(lx[k], ly[k], ty);
-        l.SetBlock(l.width - 1 - lx[k], ly[k], ty);
+        l.SetBlock(lx[k], ly[k], blockType);
+        l.SetBlock(l.width - 1 - lx[k], ly[k], blockType);
     }
 
     public void setLevels(List<LevelProfile> l)
