@@ -141,38 +141,38 @@ public class LevelsManagerPrefab : MonoBehaviour
         r.Next();
         int obstacle = r.Next() % 7;
 
-        int rt = r.Next() % 5;
+        int extraObstacle = r.Next() % 5;
 
-        if (obstacle > 0 && obstacle <= 3 && rt == 1)
-            rt = 0;
-        if (obstacle == 5 && rt == 2)
-            rt = 0;
-        if (obstacle == 0 && rt == 3)
-            rt = 0;
-        if (obstacle == 4 && rt == 4)
-            rt = 0;
+        if (obstacle > 0 && obstacle <= 3 && extraObstacle == 1)
+            extraObstacle = 0;
+        if (obstacle == 5 && extraObstacle == 2)
+            extraObstacle = 0;
+        if (obstacle == 0 && extraObstacle == 3)
+            extraObstacle = 0;
+        if (obstacle == 4 && extraObstacle == 4)
+            extraObstacle = 0;
 
 
-        if (rt == 1)
+        if (extraObstacle == 1)
         {
-            int jc = (3 + r.Next() % 5) * 100 / totalscore;
-            for (int i = 0; i < jc; i++)
+            int extraCount = (3 + r.Next() % 5) * 100 / totalscore;
+            for (int i = 0; i < extraCount; i++)
                 addRandomBlock(l, r, 1);
         }
-        else if (rt == 2)
+        else if (extraObstacle == 2)
         {
-            int jc = (3 + r.Next() % 5) * 100 / totalscore;
-            for (int i = 0; i < jc; i++)
+            int extraCount = (3 + r.Next() % 5) * 100 / totalscore;
+            for (int i = 0; i < extraCount; i++)
                 addRandomBlock(l, r, 5);
         }
-        else if (rt == 3)
+        else if (extraObstacle == 3)
         {
 
         }
-        else if (rt == 4)//много камней
+        else if (extraObstacle == 4)//много камней
         {
-            int jc = (3 + r.Next() % 5) * 100 / totalscore;
-            for (int i = 0; i < jc; i++)
+            int extraCount = (3 + r.Next() % 5) * 100 / totalscore;
+            for (int i = 0; i < extraCount; i++)
                 addRandomnStone(l, r);
         }
 
@@ -197,8 +197,8 @@ public class LevelsManagerPrefab : MonoBehaviour
 
         if (r.Next() % 10 > 2)
         {
-            int jc = (1 + r.Next() % 7) * 100 / totalscore;
-            for (int i = 0; i < jc; i++)
+            int weedCount = (1 + r.Next() % 7) * 100 / totalscore;
+            for (int i = 0; i < weedCount; i++)
                 addRandomBlock(l, r, 4, 4);
         }
 
