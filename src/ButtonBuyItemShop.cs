@@ -94,7 +94,7 @@ public class ButtonBuyItemShop : MonoBehaviour
 		{
 			this.CoinImage.sprite = this.videoImage;
 			this.text.text = text2set;
-			bool flag = false;
+			bool noVideoLeftToday = false;
 			if (this.bonusType == BonusManager.enumBonusType.Coins)
 			{
 				if (this.parent_script.limitCounter != null)
@@ -103,7 +103,7 @@ public class ButtonBuyItemShop : MonoBehaviour
 				}
 				if (Prefs.Instance.current_freeCoinsPerDayUnityAds.val <= 0)
 				{
-					flag = true;
+					noVideoLeftToday = true;
 				}
 			}
 			else if (this.bonusType == BonusManager.enumBonusType.Lives)
@@ -114,13 +114,13 @@ public class ButtonBuyItemShop : MonoBehaviour
 				}
 				if (Prefs.Instance.current_extraLivesPerDayUnityAds.val <= 0)
 				{
-					flag = true;
+					noVideoLeftToday = true;
 				}
 			}
-			if (!BonusManager.Instance.isUnityAdsReady() || flag)
+			if (!BonusManager.Instance.isUnityAdsReady() || noVideoLeftToday)
 			{
 				base.GetComponent<Image>().sprite = this.backButtonReplacement;
-				if (!BonusManager.Instance.isUnityAdsReady() && !flag && this.maximum > BonusManager.GetItemBalance(BonusManager.GetBonusStringName(this.bonusType)))
+				if (!BonusManager.Instance.isUnityAdsReady() && !noVideoLeftToday && this.maximum > BonusManager.GetItemBalance(BonusManager.GetBonusStringName(this.bonusType)))
 				{
 					this.alreadyChecked = false;
 					base.StartCoroutine(this.delay_CheckVideoReady());
@@ -134,7 +134,7 @@ public class ButtonBuyItemShop : MonoBehaviour
 		}
 		case ButtonBuyItemShop.enumBuyType.InviteFacebook:
 		{
-			bool flag2 = false;
+			bool noInviteLeftToday = false;
 			if (this.bonusType == BonusManager.enumBonusType.Coins)
 			{
 				if (this.parent_script.limitCounter != null)
@@ -143,7 +143,7 @@ public class ButtonBuyItemShop : MonoBehaviour
 				}
 				if (Prefs.Instance.current_freeCoinsPerDayFacebook.val <= 0)
 				{
-					flag2 = true;
+					noInviteLeftToday = true;
 				}
 			}
 			else if (this.bonusType == BonusManager.enumBonusType.Lives)
@@ -154,10 +154,10 @@ public class ButtonBuyItemShop : MonoBehaviour
 				}
 				if (Prefs.Instance.current_extraLivesPerDayFacebook.val <= 0)
 				{
-					flag2 = true;
+					noInviteLeftToday = true;
 				}
 			}
-			if (flag2)
+			if (noInviteLeftToday)
 			{
 				base.GetComponent<Image>().sprite = this.backButtonReplacement;
 			}
@@ -318,21 +318,21 @@ public class ButtonBuyItemShop : MonoBehaviour
 
 	public void UnityAdsResult(ShowResult result)
 	{
-		string str = string.Empty;
+		string adNetwork = string.Empty;
 		if (VideoReward.Instance != null)
 		{
 			if (VideoReward.Instance.lastUnity)
 			{
-				str = "UnityAds";
+				adNetwork = "UnityAds";
 			}
 			else
 			{
-				str = "MediationAds";
+				adNetwork = "MediationAds";
 			}
 		}
 		else
 		{
-			str = "UnityAds";
+			adNetwork = "UnityAds";
 		}
 		switch (result)
 		{
@@ -370,7 +370,7 @@ public class ButtonBuyItemShop : MonoBehaviour
 			PluginScript.Instance.track(string.Concat(new object[]
 			{
 				"Shop/",
-				str,
+				adNetwork,
 				"/",
 				this.bonusType,
 				"/Finished"
@@ -389,7 +389,7 @@ public class ButtonBuyItemShop : MonoBehaviour
 			PluginScript.Instance.track(string.Concat(new object[]
 			{
 				"Shop/",
-				str,
+				adNetwork,
 				"/",
 				this.bonusType,
 				"/Skipped"
@@ -408,7 +408,7 @@ public class ButtonBuyItemShop : MonoBehaviour
 			PluginScript.Instance.track(string.Concat(new object[]
 			{
 				"Shop/",
-				str,
+				adNetwork,
 				"/",
 				this.bonusType,
 				"/Failed"
