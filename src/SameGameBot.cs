@@ -30,7 +30,7 @@ public static class SameGameBot
 	public static SameGameSessionAssistant.SameGameMove Select(List<SameGameSessionAssistant.SameGameMove> moves)
 	{
 		float spread;
-		if((int)BadAssBot.ins.botVersion == 0)
+		if(BadAssBot.ins.botVersion == BadAssBot.enumBotVersion.Nix)
 		{
 			spread = 1f;
 		}
