@@ -139,7 +139,7 @@ public abstract class FieldAssistant : MonoBehaviour
 
 	GameObject Spawn(string prefabName, string objectName, Transform parent, Vector3 localPosition)
 	{
-		GameObject go = (GameObject)Instantiate(ContentAssistant.main.GetPrefab(prefabName));
+		GameObject go = Instantiate(ContentAssistant.main.GetPrefab(prefabName));
 		go.name = objectName;
 		go.transform.SetParent(parent, false);
 		go.transform.localPosition = localPosition;
@@ -422,7 +422,7 @@ public abstract class FieldAssistant : MonoBehaviour
 		{
 			return;
 		}
-		GameObject go = (GameObject)Instantiate(GameManager.Instance.BombDropPrefab);
+		GameObject go = Instantiate(GameManager.Instance.BombDropPrefab);
 		go.transform.SetParent(fieldRoot, false);
 		go.transform.localPosition = Vector3.zero;
 		go.SetActive(true);

@@ -97,7 +97,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour
 
 	BtnLevel2 NewItem(int place, int levelIdx, bool unlocked, int stars, float spacing)
 	{
-		GameObject go = prefabLevelButton != null ? (GameObject)Instantiate(prefabLevelButton) : new GameObject("Level");
+		GameObject go = prefabLevelButton != null ? Instantiate(prefabLevelButton) : new GameObject("Level");
 		go.transform.SetParent(Parent, false);
 		go.transform.localScale = Vector3.one;
 		go.transform.localPosition = new Vector3(Mathf.Sin(place * 0.9f) * itemSwing, bottomMargin + place * spacing, 0f);
@@ -122,7 +122,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour
 			{
 				continue;
 			}
-			GameObject bg = (GameObject)Instantiate(prefab);
+			GameObject bg = Instantiate(prefab);
 			bg.name = "Background_" + b;
 			bg.transform.SetParent(Parent, false);
 			bg.transform.localPosition = new Vector3(0f, b * part, 0f);
@@ -136,7 +136,7 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour
 		}
 		for (int c = 0; c < cloudsAmount; c++)
 		{
-			GameObject cloud = (GameObject)Instantiate(prefabCloud);
+			GameObject cloud = Instantiate(prefabCloud);
 			cloud.name = "Cloud_" + c;
 			cloud.transform.SetParent(Parent, false);
 			cloud.transform.localPosition = new Vector3((c % 2 == 0 ? -1f : 1f) * itemSwing, (c + 0.5f) * height / Mathf.Max(1, cloudsAmount), 0f);
