@@ -71,13 +71,13 @@ public class NixLevelMapOptimizerV2 : MonoBehaviour
 		LevelsManagerPrefab manager = LevelsManagerPrefab.Instance;
 		int count = Mathf.Max(0, Mathf.Min(maxItemsAmount, manager.levels.Count - levelIdxStart));
 		int lastUnlocked = Common.getLastUnlockedLevelIndex();
-		int packs_ = Mathf.Max(1, levelPacksAmount);
-		int perPack = Mathf.Max(1, Mathf.CeilToInt(count / (float)packs_));
+		int packCount = Mathf.Max(1, levelPacksAmount);
+		int perPack = Mathf.Max(1, Mathf.CeilToInt(count / (float)packCount));
 		float height = bottomMargin + topMargin + Mathf.Max(1, count) * itemSpacing;
-		BuildDecor(packs_, height);
+		BuildDecor(packCount, height);
 		if (selectorType == NixItemsForManager.enumSelectorType.Packs)
 		{
-			for (int p = 0; p < packs_ && p * perPack < count; p++)
+			for (int p = 0; p < packCount && p * perPack < count; p++)
 			{
 				int first = levelIdxStart + p * perPack;
 				BtnLevel2 item = NewItem(p, first, first <= lastUnlocked, 0, perPack * itemSpacing);
