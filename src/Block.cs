@@ -28,12 +28,12 @@ public abstract class Block : MonoBehaviour
 
 	public virtual void BlockCrush()
 	{
-		int e = SessionAssistant.main ? SessionAssistant.main.eventCount : 0;
-		if (level <= 0 || e == lastCrushEvent)
+		int currentEvent = SessionAssistant.main ? SessionAssistant.main.eventCount : 0;
+		if (level <= 0 || currentEvent == lastCrushEvent)
 		{
 			return;
 		}
-		lastCrushEvent = e;
+		lastCrushEvent = currentEvent;
 		level--;
 		AudioAssistant.Shot(kind + "Crush");
 		if (level > 0)

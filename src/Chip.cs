@@ -95,9 +95,9 @@ public abstract class Chip : MonoBehaviour
 		return !destroing && id >= 0 && parentSlot && chipType != "SugarChip";
 	}
 
-	public void SetScore(float s)
+	public void SetScore(float score)
 	{
-		int points = Mathf.RoundToInt(s * scoreUnit);
+		int points = Mathf.RoundToInt(score * scoreUnit);
 		if (points <= 0)
 		{
 			return;

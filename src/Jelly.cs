@@ -19,12 +19,12 @@ public abstract class Jelly : MonoBehaviour
 
 	public virtual void JellyCrush()
 	{
-		int e = SessionAssistant.main ? SessionAssistant.main.eventCount : 0;
-		if (level <= 0 || e == lastCrushEvent)
+		int currentEvent = SessionAssistant.main ? SessionAssistant.main.eventCount : 0;
+		if (level <= 0 || currentEvent == lastCrushEvent)
 		{
 			return;
 		}
-		lastCrushEvent = e;
+		lastCrushEvent = currentEvent;
 		level--;
 		AudioAssistant.Shot("JellyCrush");
 		if (level > 0)
